@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Vici.CoolStorage;
-using Vici.Parsing;
 
 using MonoDroid.Dialog;
 using DialogFactory = Android.Support.V4.App.DialogFragment;
@@ -16,7 +15,6 @@ using Android.App;
 using Android.Widget;
 using Android.Support.V4.App;
 
-using DataMagic;
 
 using datamap;
 using Newtonsoft.Json;

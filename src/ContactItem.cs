@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Webkit;
 using Android.Graphics.Drawables;
-using TheCandidatesLibrary;
 using System.IO;
 using Vici.CoolStorage;
 

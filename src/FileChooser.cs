@@ -14,10 +14,8 @@ using Android.Database;
 using Android.Provider;
 using Android.Graphics;
 
-using ZXing;
 using Android.Support.V4.App;
 using Android.Support.V4.Content;
-using System.Json;
 using Newtonsoft.Json;
 using System;
 using Vici.CoolStorage;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Json;
 using System.Linq;
 using System.Net.Sockets;
 using System.Net.NetworkInformation;
@@ -25,7 +24,6 @@ using datamap;
 
 using System.IO;
 
-using Foundation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

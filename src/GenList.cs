@@ -10,7 +10,6 @@ using Android.Views;
 using Android.Widget;
 
 using Newtonsoft.Json;
-using Foundation;
 using MonoDroid.Dialog;
 
 

@@ -6,7 +6,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Vici.Core;
 using Android.Graphics;
 using Android.Database;
 using Android.Provider;

@@ -15,7 +15,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.Util;
-using Vici.Core;
 using Vici.CoolStorage;
 using System.IO;
 using System.Linq;

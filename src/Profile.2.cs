@@ -25,7 +25,7 @@ using Java.Util;
 using Android.Util;
 using Android.Hardware;
 
-using belreria.datamap;
+using datamap;
 
 namespace belreria
 {
@@ -966,7 +966,7 @@ namespace belreria
 							mystructure.txtEmail = strEmail;
 							mystructure.txtPhoneNo = phoneNo;
 							mystructure.selSector = strIndustry + "|" + strOut;
-							var gdprs = JsonConvert.DeserializeObject<List<belreria.datamap.Gdpr>>(sendGDPR);
+							var gdprs = JsonConvert.DeserializeObject<List<datamap.Gdpr>>(sendGDPR);
 							JArray myarray = new JArray();
 							foreach(var myg in gdprs) {
 								JArray thisarray = new JArray();
@@ -1018,7 +1018,7 @@ namespace belreria
 								mydata.txtCounty = Vacancies.GetValue ("txtCounty", myobj);
 							}
 
-							var gdprs = JsonConvert.DeserializeObject<List<belreria.datamap.Gdpr>>(sendGDPR);
+							var gdprs = JsonConvert.DeserializeObject<List<datamap.Gdpr>>(sendGDPR);
 							JArray myarray = new JArray();
 							foreach(var myg in gdprs) {
 								JArray thisarray = new JArray();
@@ -2455,7 +2455,7 @@ namespace belreria
 							mystructure.txtEmail = strEmail;
 							mystructure.txtPhoneNo = phoneNo;
 							mystructure.selSector = strIndustry + "|" + strOut;
-							var gdprs = JsonConvert.DeserializeObject<List<belreria.datamap.Gdpr>>(sendGDPR);
+							var gdprs = JsonConvert.DeserializeObject<List<datamap.Gdpr>>(sendGDPR);
 							JArray myarray = new JArray();
 							foreach(var myg in gdprs) {
 								JArray thisarray = new JArray();
@@ -2506,7 +2506,7 @@ namespace belreria
 								mydata.txtCounty = Vacancies.GetValue ("txtCounty", myobj);
 							}
 
-							var gdprs = JsonConvert.DeserializeObject<List<belreria.datamap.Gdpr>>(sendGDPR);
+							var gdprs = JsonConvert.DeserializeObject<List<datamap.Gdpr>>(sendGDPR);
 							JArray myarray = new JArray();
 							foreach(var myg in gdprs) {
 								JArray thisarray = new JArray();

@@ -16,7 +16,6 @@ using Android.Util;
 using System.Globalization;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
-using Xamarin.Controls;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Android.Graphics;
@@ -645,6 +644,30 @@ namespace belreria
                         RunOnUiThread(() => { progress.Hide(); showCustomDialog(ex.Message); });
                     }
                 });
+        }
+
+        // Agency 3278 branch: the picked sector, region and band are shown again.
+        private void RefreshSelections()
+        {
+            su();
+        }
+
+        // Home layout 2: after sign-in the header thanks the candidate, as the other sign-in does.
+        private void call()
+        {
+            setCustomText(view, Resource.Id.headerEdit, Resource.String.Thankyou2);
+        }
+
+        // Agency 3267 branch.
+        private void refreshprofile()
+        {
+            sx();
+        }
+
+        // Agencies 3088/3188/3251/3252 branch.
+        private void Saints()
+        {
+            sy();
         }
     }
 }

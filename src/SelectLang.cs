@@ -7,8 +7,6 @@ using Android.Views;
 using Android.Widget;
 using System.Drawing;
 using MonoDroid.Dialog;
-using System.Data.Sql;
-using System.Data.SqlClient;
 using datamap;
 using Color = Android.Graphics.Color;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Json;
 using System.Net;
 using System.Text;
 using Android.App;
@@ -20,10 +19,8 @@ using LinkedINSharp;
 using MonoDroid.Dialog;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using SignaturePad;
 using Vici.CoolStorage;
 using DialogActivity = MonoDroid.Dialog.DialogActivity;
-using JSONObject = System.Json.JsonObject;
 
 namespace belreria
 {
@@ -1207,7 +1204,7 @@ namespace belreria
             TextColor = Color.Black;
         }
 
-        public static void SetBackGround(View v, ListView ListView)
+        public static void SetBackGround(View v, ListView ListView = null)
         {
             if (bImages)
             {
@@ -1704,7 +1701,7 @@ namespace belreria
 
         }
 
-		public static void DoMenu(Context it, int id, int self)
+		public static void DoMenu(Context it, int id, int self = -1)
         {
             if ( nAgency == 3246)
             {

@@ -7,7 +7,6 @@ using Android.Widget;
 using Android.Webkit;
 using datamap;
 using System.Linq;
-using System.Json;
 using Android.Text;
 using Android.Views;
 using Android.Content;

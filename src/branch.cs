@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 using Android.OS;
 using MonoDroid.Dialog;
-using System.Json;
 using System.Net.Security;
 
 namespace belreria

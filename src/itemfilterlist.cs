@@ -8,7 +8,6 @@ using Android.Provider;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Vici.Core;
 using Vici.CoolStorage;
 
 namespace belreria

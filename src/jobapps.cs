@@ -9,7 +9,6 @@ using Android.Provider;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Vici.Core;
 using System.Data;
 using Newtonsoft.Json;
 using System.Linq;

@@ -9,8 +9,6 @@ using Android.Widget;
 using System.IO;
 using datamap;
 using Newtonsoft.Json;
-using Xamarin.Auth;
-using System.Json;
 using Plugin.FilePicker;
 using Android.Webkit;
 using Android.Graphics;

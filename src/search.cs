@@ -15,7 +15,6 @@ using Android.Util;
 using Android.Views.InputMethods;
 using Android.Graphics.Drawables;
 using Android.Graphics;
-using DL;
 
 namespace belreria
 {

@@ -5,7 +5,7 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using Android.Telephony;
-using DialogApp;
+using belreria;
 using Android.App;
 using Android.Net;
 

@@ -1,0 +1,10 @@
+// Reached only by agencies 3280, 3258, 3118, 3141 (NewAvailability.cs:328).
+using Android.App;
+
+namespace belreria
+{
+    [Activity]
+    public class AvailTime : Activity
+    {
+    }
+}

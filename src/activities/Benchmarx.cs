@@ -1,0 +1,10 @@
+// Reached only by agency 3139 (MainActivity.cs:1748).
+using Android.App;
+
+namespace belreria
+{
+    [Activity]
+    public class Benchmarx : Activity
+    {
+    }
+}

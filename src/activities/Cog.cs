@@ -1,0 +1,10 @@
+// Reached only by agency 3061's Select menu (Vacancies.cs:1748).
+using Android.App;
+
+namespace belreria
+{
+    [Activity]
+    public class Cog : Activity
+    {
+    }
+}

@@ -1,0 +1,10 @@
+// Reached only by an hlink://#similar job link, which no page of this build produces (activity.jobitem.cs:1259).
+using Android.App;
+
+namespace belreria
+{
+    [Activity]
+    public class Similar : Activity
+    {
+    }
+}

@@ -1,0 +1,42 @@
+using System.IO;
+
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Gcm.Client;
+using Vici.CoolStorage;
+
+namespace belreria
+{
+	/// <summary>
+	/// Launcher: the start-up nothing else does (agency GUID, push token, Regen), then the home screen.
+	/// </summary>
+	[Activity(Label = "", MainLauncher = true)]
+	public class SplashActivity : Activity
+	{
+		protected override void OnCreate(Bundle bundle)
+		{
+			base.OnCreate(bundle);
+
+			Vacancies.agency_guid = "6f1d2a3c-3027-4b5e-9c8d-7a2b3027e1f4";
+
+			// The push token GcmService stored at registration; registering again hands over a new one.
+			Vacancies.Token = GcmClient.GetRegistrationId(this);
+			if (string.IsNullOrEmpty(Vacancies.Token))
+				GcmClient.Register(this, GcmBroadcastReceiver.SENDER_IDS);
+
+			// On the first start there is no database yet: MainActivity downloads it.
+			string path = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "pol.db3");
+			if (File.Exists(path))
+			{
+				CSConfig.SetDB(path);
+				((Vacancies)Application).Regen(this);
+			}
+
+			Intent i = new Intent(this, typeof(MainActivity));
+			i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
+			StartActivity(i);
+			Finish();
+		}
+	}
+}

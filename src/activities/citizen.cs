@@ -1,0 +1,10 @@
+// Reached only when Vacancies.bCitz shows the citizen row (Profile.2.cs:514).
+using Android.App;
+
+namespace belreria
+{
+    [Activity]
+    public class citizen : Activity
+    {
+    }
+}

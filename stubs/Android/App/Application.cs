@@ -1,0 +1,196 @@
+// Stand-in for Mono.Android (Xamarin.Android): Android.App.Application, Service, IntentService and the manifest attributes.
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+
+namespace Android.App
+{
+    public class Application : ContextWrapper
+    {
+        static Application fallback;
+
+        public Application()
+            : base(null)
+        {
+        }
+
+        public Application(IntPtr javaReference, JniHandleOwnership transfer)
+            : base(javaReference, transfer)
+        {
+        }
+
+        public static Context Context
+        {
+            get
+            {
+                if (DeviceHost.App != null)
+                    return DeviceHost.App;
+                return fallback ?? (fallback = new Application());
+            }
+        }
+
+        public override Context ApplicationContext
+        {
+            get { return this; }
+        }
+
+        public virtual void OnCreate()
+        {
+        }
+
+        public virtual void OnTerminate()
+        {
+        }
+    }
+
+    public enum StartCommandResult
+    {
+        StickyCompatibility = 0,
+        Sticky = 1,
+        NotSticky = 2,
+        RedeliverIntent = 3
+    }
+
+    [Flags]
+    public enum StartCommandFlags
+    {
+        Redelivery = 1,
+        Retry = 2
+    }
+
+    public abstract class Service : ContextWrapper
+    {
+        protected Service()
+            : base(null)
+        {
+        }
+
+        public Application Application
+        {
+            get { return DeviceHost.App; }
+        }
+
+        public virtual void OnCreate()
+        {
+        }
+
+        public virtual StartCommandResult OnStartCommand(Intent intent, [GeneratedEnum] StartCommandFlags flags, int startId)
+        {
+            return StartCommandResult.Sticky;
+        }
+
+        public abstract IBinder OnBind(Intent intent);
+
+        public virtual void OnDestroy()
+        {
+        }
+
+        public void StopSelf()
+        {
+            DeviceHost.StopService(this);
+        }
+    }
+
+    public abstract class IntentService : Service
+    {
+        readonly Queue<Intent> work = new Queue<Intent>();
+        bool running;
+
+        protected IntentService()
+        {
+        }
+
+        protected IntentService(string name)
+        {
+        }
+
+        public override StartCommandResult OnStartCommand(Intent intent, [GeneratedEnum] StartCommandFlags flags, int startId)
+        {
+            lock (work)
+            {
+                work.Enqueue(intent);
+                if (running)
+                    return StartCommandResult.NotSticky;
+                running = true;
+            }
+            new Thread(Run) { IsBackground = true, Name = GetType().Name }.Start();
+            return StartCommandResult.NotSticky;
+        }
+
+        void Run()
+        {
+            while (true)
+            {
+                Intent intent;
+                lock (work)
+                {
+                    if (work.Count == 0)
+                    {
+                        running = false;
+                        break;
+                    }
+                    intent = work.Dequeue();
+                }
+                try
+                {
+                    OnHandleIntent(intent);
+                }
+                catch (System.Exception ex)
+                {
+                    var captured = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex);
+                    Looper.MainLooper.Enqueue(() => captured.Throw(), 0);
+                }
+            }
+            Looper.MainLooper.Enqueue(() => { lock (work) if (!running) StopSelf(); }, 0);
+        }
+
+        public override IBinder OnBind(Intent intent)
+        {
+            return null;
+        }
+
+        protected abstract void OnHandleIntent(Intent intent);
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+    public sealed class ActivityAttribute : Attribute
+    {
+        public string Label { get; set; }
+        public string Icon { get; set; }
+        public string Theme { get; set; }
+        public string Name { get; set; }
+        public bool MainLauncher { get; set; }
+        public bool NoHistory { get; set; }
+        public bool Exported { get; set; }
+        public LaunchMode LaunchMode { get; set; }
+        public ScreenOrientation ScreenOrientation { get; set; }
+        public ConfigChanges ConfigurationChanges { get; set; }
+        public SoftInput WindowSoftInputMode { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = false)]
+    public sealed class ApplicationAttribute : Attribute
+    {
+        public string Label { get; set; }
+        public string Icon { get; set; }
+        public string Theme { get; set; }
+        public string Name { get; set; }
+        public bool AllowBackup { get; set; }
+        public bool Debuggable { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+    public sealed class ServiceAttribute : Attribute
+    {
+        public string Name { get; set; }
+        public string Label { get; set; }
+        public bool Enabled { get; set; }
+        public bool Exported { get; set; }
+        public string Permission { get; set; }
+    }
+}

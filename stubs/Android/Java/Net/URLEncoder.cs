@@ -1,0 +1,11 @@
+// Stand-in for Mono.Android (Xamarin.Android): Java.Net (imported by the app; none of its types is used).
+namespace Java.Net
+{
+    public class URLEncoder : Java.Lang.Object
+    {
+        public static string Encode(string s, string charsetName)
+        {
+            return System.Net.WebUtility.UrlEncode(s);
+        }
+    }
+}

@@ -1,0 +1,238 @@
+// Stand-in for Mono.Android (Xamarin.Android): Android.Webkit (WebView keeps the loaded URL/HTML; no rendering)
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Android.Content;
+using Android.Graphics;
+using Android.OS;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Webkit
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    public class JavascriptInterfaceAttribute : Attribute
+    {
+    }
+
+    public class WebSettings : Java.Lang.Object
+    {
+        internal WebSettings()
+        {
+        }
+
+        public bool JavaScriptEnabled { get; set; }
+        public bool JavaScriptCanOpenWindowsAutomatically { get; set; }
+        public bool BuiltInZoomControls { get; set; }
+        public bool DomStorageEnabled { get; set; }
+        public bool LoadWithOverviewMode { get; set; }
+        public bool UseWideViewPort { get; set; }
+        public bool AllowFileAccess { get; set; }
+        public bool SaveFormData { get; set; }
+        public int DefaultFontSize { get; set; } = 16;
+        public string UserAgentString { get; set; } = "Mozilla/5.0 (Linux; Android) AppleWebKit/537.36 (KHTML, like Gecko) Mobile Safari/537.36";
+    }
+
+    public class WebViewClient : Java.Lang.Object
+    {
+        public virtual bool ShouldOverrideUrlLoading(WebView view, string url)
+        {
+            return false;
+        }
+
+        public virtual void OnPageStarted(WebView view, string url, Bitmap favicon)
+        {
+        }
+
+        public virtual void OnPageFinished(WebView view, string url)
+        {
+        }
+
+        public virtual void OnReceivedError(WebView view, int errorCode, string description, string failingUrl)
+        {
+        }
+    }
+
+    public class WebChromeClient : Java.Lang.Object
+    {
+        public virtual void OnProgressChanged(WebView view, int newProgress)
+        {
+        }
+
+        public virtual void OnReceivedTitle(WebView view, string title)
+        {
+        }
+    }
+
+    public class WebView : ViewGroup
+    {
+        class Page
+        {
+            public string Url, BaseUrl, Html;
+        }
+
+        readonly List<Page> history = new List<Page>();
+        int current = -1;
+        int loads;
+
+        public WebView(Context context) : base(context)
+        {
+            Settings = new WebSettings();
+            Focusable = true;
+        }
+
+        public WebView(Context context, IAttributeSet attrs) : this(context)
+        {
+        }
+
+        public WebSettings Settings { get; private set; }
+        public WebViewClient WebViewClient { get; private set; }
+        public WebChromeClient WebChromeClient { get; private set; }
+        public IDictionary<string, Java.Lang.Object> JavascriptInterfaces { get; } = new Dictionary<string, Java.Lang.Object>();
+        public bool IsLoading { get; private set; }
+
+        public string Url { get { return current < 0 ? null : history[current].Url; } }
+        public string OriginalUrl { get { return Url; } }
+        public string BaseUrl { get { return current < 0 ? null : history[current].BaseUrl; } }
+        public string Html { get { return current < 0 ? null : history[current].Html; } }
+
+        public string Title
+        {
+            get
+            {
+                var m = Html == null ? null : Regex.Match(Html, "<title>(.*?)</title>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                return m != null && m.Success ? m.Groups[1].Value.Trim() : Url;
+            }
+        }
+
+        public void SetWebViewClient(WebViewClient client)
+        {
+            WebViewClient = client;
+        }
+
+        public void SetWebChromeClient(WebChromeClient client)
+        {
+            WebChromeClient = client;
+        }
+
+        public void AddJavascriptInterface(Java.Lang.Object @object, string name)
+        {
+            JavascriptInterfaces[name] = @object;
+        }
+
+        public void RemoveJavascriptInterface(string name)
+        {
+            JavascriptInterfaces.Remove(name);
+        }
+
+        public void LoadUrl(string url)
+        {
+            Load(new Page { Url = url, BaseUrl = url });
+        }
+
+        public void LoadUrl(string url, IDictionary<string, string> additionalHttpHeaders)
+        {
+            LoadUrl(url);
+        }
+
+        public void LoadData(string data, string mimeType, string encoding)
+        {
+            Load(new Page { Url = "data:" + mimeType + "," , Html = data });
+        }
+
+        public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl)
+        {
+            Load(new Page { Url = baseUrl ?? "about:blank", BaseUrl = baseUrl, Html = data });
+        }
+
+        void Load(Page page)
+        {
+            history.RemoveRange(current + 1, history.Count - current - 1);
+            history.Add(page);
+            current = history.Count - 1;
+            Started(page.Url);
+        }
+
+        void Started(string url)
+        {
+            int load = ++loads;
+            IsLoading = true;
+            if (WebViewClient != null)
+                WebViewClient.OnPageStarted(this, url, null);
+            new Handler(Looper.MainLooper).Post(() =>
+            {
+                if (load != loads)
+                    return;
+                IsLoading = false;
+                if (WebChromeClient != null)
+                    WebChromeClient.OnProgressChanged(this, 100);
+                if (WebViewClient != null)
+                    WebViewClient.OnPageFinished(this, url);
+            });
+        }
+
+        public bool FollowLink(string url)
+        {
+            if (!Regex.IsMatch(url, "^[A-Za-z][A-Za-z0-9+.-]*:") && System.Uri.TryCreate(BaseUrl ?? "", UriKind.Absolute, out var b)
+                && System.Uri.TryCreate(b, url, out var abs))
+                url = abs.ToString();
+            if (WebViewClient != null && WebViewClient.ShouldOverrideUrlLoading(this, url))
+                return true;
+            LoadUrl(url);
+            return false;
+        }
+
+        public void StopLoading()
+        {
+            IsLoading = false;
+        }
+
+        public void Reload()
+        {
+            if (current >= 0)
+                Started(history[current].Url);
+        }
+
+        public bool CanGoBack()
+        {
+            return current > 0;
+        }
+
+        public bool CanGoForward()
+        {
+            return current < history.Count - 1;
+        }
+
+        public void GoBack()
+        {
+            if (CanGoBack())
+            {
+                current--;
+                Started(history[current].Url);
+            }
+        }
+
+        public void GoForward()
+        {
+            if (CanGoForward())
+            {
+                current++;
+                Started(history[current].Url);
+            }
+        }
+
+        public void ClearHistory()
+        {
+            if (current < 0)
+                return;
+            var page = history[current];
+            history.Clear();
+            history.Add(page);
+            current = 0;
+        }
+
+        public void ClearCache(bool includeDiskFiles)
+        {
+        }
+    }
+}
