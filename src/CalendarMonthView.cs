@@ -94,7 +94,10 @@ namespace belreria
                 days[i] = day;
                 cells[i].Visibility = day.Month == month.Month ? ViewStates.Visible : ViewStates.Gone;
                 if (day.Month != month.Month)
+                {
+                    cells[i].Text = "";
                     continue;
+                }
                 int code = IsDateBooking == null ? 0 : IsDateBooking(day);
                 string text = day.Day.ToString();
                 if (code > 0 && code < states.Length && states[code] != "")

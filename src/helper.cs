@@ -62,25 +62,25 @@ namespace belreria
             LayoutView(act, viewId, assetName, slot);
         }
 
-        // Home layouts 3, 6, 9, 10, 11, 33 (other agencies).
+        // Home layouts 3, 6, 11 and 33, and OnResume of agencies 3082/3088/3121/3155 (other builds).
         public static void LayoutView3(Activity act, int viewId, string assetName, int slot, float scale)
         {
             LayoutView(act, viewId, assetName, slot);
         }
 
-        // Home layouts 5 and 9 (other agencies).
+        // Home layout 5 and a button handler of another home layout (other builds).
         public static void LayoutView4(Activity act, int viewId, string assetName, int slot)
         {
             LayoutView(act, viewId, assetName, slot);
         }
 
-        // Home layout 5 (other agencies).
+        // Home layout 5 (other builds).
         public static void LayoutView6(Activity act, int viewId, string assetName, int slot, float scale)
         {
             LayoutView(act, viewId, assetName, slot);
         }
 
-        // Home layout 10 (other agencies).
+        // Home layout 10 (other builds).
         public static void LayoutTextButton(Activity act, int viewId, string text)
         {
             TextView v = act.FindViewById(viewId) as TextView;
@@ -104,7 +104,7 @@ namespace belreria
             return false;
         }
 
-        // OpportunityElement (agency 3188 opportunities).
+        // OpportunityElement: the opportunities list, which no screen of this build opens.
         public static int dpToPx(int dp)
         {
             return Vacancies.Main == null ? dp : (int)(dp * Vacancies.Main.Resources.DisplayMetrics.Density + 0.5f);

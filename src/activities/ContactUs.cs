@@ -4,6 +4,7 @@ using Android.Content;
 using Android.OS;
 using Android.Views;
 using MonoDroid.Dialog;
+using Newtonsoft.Json;
 
 namespace belreria
 {
@@ -54,7 +55,7 @@ namespace belreria
 			section.Add(email);
 			section.Add(phone);
 			section.Add(message);
-			section.Add(new ImageButtonElement("Send.png", () =>
+			section.Add(new StringElement("Send", () =>
 			{
 				if (string.IsNullOrEmpty(name.Value) || string.IsNullOrEmpty(message.Value))
 				{
@@ -74,13 +75,16 @@ namespace belreria
 					RunOnUiThread(() =>
 					{
 						progress.Hide();
-						if (string.IsNullOrEmpty(response))
+						datamap.deviceresult result = string.IsNullOrEmpty(response) ? null : JsonConvert.DeserializeObject<datamap.deviceresult>(response);
+						if (result == null)
 							showCustomDialog("Message failed. Please try again.", false);
+						else if (result.errorCode != 0)
+							showCustomDialog(result.errorMessage, false);
 						else
 							showCustomDialog("Thank You. Your message has been sent. A member of our team will be in touch as soon as possible.", true);
 					});
 				});
-			}, this));
+			}));
 			Root = new RootElement("Contact Us") { section };
 			base.OnCreate(bundle);
 		}

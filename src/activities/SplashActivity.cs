@@ -18,7 +18,7 @@ namespace belreria
 		{
 			base.OnCreate(bundle);
 
-			Vacancies.agency_guid = "6f1d2a3c-3027-4b5e-9c8d-7a2b3027e1f4";
+			Vacancies.agency_guid = "5e1a3027-0b7c-4d2e-9f61-3027a9c0ffee";
 
 			// The push token GcmService stored at registration; registering again hands over a new one.
 			Vacancies.Token = GcmClient.GetRegistrationId(this);

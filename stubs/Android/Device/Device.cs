@@ -1,0 +1,347 @@
+// Stand-in for the phone: a text device that shows the top screen as text and takes one command a line.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using Android.Content;
+using Android.Content.Res;
+using Android.Views;
+using Android.Webkit;
+using Android.Widget;
+
+namespace Android.App
+{
+    public static class Device
+    {
+        static TextWriter output;
+        static int toastsShown, intentsShown, notesShown;
+        static Dictionary<int, View> numbered = new Dictionary<int, View>();
+        static List<string> links = new List<string>();
+
+        public const string Help = "commands: tap T | type T text | check T | row [T] N | press positive|negative|neutral|TEXT | item N|TEXT | menu [ITEM] | link N|URL | back | result file PATH | result text TEXT | result cancel | push TEXT | notification N | net on|off | wait MS | show | quit   (T: an id name, a view's text, or #N from the screen)";
+
+        public static void Run(Application app, Type launcher, TextReader input, TextWriter writer)
+        {
+            output = writer;
+            DeviceHost.Start(app, launcher);
+            Settle();
+            Print();
+            string line;
+            while (!DeviceHost.Killed && (line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("//"))
+                    continue;
+                output.WriteLine("> " + line);
+                if (line == "quit")
+                    break;
+                try
+                {
+                    if (!Command(line))
+                        output.WriteLine("? " + Help);
+                }
+                catch (Exception e)
+                {
+                    output.WriteLine("! " + e.GetType().Name + ": " + e.Message);
+                }
+                Settle();
+                Print();
+            }
+            output.Flush();
+        }
+
+        // Lets queued UI work, worker threads behind progress dialogs and due posts finish.
+        public static void Settle()
+        {
+            var end = DateTime.UtcNow.AddSeconds(60);
+            int quiet = 0;
+            while (!DeviceHost.Killed && DateTime.UtcNow < end && quiet < 8)
+            {
+                int ran = DeviceHost.RunPending();
+                bool busy = Open().Any(d => d is ProgressDialog);
+                quiet = ran > 0 || busy ? 0 : quiet + 1;
+                System.Threading.Thread.Sleep(25);
+            }
+        }
+
+        static bool Command(string line)
+        {
+            string verb = line.Split(' ')[0], rest = line.Substring(verb.Length).Trim();
+            switch (verb)
+            {
+                case "show": return true;
+                case "back": DeviceHost.Back(); return true;
+                case "wait": DeviceHost.Wait(int.Parse(rest)); return true;
+                case "net": DeviceHost.Connected = rest == "on"; return true;
+                case "tap": Find(rest).Tap(); return true;
+                case "check": ((CompoundButton)Find(rest)).PerformClick(); return true;
+                case "type":
+                    {
+                        var m = Regex.Match(rest, "^(\"[^\"]*\"|\\S+)\\s?(.*)$");
+                        var view = (TextView)Find(m.Groups[1].Value.Trim('"'));
+                        view.RequestFocus();
+                        view.Text = m.Groups[2].Value;
+                        return true;
+                    }
+                case "row":
+                    {
+                        var parts = rest.Split(' ');
+                        var list = parts.Length > 1 ? (ListView)Find(parts[0]) : Views().OfType<ListView>().First();
+                        int n = int.Parse(parts[parts.Length - 1]);
+                        list.PerformItemClick(null, n, list.Adapter.GetItemId(n));
+                        return true;
+                    }
+                case "press":
+                    {
+                        var d = TopDialog();
+                        foreach (DialogButtonType b in new[] { DialogButtonType.Positive, DialogButtonType.Negative, DialogButtonType.Neutral })
+                            if (string.Equals(rest, b.ToString(), StringComparison.OrdinalIgnoreCase) || string.Equals(rest, d.GetButtonText(b), StringComparison.OrdinalIgnoreCase))
+                            {
+                                d.PressButton(b);
+                                return true;
+                            }
+                        throw new ArgumentException("no such button");
+                    }
+                case "item":
+                    {
+                        if (DeviceHost.Popup is PopupMenu popup && popup.IsShowing)
+                        {
+                            popup.PerformMenuItemClick(Pick(((Menu)popup.Menu).VisibleItems, rest));
+                            return true;
+                        }
+                        var d = TopDialog();
+                        int i;
+                        d.PressItem(int.TryParse(rest, out i) ? i : Array.FindIndex(d.Items, s => string.Equals(s, rest, StringComparison.OrdinalIgnoreCase)));
+                        return true;
+                    }
+                case "menu":
+                    {
+                        var top = DeviceHost.Top;
+                        var menu = new Menu();
+                        top.OnCreateOptionsMenu(menu);
+                        top.OnPrepareOptionsMenu(menu);
+                        if (rest.Length == 0)
+                        {
+                            int n = 0;
+                            foreach (var item in menu.VisibleItems)
+                                output.WriteLine("  menu " + n++ + ": " + item.Title);
+                            return true;
+                        }
+                        top.OnOptionsItemSelected(Pick(menu.VisibleItems, rest));
+                        return true;
+                    }
+                case "link":
+                    {
+                        int i;
+                        var web = Views().OfType<WebView>().First();
+                        web.FollowLink(int.TryParse(rest, out i) ? links[i] : rest);
+                        return true;
+                    }
+                case "result":
+                    {
+                        if (rest == "cancel")
+                        {
+                            DeviceHost.AnswerResult(Result.Canceled, null);
+                            return true;
+                        }
+                        var data = new Intent();
+                        if (rest.StartsWith("file "))
+                            data.SetData(Android.Net.Uri.FromFile(new Java.IO.File(Path.GetFullPath(rest.Substring(5)))));
+                        else if (rest.StartsWith("text "))
+                            data.PutExtra("SCAN_RESULT", rest.Substring(5));
+                        else
+                            return false;
+                        DeviceHost.AnswerResult(Result.Ok, data);
+                        return true;
+                    }
+                case "notification":
+                    DeviceHost.OpenNotification(DeviceHost.Notifications[int.Parse(rest)]);
+                    return true;
+                case "push":
+                    {
+                        var intent = new Intent("com.google.android.c2dm.intent.RECEIVE");
+                        intent.PutExtra("message", rest);
+                        foreach (var t in DeviceHost.App.GetType().Assembly.GetTypes().Where(t => typeof(BroadcastReceiver).IsAssignableFrom(t) && !t.IsAbstract))
+                            if (t.GetCustomAttributes(typeof(IntentFilterAttribute), false).Cast<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action)))
+                                ((BroadcastReceiver)Activator.CreateInstance(t)).OnReceive(DeviceHost.App, intent);
+                        return true;
+                    }
+            }
+            return false;
+        }
+
+        static T Pick<T>(IList<T> items, string which) where T : MenuItem
+        {
+            int i;
+            return int.TryParse(which, out i) ? items[i] : items.First(m => string.Equals(m.Title, which, StringComparison.OrdinalIgnoreCase));
+        }
+
+        static IEnumerable<Dialog> Open()
+        {
+            return DeviceHost.Dialogs.Where(d => d.IsShowing && (!(d.Context is Activity) || d.Context == DeviceHost.Top));
+        }
+
+        static AlertDialog TopDialog()
+        {
+            return (AlertDialog)Open().Last();
+        }
+
+        static View Root()
+        {
+            var open = Open().LastOrDefault(d => d is AlertDialog a && a.View != null) as AlertDialog;
+            if (open != null)
+                return open.View;
+            var top = DeviceHost.Top;
+            return top == null ? null : top.Window.DecorViewRoot;
+        }
+
+        static IEnumerable<View> Views()
+        {
+            return Walk(Root());
+        }
+
+        static IEnumerable<View> Walk(View v)
+        {
+            if (v == null || v.Visibility != ViewStates.Visible)
+                yield break;
+            yield return v;
+            if (v is ListView || v is WebView)
+                yield break;
+            if (v is ViewGroup g)
+                for (int i = 0; i < g.ChildCount; i++)
+                    foreach (var c in Walk(g.GetChildAt(i)))
+                        yield return c;
+        }
+
+        static View Find(string target)
+        {
+            int n;
+            if (target.StartsWith("#") && int.TryParse(target.Substring(1), out n))
+                return numbered[n];
+            var all = Views().ToList();
+            foreach (var list in all.OfType<ListView>())
+                all.AddRange(list.Rows.SelectMany(Walk));
+            return all.FirstOrDefault(v => v.Id > 0 && IdName(v) == target)
+                ?? all.FirstOrDefault(v => v is TextView t && string.Equals(t.Text, target, StringComparison.OrdinalIgnoreCase))
+                ?? all.FirstOrDefault(v => string.Equals(v.ContentDescription, target, StringComparison.OrdinalIgnoreCase))
+                ?? throw new ArgumentException("no visible view " + target);
+        }
+
+        static string IdName(View v)
+        {
+            try { return ResourceTable.NameOf(v.Id); }
+            catch { return null; }
+        }
+
+        public static void Print()
+        {
+            var sb = new StringBuilder();
+            numbered.Clear();
+            links.Clear();
+            if (DeviceHost.Killed)
+                sb.AppendLine("(the app has ended)");
+            var top = DeviceHost.Top;
+            if (top != null && !DeviceHost.Killed)
+            {
+                sb.AppendLine("== " + top.Title + " [" + top.GetType().Name + "] ==");
+                foreach (var v in Walk(top.Window.DecorViewRoot))
+                    Describe(v, sb, "  ");
+            }
+            foreach (var d in Open())
+            {
+                var a = d as AlertDialog;
+                sb.AppendLine("  +-- " + (d is ProgressDialog ? "progress" : "dialog") + (string.IsNullOrEmpty(d.Title) ? "" : ": " + d.Title));
+                if (a != null && !string.IsNullOrEmpty(a.Message))
+                    sb.AppendLine("  | " + a.Message);
+                if (a != null && a.Items != null)
+                    for (int i = 0; i < a.Items.Length; i++)
+                        sb.AppendLine("  | item " + i + ": " + a.Items[i]);
+                if (a != null && a.View != null)
+                    foreach (var v in Walk(a.View))
+                        Describe(v, sb, "  | ");
+                if (a != null)
+                    foreach (DialogButtonType b in new[] { DialogButtonType.Positive, DialogButtonType.Negative, DialogButtonType.Neutral })
+                        if (a.GetButtonText(b) != null)
+                            sb.AppendLine("  | [" + b.ToString().ToLowerInvariant() + ": " + a.GetButtonText(b) + "]");
+            }
+            if (DeviceHost.Popup is PopupMenu popup && popup.IsShowing)
+                foreach (var item in ((Menu)popup.Menu).VisibleItems)
+                    sb.AppendLine("  popup item: " + item.Title);
+            lock (DeviceHost.Toasts)
+                for (; toastsShown < DeviceHost.Toasts.Count; toastsShown++)
+                    sb.AppendLine("  toast: " + DeviceHost.Toasts[toastsShown]);
+            lock (DeviceHost.Notifications)
+                for (; notesShown < DeviceHost.Notifications.Count; notesShown++)
+                    sb.AppendLine("  notification " + notesShown + ": " + DeviceHost.Notifications[notesShown].Title + " - " + DeviceHost.Notifications[notesShown].Text);
+            lock (DeviceHost.SentIntents)
+                for (; intentsShown < DeviceHost.SentIntents.Count; intentsShown++)
+                    sb.AppendLine("  intent sent: " + Intent(DeviceHost.SentIntents[intentsShown].Intent));
+            if (DeviceHost.PendingResult != null)
+                sb.AppendLine("  (waiting for an answer from another app: result file PATH | result text TEXT | result cancel)");
+            output.Write(sb.ToString());
+            output.Flush();
+        }
+
+        static string Intent(Intent i)
+        {
+            var sb = new StringBuilder(i.Action ?? "");
+            if (i.Data != null)
+                sb.Append(" data=" + i.Data);
+            if (i.Type != null)
+                sb.Append(" type=" + i.Type);
+            if (i.Extras != null)
+                foreach (var key in i.Extras.KeySet())
+                    sb.Append(" " + key + "=" + i.Extras.Get(key));
+            return sb.ToString();
+        }
+
+        static void Describe(View v, StringBuilder sb, string indent)
+        {
+            string id = v.Id > 0 ? IdName(v) : null;
+            string label = id ?? "";
+            string text = null;
+            if (v is ListView list)
+            {
+                var rows = list.Rows;
+                sb.AppendLine(indent + "list " + label + " (" + rows.Count + " rows)");
+                for (int r = 0; r < rows.Count; r++)
+                    sb.AppendLine(indent + "  row " + r + ": " + string.Join(" | ", Walk(rows[r]).OfType<TextView>().Select(t => t is CompoundButton c ? (c.Checked ? "[x] " : "[ ] ") + c.Text : t.Text).Where(s => !string.IsNullOrWhiteSpace(s))));
+                return;
+            }
+            if (v is WebView web)
+            {
+                string html = web.Html ?? "";
+                foreach (Match m in Regex.Matches(html, "href\\s*=\\s*[\"']([^\"']*)[\"']", RegexOptions.IgnoreCase))
+                    links.Add(m.Groups[1].Value);
+                string plain = System.Net.WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(html, "<(br|/p|/div|/h\\d|/li)[^>]*>", "\n", RegexOptions.IgnoreCase), "<[^>]*>", ""));
+                sb.AppendLine(indent + "web " + label + (web.Html == null ? " " + web.Url : ""));
+                foreach (var l in plain.Split('\n').Select(s => s.Trim()).Where(s => s.Length > 0))
+                    sb.AppendLine(indent + "  " + l);
+                for (int i = 0; i < links.Count; i++)
+                    sb.AppendLine(indent + "  link " + i + ": " + links[i]);
+                return;
+            }
+            if (v is CompoundButton cb)
+                text = (cb.Checked ? "[x] " : "[ ] ") + cb.Text;
+            else if (v is EditText e)
+                text = "edit \"" + e.Text + "\"" + (string.IsNullOrEmpty(e.Hint) ? "" : " (" + e.Hint + ")");
+            else if (v is Button b)
+                text = "button \"" + b.Text + "\"";
+            else if (v is TextView t)
+                text = string.IsNullOrWhiteSpace(t.Text) ? null : "\"" + t.Text + "\"";
+            else if (v is ImageView && v.Clickable)
+                text = "image button" + (string.IsNullOrEmpty(v.ContentDescription) ? "" : " \"" + v.ContentDescription + "\"");
+            else if (v is ViewGroup || !v.Clickable)
+                text = null;
+            else
+                text = "tappable";
+            if (text == null && !(v.Clickable && id != null))
+                return;
+            int n = numbered.Count;
+            numbered[n] = v;
+            sb.AppendLine(indent + "#" + n + " " + (label.Length > 0 ? label + ": " : "") + (text ?? "tappable"));
+        }
+    }
+}
