@@ -118,10 +118,13 @@ namespace belreria
             var progress = ProgressDialog.Show(act, "Downloading", "Please Wait...", true);
             ThreadPool.QueueUserWorkItem(o =>
             {
-                bool ok = Fetch(dbPath);
+                // Fetched beside the database and moved into place on the UI thread, where home looks for it.
+                bool ok = Fetch(dbPath + ".new");
                 act.RunOnUiThread(() =>
                 {
                     progress.Dismiss();
+                    if (ok)
+                        File.Move(dbPath + ".new", dbPath, true);
                     if (!ok)
                     {
                         AlertDialog.Builder builder = new AlertDialog.Builder(act);
@@ -197,8 +200,7 @@ namespace belreria
             }
             if (data == null || data.Length < 16 || Encoding.ASCII.GetString(data, 0, 15) != "SQLite format 3")
                 return false;
-            File.WriteAllBytes(path + ".part", data);
-            File.Move(path + ".part", path, true);
+            File.WriteAllBytes(path, data);
             return true;
         }
 

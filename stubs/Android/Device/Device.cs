@@ -20,7 +20,7 @@ namespace Android.App
         static Dictionary<int, View> numbered = new Dictionary<int, View>();
         static List<string> links = new List<string>();
 
-        public const string Help = "commands: tap T | type T text | check T | row [T] N | press positive|negative|neutral|TEXT | item N|TEXT | menu [ITEM] | link N|URL | back | result file PATH | result text TEXT | result cancel | push TEXT | notification N | net on|off | wait MS | show | quit   (T: an id name, a view's text, or #N from the screen)";
+        public const string Help = "commands: tap T | type T text | check T | row [LIST] N|TEXT | press positive|negative|neutral|TEXT | item N|TEXT | menu [ITEM] | link N|URL | back | result file PATH | result text TEXT | result cancel | push TEXT | notification N | net on|off | wait MS | show | quit   (T: an id name, a view's text, or #N from the screen)";
 
         public static void Run(Application app, Type launcher, TextReader input, TextWriter writer)
         {
@@ -44,7 +44,7 @@ namespace Android.App
                 }
                 catch (Exception e)
                 {
-                    output.WriteLine("! " + e.GetType().Name + ": " + e.Message);
+                    output.WriteLine("! " + e.GetType().Name + ": " + e.Message + (Environment.GetEnvironmentVariable("DEVICE_TRACE") != null ? e.StackTrace : ""));
                 }
                 Settle();
                 Print();
@@ -59,7 +59,18 @@ namespace Android.App
             int quiet = 0;
             while (!DeviceHost.Killed && DateTime.UtcNow < end && quiet < 8)
             {
-                int ran = DeviceHost.RunPending();
+                int ran;
+                try
+                {
+                    ran = DeviceHost.RunPending();
+                }
+                catch (Exception e)
+                {
+                    // An uncaught exception on the UI thread ends the app, as on Android.
+                    output.WriteLine("! the app stopped: " + e);
+                    DeviceHost.Kill();
+                    return;
+                }
                 bool busy = Open().Any(d => d is ProgressDialog);
                 quiet = ran > 0 || busy ? 0 : quiet + 1;
                 System.Threading.Thread.Sleep(25);
@@ -87,9 +98,12 @@ namespace Android.App
                     }
                 case "row":
                     {
-                        var parts = rest.Split(' ');
-                        var list = parts.Length > 1 ? (ListView)Find(parts[0]) : Views().OfType<ListView>().First();
-                        int n = int.Parse(parts[parts.Length - 1]);
+                        var lists = Views().OfType<ListView>().ToList();
+                        var list = lists.FirstOrDefault(l => rest.StartsWith(IdName(l) + " ")) ?? lists.First();
+                        string which = rest.StartsWith(IdName(list) + " ") ? rest.Substring(IdName(list).Length + 1) : rest;
+                        int n;
+                        if (!int.TryParse(which, out n))
+                            n = list.Rows.ToList().FindIndex(r => Walk(r).OfType<TextView>().Any(t => string.Equals(t.Text, which, StringComparison.OrdinalIgnoreCase)));
                         list.PerformItemClick(null, n, list.Adapter.GetItemId(n));
                         return true;
                     }
@@ -221,7 +235,7 @@ namespace Android.App
             if (target.StartsWith("#") && int.TryParse(target.Substring(1), out n))
                 return numbered[n];
             var all = Views().ToList();
-            foreach (var list in all.OfType<ListView>())
+            foreach (var list in all.OfType<ListView>().ToList())
                 all.AddRange(list.Rows.SelectMany(Walk));
             return all.FirstOrDefault(v => v.Id > 0 && IdName(v) == target)
                 ?? all.FirstOrDefault(v => v is TextView t && string.Equals(t.Text, target, StringComparison.OrdinalIgnoreCase))
@@ -242,6 +256,8 @@ namespace Android.App
             links.Clear();
             if (DeviceHost.Killed)
                 sb.AppendLine("(the app has ended)");
+            else if (DeviceHost.Top == null)
+                sb.AppendLine("(no screen of the app is open)");
             var top = DeviceHost.Top;
             if (top != null && !DeviceHost.Killed)
             {
