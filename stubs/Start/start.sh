@@ -9,7 +9,7 @@ dotnet build "$root/stubs/Server/Server.csproj" -nologo -v q >&2
 dotnet "$root/stubs/Server/bin/Debug/net10.0/Server.dll" 0 --db "$data/server.db3" --cert-out "$data/server-ca.pem" > "$data/server.log" &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT
-until grep -q '^listening' "$data/server.log" 2>/dev/null; do sleep 0.2; done
+until grep -q "^listening" "$data/server.log" 2>/dev/null; do kill -0 $server || exit 1; sleep 0.2; done
 proxy="http://$(sed -n 's/^listening //p' "$data/server.log" | head -1)"
 http_proxy=$proxy https_proxy=$proxy SSL_CERT_FILE="$data/server-ca.pem" \
     dotnet "$root/stubs/Start/bin/Debug/net10.0/Start.dll" --data "$data/device"
