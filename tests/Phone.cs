@@ -3,6 +3,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Data.Sqlite;
 
 namespace belreria.Tests
@@ -17,11 +18,8 @@ namespace belreria.Tests
         public Phone()
         {
             Directory.CreateDirectory(Dir);
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "belreria.slnx")))
-                root = Path.GetDirectoryName(root);
             DataFile = Path.Combine(Dir, "agency3027.json");
-            File.Copy(Path.Combine(root, "stubs", "Server", "agency3027.json"), DataFile);
+            File.Copy(typeof(Phone).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "DataFile").Value, DataFile);
             server = Process.Start(Info("Server.dll", "0", "--db", StoreFile, "--data", DataFile, "--cert-out", Path.Combine(Dir, "ca.pem")));
             proxy = "http://" + server.StandardOutput.ReadLine().Substring("listening ".Length);
         }
