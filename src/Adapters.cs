@@ -1,4 +1,4 @@
-// The app's list adapters for industries, job categories (filter lists, a tick when shown) and a news category's stories.
+// The app's list adapters for industries and job categories (filter lists) and a news category's stories.
 using System.Collections.Generic;
 using Android.App;
 using Android.Graphics;
@@ -9,42 +9,14 @@ using Vici.CoolStorage;
 
 namespace belreria
 {
-    /// <summary>
-    /// Rows of the filter lists: title, "On"/"Off" and a tick for the shown ones, from JobTopListItem.
-    /// </summary>
-    static class FilterRow
-    {
-        public static View Get(Activity context, View convertView, ViewGroup parent, int position, string title, bool on)
-        {
-            RelativeLayout view = convertView as RelativeLayout ?? context.LayoutInflater.Inflate(Resource.Layout.JobTopListItem, parent, false) as RelativeLayout;
-            if (Vacancies.bTableViews)
-                view.SetBackgroundColor((position % 2) == 0 ? Vacancies.WindowColorA : Vacancies.WindowColor);
-            TextView tv = view.FindViewById(Resource.Id.jobtitle) as TextView;
-            TextView body = view.FindViewById(Resource.Id.TextView3) as TextView;
-            ImageView iv = view.FindViewById(Resource.Id.imageHeader) as ImageView;
-            ImageView iv2 = view.FindViewById(Resource.Id.ImageView1) as ImageView;
-            iv.SetImageResource(on ? Resource.Drawable.Tick : Resource.Drawable.transparent);
-            iv2.SetImageResource(Resource.Drawable.nextblue);
-            tv.SetText(title.Replace("&amp;", "&"), TextView.BufferType.Normal);
-            tv.SetTextColor(Vacancies.TitleColor);
-            tv.SetTypeface(null, TypefaceStyle.Bold);
-            body.SetText(on ? "On" : "Off", TextView.BufferType.Normal);
-            body.SetTextColor(Vacancies.HeadlineColor);
-            return view;
-        }
-    }
-
+    // Reached only through catfilterlist (Vacancies.bFilters): industrylist.
     public class IndustryListAdapter : BaseAdapter
     {
-        Activity context;
         public List<Industry> items;
-        int nMode;
 
         public IndustryListAdapter(Activity context, List<Industry> it, int mode)
         {
-            this.context = context;
             items = it;
-            nMode = mode;
         }
 
         public override int Count
@@ -64,7 +36,7 @@ namespace belreria
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
-            return FilterRow.Get(context, convertView, parent, position, items[position].Title, items[position].Visible);
+            return null;
         }
 
         public Industry GetItemAtPosition(int position)
@@ -73,17 +45,14 @@ namespace belreria
         }
     }
 
+    // Reached only through catfilterlist (Vacancies.bFilters): itemfilterlist.
     public class CategoryListAdapter : BaseAdapter
     {
-        Activity context;
-        public CSList<JobCat> items;
-        int nLHW;
+        CSList<JobCat> items;
 
         public CategoryListAdapter(Activity context, CSList<JobCat> it, int nLHW)
         {
-            this.context = context;
             items = it;
-            this.nLHW = nLHW;
         }
 
         public override int Count
@@ -103,7 +72,7 @@ namespace belreria
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
-            return FilterRow.Get(context, convertView, parent, position, items[position].Title, items[position].Visible);
+            return null;
         }
 
         public JobCat GetItemAtPosition(int position)
@@ -118,7 +87,7 @@ namespace belreria
     public class NewsItemListAdapter : BaseAdapter
     {
         Activity context;
-        public List<NewStory> items;
+        List<NewStory> items;
 
         public NewsItemListAdapter(Activity context, NewCat cat)
         {

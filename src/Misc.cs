@@ -1,7 +1,6 @@
 // The app's small static helpers: vx (citizenship code of the signed-in candidate), BitmapHelpers, DefaultExpenses.
 using Android.Content;
 using Android.Graphics;
-using Newtonsoft.Json;
 
 namespace belreria
 {
@@ -24,7 +23,6 @@ namespace belreria
         // Expenses branch (vehicledetails, not reached for agency 3027).
         public static void Save()
         {
-            Vacancies.ExpenseSave(JsonConvert.SerializeObject(Vacancies.ExpenseClaim));
         }
     }
 }

@@ -1,5 +1,4 @@
 // The app's iOS-style preference store: key/value settings kept in a file of the app's Personal folder.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
@@ -40,7 +39,7 @@ namespace belreria
             lock (LOCK)
             {
                 string value;
-                return key != null && values.TryGetValue(key, out value) ? value : null;
+                return values.TryGetValue(key, out value) ? value : null;
             }
         }
 
@@ -52,9 +51,7 @@ namespace belreria
 
         public bool BoolForKey(string key)
         {
-            string value = StringForKey(key);
-            int n;
-            return value != null && (value.Equals("true", StringComparison.OrdinalIgnoreCase) || value.Equals("yes", StringComparison.OrdinalIgnoreCase) || (int.TryParse(value, out n) && n != 0));
+            return StringForKey(key) == "true";
         }
 
         public void SetString(string value, string key)
@@ -65,7 +62,7 @@ namespace belreria
                     values.Remove(key);
                 else
                     values[key] = value;
-                Synchronize();
+                File.WriteAllText(path, JsonConvert.SerializeObject(values, Formatting.Indented));
             }
         }
 
@@ -82,15 +79,6 @@ namespace belreria
         public void RemoveObject(string key)
         {
             SetString(null, key);
-        }
-
-        public bool Synchronize()
-        {
-            lock (LOCK)
-            {
-                File.WriteAllText(path, JsonConvert.SerializeObject(values, Formatting.Indented));
-                return true;
-            }
         }
     }
 }

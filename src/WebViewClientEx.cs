@@ -8,8 +8,6 @@ namespace belreria
 {
     public class WebViewClientEx : WebViewClient
     {
-        bool done;
-
         public override void OnPageFinished(WebView view, string url)
         {
             base.OnPageFinished(view, url);
@@ -24,9 +22,6 @@ namespace belreria
             if (url == null || !url.StartsWith(Vacancies.strCallBack))
                 return false;
             view.StopLoading();
-            if (done)
-                return true;
-            done = true;
             if (Vacancies.progress != null)
                 Vacancies.progress.Hide();
             // The callback carries oauth_token and oauth_verifier (or oauth_problem when refused).

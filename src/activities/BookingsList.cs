@@ -1,6 +1,5 @@
 using System;
 using Android.App;
-using Android.Content;
 using Android.OS;
 using Android.Views;
 using MonoDroid.Dialog;
@@ -39,12 +38,7 @@ namespace belreria
 				section.Add(new StringElement("Start", ev.StartDateTime.ToShortDateString() + "  " + ev.StartDateTime.ToString("HH:mm")));
 				section.Add(new StringElement("End", ev.EndDateTime.ToShortDateString() + "  " + ev.EndDateTime.ToString("HH:mm")));
 				section.Add(new StringElement("Details", ev.Description));
-				if (!string.IsNullOrEmpty(ev.Location))
-				{
-					string where = ev.Location.Replace("\r", "").Replace("\n", ",");
-					section.Add(new StringElement(where, () =>
-						StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse("http://maps.google.com/?q=" + Uri.EscapeDataString(where))))));
-				}
+				section.Add(new StringElement("Location", ev.Location));
 				Root.Add(section);
 			}
 			base.OnCreate(bundle);

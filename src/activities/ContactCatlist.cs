@@ -48,15 +48,7 @@ namespace belreria
 
 		void listView_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
 		{
-			ContactCat cat = listAdapter.GetItemAtPosition(e.Position);
-			Vacancies.ContactCatID = cat.CatID;
-			// A category of one page opens that page directly.
-			if (cat.Contacts.CountFast == 1)
-			{
-				Vacancies.ContactID = cat.Contacts.FirstItem.ContactID;
-				StartActivity(typeof(ContactItem));
-				return;
-			}
+			Vacancies.ContactCatID = listAdapter.GetItemAtPosition(e.Position).CatID;
 			StartActivity(typeof(contactlist));
 		}
 	}

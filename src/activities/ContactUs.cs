@@ -4,7 +4,6 @@ using Android.Content;
 using Android.OS;
 using Android.Views;
 using MonoDroid.Dialog;
-using Newtonsoft.Json;
 
 namespace belreria
 {
@@ -57,14 +56,9 @@ namespace belreria
 			section.Add(message);
 			section.Add(new StringElement("Send", () =>
 			{
-				if (string.IsNullOrEmpty(name.Value) || string.IsNullOrEmpty(message.Value))
+				if (string.IsNullOrEmpty(message.Value))
 				{
-					showCustomDialog("Please enter your name and a message.", false);
-					return;
-				}
-				if (string.IsNullOrEmpty(email.Value) && string.IsNullOrEmpty(phone.Value))
-				{
-					showCustomDialog("Please enter an email address or a phone number.", false);
+					showCustomDialog("Please enter a message.", false);
 					return;
 				}
 				string body = strRegarding + "<br/>" + name.Value + "<br/>" + email.Value + "<br/>" + phone.Value + "<br/>" + message.Value.Replace("\n", "<br/>");
@@ -75,11 +69,8 @@ namespace belreria
 					RunOnUiThread(() =>
 					{
 						progress.Hide();
-						datamap.deviceresult result = string.IsNullOrEmpty(response) ? null : JsonConvert.DeserializeObject<datamap.deviceresult>(response);
-						if (result == null)
+						if (string.IsNullOrEmpty(response))
 							showCustomDialog("Message failed. Please try again.", false);
-						else if (result.errorCode != 0)
-							showCustomDialog(result.errorMessage, false);
 						else
 							showCustomDialog("Thank You. Your message has been sent. A member of our team will be in touch as soon as possible.", true);
 					});

@@ -1,5 +1,4 @@
 using Android.App;
-using Android.Content;
 using Android.OS;
 using Android.Views;
 using Android.Webkit;
@@ -50,27 +49,12 @@ namespace belreria
 			base.OnCreate(bundle);
 
 			webItem = FindViewById<WebView>(Resource.Id.webAbout);
-			webItem.SetWebViewClient(new LinkClient());
 			webItem.Settings.JavaScriptEnabled = true;
 			webItem.LoadDataWithBaseURL("file:///android_asset", "<font color='#" + Vacancies.TextColor.ToArgb().ToString("x").ToUpper().Substring(2) + "'><b>" + story.Title + "</b><br/>" + story.Date.ToString("dd MMM yyyy") + "<br/><br/>" + story.Body + "</font>", "text/html", "utf-8", "");
 			if (Vacancies.bWebImages)
 				webItem.SetBackgroundColor(Android.Graphics.Color.Transparent);
 			else
 				webItem.SetBackgroundColor(Vacancies.WindowColor);
-		}
-
-		/// <summary>
-		/// Links in a story open in the app the device chooses.
-		/// </summary>
-		class LinkClient : WebViewClient
-		{
-			public override bool ShouldOverrideUrlLoading(WebView view, string url)
-			{
-				if (url.StartsWith("file:///android_asset"))
-					return false;
-				view.Context.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(url)));
-				return true;
-			}
 		}
 	}
 }

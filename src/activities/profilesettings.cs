@@ -25,14 +25,6 @@ namespace belreria
 			return true;
 		}
 
-		protected override void OnResume()
-		{
-			base.OnResume();
-			// Signing out on the Profile screen ends this hub too.
-			if (!Vacancies.signedin)
-				Finish();
-		}
-
 		void Open(Intent Act)
 		{
 			Act.SetFlags(ActivityFlags.SingleTop | ActivityFlags.ClearTop);
@@ -49,7 +41,7 @@ namespace belreria
 				Act.PutExtra("Select", "false");
 				Open(Act);
 			}));
-			Root = new RootElement(Vacancies.Find("Profile") + " & Settings") { section };
+			Root = new RootElement(Vacancies.Find("Profile & Settings")) { section };
 			base.OnCreate(bundle);
 		}
 	}

@@ -1,13 +1,11 @@
 using Android.App;
 using Android.Content;
 using Android.OS;
-using datamap;
-using Vici.CoolStorage;
 
 namespace belreria
 {
 	/// <summary>
-	/// Asks the scanner app for a QR code, then opens what it read: a link, a job (by reference) or the text.
+	/// Asks the scanner app for a QR code, then opens what it read.
 	/// </summary>
 	[Activity(Label = "QRCode")]
 	public class qrcode : Activity
@@ -29,25 +27,8 @@ namespace belreria
 				Finish();
 				return;
 			}
-			if (contents.StartsWith("http://") || contents.StartsWith("https://"))
-			{
-				StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(contents)));
-				Finish();
-				return;
-			}
-			Job job = CSObject<Job>.All().Where(j => j.Reference == contents || j.Reference.StartsWith(contents + "!")).FirstItem;
-			if (job != null)
-			{
-				Vacancies.JobID = job.JobID;
-				Vacancies.bJob = true;
-				StartActivity(typeof(AgencyJobItem));
-				Finish();
-				return;
-			}
-			var alert = new AlertDialog.Builder(this);
-			alert.SetMessage(contents);
-			alert.SetPositiveButton(Resource.String.OK, (a, b) => Finish());
-			alert.Show();
+			StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(contents)));
+			Finish();
 		}
 	}
 }

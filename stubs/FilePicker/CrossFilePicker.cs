@@ -50,10 +50,5 @@ namespace Plugin.FilePicker.Abstractions
         {
             get { return File.ReadAllBytes(FilePath); }
         }
-
-        public Stream GetStream()
-        {
-            return File.OpenRead(FilePath);
-        }
     }
 }

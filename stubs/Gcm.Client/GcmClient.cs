@@ -1,5 +1,4 @@
 // Stand-in for the Gcm.Client component: the broadcast receiver that hands GCM intents to the app's GcmServiceBase service.
-using System;
 using Android.App;
 using Android.Content;
 
@@ -73,14 +72,6 @@ namespace Gcm.Client
     {
         const string Prefs = "com.google.android.gcm";
 
-        public static void CheckDevice(Context context)
-        {
-        }
-
-        public static void CheckManifest(Context context)
-        {
-        }
-
         public static void Register(Context context, params string[] senderIds)
         {
             var editor = context.GetSharedPreferences(Prefs, FileCreationMode.Private).Edit();
@@ -91,11 +82,6 @@ namespace Gcm.Client
         public static string GetRegistrationId(Context context)
         {
             return context.GetSharedPreferences(Prefs, FileCreationMode.Private).GetString("regId", "");
-        }
-
-        public static bool IsRegistered(Context context)
-        {
-            return !string.IsNullOrEmpty(GetRegistrationId(context));
         }
 
         internal static void SetRegistrationId(Context context, string id)

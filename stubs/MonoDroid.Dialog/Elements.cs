@@ -83,7 +83,6 @@ namespace MonoDroid.Dialog
         }
 
         public bool Hidden { get; set; }
-        public int Count { get { return Elements.Count; } }
 
         public Element this[int idx]
         {
@@ -144,7 +143,6 @@ namespace MonoDroid.Dialog
         }
 
         public Context Context { get; set; }
-        public int Count { get { return Sections.Count; } }
 
         public Section this[int idx]
         {

@@ -85,8 +85,7 @@ namespace Server
         {
             var agency = c.Q("Agency");
             var request = (c.Q("Request") ?? "").ToLowerInvariant();
-            // The app sends Agency=<agency_guid> for Unregister, which it never sets: an empty value means this server's agency.
-            if (!content.IsAgency(agency) && !(request == "unregister" && string.IsNullOrEmpty(agency)))
+            if (!content.IsAgency(agency))
                 return Status(1, "Unknown agency.");
             switch (request)
             {

@@ -1,7 +1,5 @@
 // The app's own MonoDroid.Dialog elements that the first commit uses but does not hold.
 using System;
-using System.IO;
-using Android.App;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
@@ -59,10 +57,7 @@ namespace MonoDroid.Dialog
         }
     }
 
-    /// <summary>
-    /// Caption and chosen value; a tap offers Items in a list dialog and runs ValueSelected after
-    /// a choice.
-    /// </summary>
+    // Reached only by CallBackInfo (home layouts 3 and 33) and ExtraGeneral (agency 3108 and Vacancies.bExtra).
     public class PickerElement : StringElement
     {
         public Action ValueSelected;
@@ -70,82 +65,39 @@ namespace MonoDroid.Dialog
         public PickerElement(string caption, string value, string[] items, bool b)
             : base(caption, value)
         {
-            Items = items;
-            Click = Pick;
         }
 
         public string[] Items { get; set; }
-
-        private void Pick()
-        {
-            var items = Items ?? new string[0];
-            var alert = new AlertDialog.Builder(GetContext());
-            alert.SetTitle(Caption);
-            alert.SetItems(items, (s, e) =>
-            {
-                Value = items[e.Which];
-                if (ValueSelected != null)
-                    ValueSelected();
-                var activity = GetContext() as DialogActivity;
-                if (activity != null)
-                    activity.ReloadData();
-            });
-            alert.Show();
-        }
     }
 
-    /// <summary>
-    /// Industry row: title with its entry counts as value; a tap runs the given action.
-    /// </summary>
+    // Reached only by IndustrySelection, which home layouts 1, 3 and 33 open.
     public class SelectionElement : StringElement
     {
         public SelectionElement(string caption, string value, Action tapped, int industryId)
             : base(caption, value)
         {
-            Click = tapped;
-            IndustryID = industryId;
         }
 
         public int IndustryID { get; set; }
     }
 
-    /// <summary>
-    /// Brochure row: shows the title; Value holds the contact body read by the tap action.
-    /// </summary>
+    // Reached only by Brochures (agency 3098, menu Select).
     public class BrochureElement : Element
     {
         public BrochureElement(string caption, string value, Action tapped)
             : base(caption)
         {
-            Value = value;
-            Click = tapped;
         }
 
         public string Value { get; set; }
     }
 
-    /// <summary>
-    /// One uploaded document by name; a tap opens the local copy when there is one.
-    /// </summary>
+    // Reached only by MyDocuments, which home layouts 1, 3, 12 and 33 and the menu of agencies 3023/3061/3079 open.
     public class MyDocumentElement : StringElement
     {
-        private readonly string path;
-        private readonly Context ctx;
-
         public MyDocumentElement(int size, string name, int id, string path, Context ctx)
             : base(name)
         {
-            this.path = path;
-            this.ctx = ctx;
-            Click = Open;
-        }
-
-        private void Open()
-        {
-            if (!File.Exists(path))
-                return;
-            var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse("file://" + path));
-            ctx.StartActivity(intent);
         }
     }
 }

@@ -14,7 +14,6 @@ namespace Android.App
     public enum Result
     {
         Canceled = 0,
-        FirstUser = 1,
         Ok = -1
     }
 
@@ -35,11 +34,6 @@ namespace Android.App
 
         public Activity()
             : base(null)
-        {
-        }
-
-        protected Activity(IntPtr javaReference, JniHandleOwnership transfer)
-            : base(javaReference, transfer)
         {
         }
 
@@ -71,16 +65,6 @@ namespace Android.App
         {
             get { return title ?? (title = DeviceHost.Label(GetType().GetCustomAttribute<ActivityAttribute>()?.Label) ?? DeviceHost.AppLabel); }
             set { title = value; }
-        }
-
-        public bool IsFinishing
-        {
-            get { return finishing; }
-        }
-
-        public bool IsDestroyed
-        {
-            get { return state == State.Destroyed; }
         }
 
         public bool RequestWindowFeature(WindowFeatures featureId)
@@ -127,16 +111,6 @@ namespace Android.App
             DeviceHost.StartActivity(intent, this, requestCode);
         }
 
-        public void StartActivityForResult(Type activityType, int requestCode)
-        {
-            StartActivityForResult(new Intent(this, activityType), requestCode);
-        }
-
-        public void SetResult(Result resultCode)
-        {
-            SetResult(resultCode, null);
-        }
-
         public void SetResult(Result resultCode, Intent data)
         {
             this.resultCode = resultCode;
@@ -158,11 +132,6 @@ namespace Android.App
             DeviceHost.RequestPermissions(this, permissions, requestCode);
         }
 
-        public virtual void InvalidateOptionsMenu()
-        {
-            DeviceHost.MenuInvalidated = true;
-        }
-
         public void ShowDialog(int id)
         {
             ShowDialog(id, null);
@@ -181,24 +150,6 @@ namespace Android.App
             OnPrepareDialog(id, dialog, args);
             dialog.Show();
             return true;
-        }
-
-        public void DismissDialog(int id)
-        {
-            Dialog dialog;
-            if (!managedDialogs.TryGetValue(id, out dialog))
-                throw new Java.Lang.RuntimeException("no dialog with id " + id + " was ever shown via Activity#showDialog");
-            dialog.Dismiss();
-        }
-
-        public void RemoveDialog(int id)
-        {
-            Dialog dialog;
-            if (managedDialogs.TryGetValue(id, out dialog))
-            {
-                dialog.Dismiss();
-                managedDialogs.Remove(id);
-            }
         }
 
         internal void CloseManagedDialogs()
@@ -373,11 +324,6 @@ namespace Android.App
         {
             get { return ListView.Adapter; }
             set { ListView.Adapter = value; }
-        }
-
-        public void SetListAdapter(Android.Widget.IListAdapter adapter)
-        {
-            ListAdapter = adapter;
         }
 
         protected virtual void OnListItemClick(Android.Widget.ListView l, View v, int position, long id)

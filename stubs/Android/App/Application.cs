@@ -42,25 +42,17 @@ namespace Android.App
         public virtual void OnCreate()
         {
         }
-
-        public virtual void OnTerminate()
-        {
-        }
     }
 
     public enum StartCommandResult
     {
-        StickyCompatibility = 0,
         Sticky = 1,
-        NotSticky = 2,
-        RedeliverIntent = 3
+        NotSticky = 2
     }
 
     [Flags]
     public enum StartCommandFlags
     {
-        Redelivery = 1,
-        Retry = 2
     }
 
     public abstract class Service : ContextWrapper
@@ -68,11 +60,6 @@ namespace Android.App
         protected Service()
             : base(null)
         {
-        }
-
-        public Application Application
-        {
-            get { return DeviceHost.App; }
         }
 
         public virtual void OnCreate()
@@ -83,8 +70,6 @@ namespace Android.App
         {
             return StartCommandResult.Sticky;
         }
-
-        public abstract IBinder OnBind(Intent intent);
 
         public virtual void OnDestroy()
         {
@@ -102,10 +87,6 @@ namespace Android.App
         bool running;
 
         protected IntentService()
-        {
-        }
-
-        protected IntentService(string name)
         {
         }
 
@@ -149,11 +130,6 @@ namespace Android.App
             Looper.MainLooper.Enqueue(() => { lock (work) if (!running) StopSelf(); }, 0);
         }
 
-        public override IBinder OnBind(Intent intent)
-        {
-            return null;
-        }
-
         protected abstract void OnHandleIntent(Intent intent);
     }
 
@@ -161,15 +137,10 @@ namespace Android.App
     public sealed class ActivityAttribute : Attribute
     {
         public string Label { get; set; }
-        public string Icon { get; set; }
-        public string Theme { get; set; }
-        public string Name { get; set; }
         public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
-        public bool Exported { get; set; }
         public LaunchMode LaunchMode { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
-        public ConfigChanges ConfigurationChanges { get; set; }
         public SoftInput WindowSoftInputMode { get; set; }
     }
 
@@ -177,20 +148,10 @@ namespace Android.App
     public sealed class ApplicationAttribute : Attribute
     {
         public string Label { get; set; }
-        public string Icon { get; set; }
-        public string Theme { get; set; }
-        public string Name { get; set; }
-        public bool AllowBackup { get; set; }
-        public bool Debuggable { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
     public sealed class ServiceAttribute : Attribute
     {
-        public string Name { get; set; }
-        public string Label { get; set; }
-        public bool Enabled { get; set; }
-        public bool Exported { get; set; }
-        public string Permission { get; set; }
     }
 }

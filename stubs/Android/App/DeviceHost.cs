@@ -67,7 +67,6 @@ namespace Android.App
         public static SentIntent PendingResult { get; private set; }
         public static object Popup { get; private set; }
         public static bool Killed { get; private set; }
-        public static bool MenuInvalidated { get; set; }
 
         public static string PackageName
         {
@@ -93,11 +92,6 @@ namespace Android.App
         public static IReadOnlyList<Dialog> Dialogs
         {
             get { lock (dialogs) return dialogs.ToArray(); }
-        }
-
-        public static int PendingCount
-        {
-            get { return Looper.MainLooper.Count; }
         }
 
         public static bool IsUiThread
@@ -180,17 +174,6 @@ namespace Android.App
             Popup = popup;
         }
 
-        public static Android.Net.Uri AddMedia(string path)
-        {
-            string ext = Path.GetExtension(path).ToLowerInvariant();
-            string kind = ext == ".mp4" || ext == ".3gp" || ext == ".webm" || ext == ".mkv" ? "video" : ext == ".mp3" || ext == ".m4a" || ext == ".ogg" || ext == ".wav" ? "audio" : "images";
-            lock (media)
-            {
-                media.Add(Path.GetFullPath(path));
-                return Android.Net.Uri.Parse("content://media/external/" + kind + "/media/" + media.Count);
-            }
-        }
-
         internal static string MediaPath(long id)
         {
             lock (media) return id >= 1 && id <= media.Count ? media[(int)id - 1] : null;
@@ -261,11 +244,6 @@ namespace Android.App
                 else
                     Notifications.Add(posted);
             }
-        }
-
-        internal static void CancelNotification(int? id)
-        {
-            lock (Notifications) Notifications.RemoveAll(n => id == null || n.Id == id);
         }
 
         internal static void Kill()

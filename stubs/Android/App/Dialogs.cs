@@ -59,18 +59,9 @@ namespace Android.App
             Cancelable = flag;
         }
 
-        public void SetCanceledOnTouchOutside(bool cancel)
-        {
-        }
-
         public virtual void SetTitle(string title)
         {
             Title = title;
-        }
-
-        public void SetTitle(int titleId)
-        {
-            SetTitle(Context.GetString(titleId));
         }
     }
 
@@ -140,11 +131,6 @@ namespace Android.App
                 this.context = context;
             }
 
-            public Context Context
-            {
-                get { return context; }
-            }
-
             Builder Add(Action<AlertDialog> step)
             {
                 steps.Add(step);
@@ -152,12 +138,9 @@ namespace Android.App
             }
 
             public Builder SetTitle(string title) { return Add(d => d.SetTitle(title)); }
-            public Builder SetTitle(int titleId) { return SetTitle(context.GetString(titleId)); }
             public Builder SetMessage(string message) { return Add(d => d.SetMessage(message)); }
             public Builder SetMessage(int messageId) { return SetMessage(context.GetString(messageId)); }
-            public Builder SetIcon(int iconId) { return this; }
             public Builder SetView(View view) { return Add(d => d.SetView(view)); }
-            public Builder SetCancelable(bool cancelable) { return Add(d => d.SetCancelable(cancelable)); }
             public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { return Add(d => d.SetItems(items, handler)); }
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { return Add(d => d.SetButton((int)DialogButtonType.Positive, text, handler)); }
             public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) { return SetPositiveButton(context.GetString(textId), handler); }

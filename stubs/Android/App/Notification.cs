@@ -7,7 +7,6 @@ namespace Android.App
     [Flags]
     public enum NotificationDefaults
     {
-        All = -1,
         Sound = 1,
         Vibrate = 2,
         Lights = 4
@@ -16,24 +15,12 @@ namespace Android.App
     [Flags]
     public enum NotificationFlags
     {
-        ShowLights = 1,
-        OngoingEvent = 2,
-        Insistent = 4,
-        OnlyAlertOnce = 8,
-        AutoCancel = 16,
-        NoClear = 32,
-        ForegroundService = 64
+        AutoCancel = 16
     }
 
     [Flags]
     public enum PendingIntentFlags
     {
-        Mutable = 0x02000000,
-        Immutable = 0x04000000,
-        UpdateCurrent = 0x08000000,
-        CancelCurrent = 0x10000000,
-        NoCreate = 0x20000000,
-        OneShot = 0x40000000
     }
 
     public sealed class PendingIntent : Java.Lang.Object
@@ -142,7 +129,6 @@ namespace Android.App
 
             public Builder SetContentIntent(PendingIntent intent) { notification.ContentIntent = intent; return this; }
             public Builder SetContentTitle(string title) { notification.ContentTitle = title; return this; }
-            public Builder SetContentText(string text) { notification.ContentText = text; return this; }
             public Builder SetDefaults(NotificationDefaults defaults) { notification.Defaults = defaults; return this; }
             public Builder SetSmallIcon(int icon) { notification.Icon = icon; return this; }
             public Builder SetTicker(string tickerText) { notification.TickerText = tickerText; return this; }
@@ -176,16 +162,6 @@ namespace Android.App
         public void Notify(int id, Notification notification)
         {
             DeviceHost.Notify(id, notification);
-        }
-
-        public void Cancel(int id)
-        {
-            DeviceHost.CancelNotification(id);
-        }
-
-        public void CancelAll()
-        {
-            DeviceHost.CancelNotification(null);
         }
     }
 }

@@ -38,20 +38,6 @@ namespace Android.Content
             }
             return cursor;
         }
-
-        public Stream OpenInputStream(Android.Net.Uri uri)
-        {
-            string path = uri.Scheme == "file" ? uri.Path : null;
-            if (uri.Scheme == "content" && uri.Authority == "media")
-            {
-                long id;
-                if (long.TryParse(uri.LastPathSegment, out id))
-                    path = DeviceHost.MediaPath(id);
-            }
-            if (path == null)
-                throw new FileNotFoundException("No content provider: " + uri);
-            return File.OpenRead(path);
-        }
     }
 
     public class ContentUris : Java.Lang.Object
@@ -60,12 +46,6 @@ namespace Android.Content
         {
             string s = contentUri.ToString();
             return Android.Net.Uri.Parse(s.TrimEnd('/') + "/" + id);
-        }
-
-        public static long ParseId(Android.Net.Uri contentUri)
-        {
-            long id;
-            return long.TryParse(contentUri.LastPathSegment, out id) ? id : -1;
         }
     }
 }

@@ -165,20 +165,12 @@ namespace Android.Content
     public enum FileCreationMode
     {
         Private = 0,
-        WorldReadable = 1,
-        WorldWriteable = 2,
-        MultiProcess = 4,
         Append = 32
     }
 
     public class ActivityNotFoundException : Java.Lang.RuntimeException
     {
         public ActivityNotFoundException()
-        {
-        }
-
-        public ActivityNotFoundException(string message)
-            : base(message)
         {
         }
     }

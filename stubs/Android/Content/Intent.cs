@@ -9,22 +9,9 @@ namespace Android.Content
     [Flags]
     public enum ActivityFlags
     {
-        GrantReadUriPermission = 0x00000001,
-        GrantWriteUriPermission = 0x00000002,
-        TaskOnHome = 0x00004000,
         ClearTask = 0x00008000,
-        NoAnimation = 0x00010000,
         ReorderToFront = 0x00020000,
-        NoUserAction = 0x00040000,
-        ClearWhenTaskReset = 0x00080000,
-        LaunchedFromHistory = 0x00100000,
-        ResetTaskIfNeeded = 0x00200000,
-        BroughtToFront = 0x00400000,
-        ExcludeFromRecents = 0x00800000,
-        PreviousIsTop = 0x01000000,
-        ForwardResult = 0x02000000,
         ClearTop = 0x04000000,
-        MultipleTask = 0x08000000,
         NewTask = 0x10000000,
         SingleTop = 0x20000000,
         NoHistory = 0x40000000
@@ -46,7 +33,6 @@ namespace Android.Content
 
         public string PackageName { get; private set; }
         public string ClassName { get; private set; }
-        public string ShortClassName { get { return Type != null ? Type.Name : ClassName; } }
         internal Type Type { get; private set; }
 
         public override string ToString()
@@ -60,21 +46,14 @@ namespace Android.Content
         public const string ActionMain = "android.intent.action.MAIN";
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionCall = "android.intent.action.CALL";
-        public const string ActionDial = "android.intent.action.DIAL";
         public const string ActionSend = "android.intent.action.SEND";
-        public const string ActionSendto = "android.intent.action.SENDTO";
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
-        public const string ActionPick = "android.intent.action.PICK";
         public const string ActionChooser = "android.intent.action.CHOOSER";
         public const string ActionMediaScannerScanFile = "android.intent.action.MEDIA_SCANNER_SCAN_FILE";
-        public const string ActionBootCompleted = "android.intent.action.BOOT_COMPLETED";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
-        public const string CategoryDefault = "android.intent.category.DEFAULT";
-        public const string CategoryOpenable = "android.intent.category.OPENABLE";
         public const string ExtraEmail = "android.intent.extra.EMAIL";
         public const string ExtraSubject = "android.intent.extra.SUBJECT";
         public const string ExtraText = "android.intent.extra.TEXT";
-        public const string ExtraStream = "android.intent.extra.STREAM";
         public const string ExtraIntent = "android.intent.extra.INTENT";
         public const string ExtraTitle = "android.intent.extra.TITLE";
 
@@ -119,11 +98,6 @@ namespace Android.Content
         public ComponentName Component { get; set; }
         public ActivityFlags Flags { get; set; }
 
-        public ICollection<string> Categories
-        {
-            get { return categories.Count == 0 ? null : categories; }
-        }
-
         public Bundle Extras
         {
             get { return extras == null ? null : new Bundle(extras); }
@@ -163,22 +137,9 @@ namespace Android.Content
             return this;
         }
 
-        public Intent SetDataAndType(Android.Net.Uri data, string type)
-        {
-            Data = data;
-            Type = type;
-            return this;
-        }
-
         public Intent SetClass(Context packageContext, Type type)
         {
             Component = new ComponentName(packageContext, type);
-            return this;
-        }
-
-        public Intent SetComponent(ComponentName component)
-        {
-            Component = component;
             return this;
         }
 
@@ -211,64 +172,12 @@ namespace Android.Content
         public Intent PutExtra(string name, string value) { return Put(name, value); }
         public Intent PutExtra(string name, string[] value) { return Put(name, value); }
         public Intent PutExtra(string name, int value) { return Put(name, value); }
-        public Intent PutExtra(string name, long value) { return Put(name, value); }
-        public Intent PutExtra(string name, bool value) { return Put(name, value); }
-        public Intent PutExtra(string name, double value) { return Put(name, value); }
         public Intent PutExtra(string name, Java.Lang.ICharSequence value) { return Put(name, value); }
         public Intent PutExtra(string name, IParcelable value) { return Put(name, value); }
-        public Intent PutExtra(string name, Bundle value) { return Put(name, value); }
-
-        public Intent PutExtras(Bundle extras)
-        {
-            if (this.extras == null)
-                this.extras = new Bundle();
-            this.extras.PutAll(extras);
-            return this;
-        }
-
-        public bool HasExtra(string name)
-        {
-            return extras != null && extras.ContainsKey(name);
-        }
 
         public string GetStringExtra(string name)
         {
             return extras == null ? null : extras.GetString(name);
-        }
-
-        public string[] GetStringArrayExtra(string name)
-        {
-            return extras == null ? null : extras.GetStringArray(name);
-        }
-
-        public int GetIntExtra(string name, int defaultValue)
-        {
-            return extras == null ? defaultValue : extras.GetInt(name, defaultValue);
-        }
-
-        public long GetLongExtra(string name, long defaultValue)
-        {
-            return extras == null ? defaultValue : extras.GetLong(name, defaultValue);
-        }
-
-        public bool GetBooleanExtra(string name, bool defaultValue)
-        {
-            return extras == null ? defaultValue : extras.GetBoolean(name, defaultValue);
-        }
-
-        public Java.Lang.ICharSequence GetCharSequenceExtra(string name)
-        {
-            return extras == null ? null : extras.GetCharSequence(name);
-        }
-
-        public Java.Lang.Object GetParcelableExtra(string name)
-        {
-            return extras == null ? null : extras.GetParcelable(name);
-        }
-
-        public Bundle GetBundleExtra(string name)
-        {
-            return extras == null ? null : extras.GetBundle(name);
         }
 
         public override string ToString()

@@ -12,10 +12,6 @@ namespace Android.Content
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
     public sealed class BroadcastReceiverAttribute : Attribute
     {
-        public bool Enabled { get; set; }
-        public bool Exported { get; set; }
-        public string Label { get; set; }
-        public string Name { get; set; }
         public string Permission { get; set; }
     }
 
@@ -29,17 +25,10 @@ namespace Android.Content
 
         public string[] Actions { get; private set; }
         public string[] Categories { get; set; }
-        public string DataScheme { get; set; }
-        public string DataHost { get; set; }
-        public string DataMimeType { get; set; }
-        public string Label { get; set; }
-        public int Priority { get; set; }
     }
 
     public interface IDialogInterface : IJavaObject
     {
-        void Cancel();
-        void Dismiss();
     }
 
     public enum DialogButtonType

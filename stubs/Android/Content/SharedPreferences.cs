@@ -10,25 +10,13 @@ namespace Android.Content
 {
     public interface ISharedPreferences : IJavaObject
     {
-        IDictionary<string, object> All { get; }
-        bool Contains(string key);
         ISharedPreferencesEditor Edit();
-        bool GetBoolean(string key, bool defValue);
-        float GetFloat(string key, float defValue);
-        int GetInt(string key, int defValue);
-        long GetLong(string key, long defValue);
         string GetString(string key, string defValue);
     }
 
     public interface ISharedPreferencesEditor : IJavaObject
     {
-        void Apply();
-        ISharedPreferencesEditor Clear();
         bool Commit();
-        ISharedPreferencesEditor PutBoolean(string key, bool value);
-        ISharedPreferencesEditor PutFloat(string key, float value);
-        ISharedPreferencesEditor PutInt(string key, int value);
-        ISharedPreferencesEditor PutLong(string key, long value);
         ISharedPreferencesEditor PutString(string key, string value);
         ISharedPreferencesEditor Remove(string key);
     }
@@ -78,26 +66,11 @@ namespace Android.Content
                 open.Clear();
         }
 
-        public IDictionary<string, object> All
-        {
-            get { lock (map) return new Dictionary<string, object>(map); }
-        }
-
-        public bool Contains(string key)
-        {
-            lock (map) return map.ContainsKey(key);
-        }
-
         T Read<T>(string key, T defValue)
         {
             object value;
             lock (map) return map.TryGetValue(key, out value) && value is T t ? t : defValue;
         }
-
-        public bool GetBoolean(string key, bool defValue) { return Read(key, defValue); }
-        public float GetFloat(string key, float defValue) { return Read(key, defValue); }
-        public int GetInt(string key, int defValue) { return Read(key, defValue); }
-        public long GetLong(string key, long defValue) { return Read(key, defValue); }
         public string GetString(string key, string defValue) { return Read(key, defValue); }
 
         public ISharedPreferencesEditor Edit()
@@ -141,19 +114,8 @@ namespace Android.Content
                 lock (changes) changes[key] = value ?? removed;
                 return this;
             }
-
-            public ISharedPreferencesEditor PutBoolean(string key, bool value) { return Put(key, value); }
-            public ISharedPreferencesEditor PutFloat(string key, float value) { return Put(key, value); }
-            public ISharedPreferencesEditor PutInt(string key, int value) { return Put(key, value); }
-            public ISharedPreferencesEditor PutLong(string key, long value) { return Put(key, value); }
             public ISharedPreferencesEditor PutString(string key, string value) { return Put(key, value); }
             public ISharedPreferencesEditor Remove(string key) { return Put(key, removed); }
-
-            public ISharedPreferencesEditor Clear()
-            {
-                clear = true;
-                return this;
-            }
 
             public bool Commit()
             {
@@ -176,11 +138,6 @@ namespace Android.Content
                     prefs.Write();
                 }
                 return true;
-            }
-
-            public void Apply()
-            {
-                Commit();
             }
         }
     }

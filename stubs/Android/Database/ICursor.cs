@@ -8,17 +8,10 @@ namespace Android.Database
     public interface ICursor : IJavaObject
     {
         int Count { get; }
-        int Position { get; }
-        bool IsClosed { get; }
-        string[] GetColumnNames();
         int GetColumnIndex(string columnName);
         int GetColumnIndexOrThrow(string columnName);
         string GetString(int columnIndex);
-        int GetInt(int columnIndex);
-        long GetLong(int columnIndex);
         bool MoveToFirst();
-        bool MoveToNext();
-        bool MoveToPosition(int position);
         void Close();
     }
 
@@ -39,13 +32,7 @@ namespace Android.Database
         }
 
         public int Count { get { return rows.Count; } }
-        public int Position { get { return position; } }
         public bool IsClosed { get; private set; }
-
-        public string[] GetColumnNames()
-        {
-            return columns;
-        }
 
         public int GetColumnIndex(string columnName)
         {
@@ -68,8 +55,6 @@ namespace Android.Database
         }
 
         public string GetString(int columnIndex) { return Value(columnIndex)?.ToString(); }
-        public int GetInt(int columnIndex) { return Convert.ToInt32(Value(columnIndex)); }
-        public long GetLong(int columnIndex) { return Convert.ToInt64(Value(columnIndex)); }
 
         public bool MoveToPosition(int position)
         {
@@ -78,7 +63,6 @@ namespace Android.Database
         }
 
         public bool MoveToFirst() { return MoveToPosition(0); }
-        public bool MoveToNext() { return MoveToPosition(position + 1); }
 
         public void Close()
         {

@@ -323,7 +323,11 @@ namespace Android.App
                 var rows = list.Rows;
                 sb.AppendLine(indent + "list " + label + " (" + rows.Count + " rows)");
                 for (int r = 0; r < rows.Count; r++)
-                    sb.AppendLine(indent + "  row " + r + ": " + string.Join(" | ", Walk(rows[r]).OfType<TextView>().Select(t => t is CompoundButton c ? (c.Checked ? "[x] " : "[ ] ") + c.Text : t.Text).Where(s => !string.IsNullOrWhiteSpace(s))));
+                {
+                    sb.AppendLine(indent + "  row " + r + ": " + string.Join(" | ", Walk(rows[r]).OfType<TextView>().Where(t => !(t is EditText)).Select(t => t is CompoundButton c ? (c.Checked ? "[x] " : "[ ] ") + c.Text : t.Text).Where(s => !string.IsNullOrWhiteSpace(s))));
+                    foreach (var field in Walk(rows[r]).Where(f => f is EditText || f is CompoundButton || f is Button))
+                        Describe(field, sb, indent + "    ");
+                }
                 return;
             }
             if (v is WebView web)

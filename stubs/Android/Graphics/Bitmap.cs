@@ -1,48 +1,11 @@
 // Stand-in for Mono.Android (Xamarin.Android): Android.Graphics.Bitmap and BitmapFactory (sizes only, no pixels)
 using System;
 using System.IO;
-using Android.Content.Res;
 
 namespace Android.Graphics
 {
     public class Bitmap : Java.Lang.Object
     {
-        public class Config : Java.Lang.Object
-        {
-            Config(string name)
-            {
-                Name = name;
-            }
-
-            public string Name { get; private set; }
-            public static Config Argb8888 { get; } = new Config("ARGB_8888");
-            public static Config Rgb565 { get; } = new Config("RGB_565");
-            public static Config Alpha8 { get; } = new Config("ALPHA_8");
-
-            public override string ToString()
-            {
-                return Name;
-            }
-        }
-
-        public class CompressFormat : Java.Lang.Object
-        {
-            CompressFormat(string name)
-            {
-                Name = name;
-            }
-
-            public string Name { get; private set; }
-            public static CompressFormat Png { get; } = new CompressFormat("PNG");
-            public static CompressFormat Jpeg { get; } = new CompressFormat("JPEG");
-            public static CompressFormat Webp { get; } = new CompressFormat("WEBP");
-
-            public override string ToString()
-            {
-                return Name;
-            }
-        }
-
         internal Bitmap(int width, int height, byte[] data)
         {
             Width = width;
@@ -53,35 +16,11 @@ namespace Android.Graphics
         public int Width { get; private set; }
         public int Height { get; private set; }
         public bool IsRecycled { get; private set; }
-        public int ByteCount { get { return Width * Height * 4; } }
         internal byte[] Data { get; private set; }
 
         public void Recycle()
         {
             IsRecycled = true;
-        }
-
-        public bool Compress(CompressFormat format, int quality, Stream stream)
-        {
-            if (Data == null)
-                return false;
-            stream.Write(Data, 0, Data.Length);
-            return true;
-        }
-
-        public static Bitmap CreateBitmap(int width, int height, Config config)
-        {
-            return new Bitmap(width, height, null);
-        }
-
-        public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height)
-        {
-            return new Bitmap(width, height, null);
-        }
-
-        public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter)
-        {
-            return new Bitmap(dstWidth, dstHeight, src.Data);
         }
     }
 
@@ -91,17 +30,9 @@ namespace Android.Graphics
         {
             public int InSampleSize { get; set; }
             public bool InJustDecodeBounds { get; set; }
-            public bool InPurgeable { get; set; }
-            public bool InDither { get; set; }
-            public Bitmap.Config InPreferredConfig { get; set; }
             public int OutWidth { get; set; }
             public int OutHeight { get; set; }
             public string OutMimeType { get; set; }
-        }
-
-        public static Bitmap DecodeStream(Stream stream)
-        {
-            return DecodeStream(stream, null, null);
         }
 
         public static Bitmap DecodeStream(Stream stream, Rect outPadding, Options opts)
@@ -125,22 +56,6 @@ namespace Android.Graphics
                 return null;
             var data = File.ReadAllBytes(pathName);
             return DecodeByteArray(data, 0, data.Length, opts);
-        }
-
-        public static Bitmap DecodeResource(Resources res, int id)
-        {
-            return DecodeResource(res, id, null);
-        }
-
-        public static Bitmap DecodeResource(Resources res, int id, Options opts)
-        {
-            string path = ResourceTable.DrawablePath(id);
-            return path == null ? null : DecodeFile(path, opts);
-        }
-
-        public static Bitmap DecodeByteArray(byte[] data, int offset, int length)
-        {
-            return DecodeByteArray(data, offset, length, null);
         }
 
         public static Bitmap DecodeByteArray(byte[] data, int offset, int length, Options opts)

@@ -13,15 +13,6 @@ namespace Android.Graphics
             this.argb = argb;
         }
 
-        public Color(int r, int g, int b) : this(r, g, b, 255)
-        {
-        }
-
-        public Color(int r, int g, int b, int a)
-        {
-            argb = ((a & 0xff) << 24) | ((r & 0xff) << 16) | ((g & 0xff) << 8) | (b & 0xff);
-        }
-
         public byte A { get { return (byte)(argb >> 24); } }
         public byte R { get { return (byte)(argb >> 16); } }
         public byte G { get { return (byte)(argb >> 8); } }
@@ -31,21 +22,6 @@ namespace Android.Graphics
         {
             return argb;
         }
-
-        public static Color Argb(int alpha, int red, int green, int blue)
-        {
-            return new Color(red, green, blue, alpha);
-        }
-
-        public static Color Rgb(int red, int green, int blue)
-        {
-            return new Color(red, green, blue);
-        }
-
-        public static int GetAlphaComponent(int color) { return (color >> 24) & 0xff; }
-        public static int GetRedComponent(int color) { return (color >> 16) & 0xff; }
-        public static int GetGreenComponent(int color) { return (color >> 8) & 0xff; }
-        public static int GetBlueComponent(int color) { return color & 0xff; }
 
         public static Color ParseColor(string colorString)
         {
@@ -89,7 +65,6 @@ namespace Android.Graphics
         public static Color Yellow { get { return new Color(unchecked((int)0xffffff00)); } }
         public static Color Cyan { get { return new Color(unchecked((int)0xff00ffff)); } }
         public static Color Magenta { get { return new Color(unchecked((int)0xffff00ff)); } }
-        public static Color Orange { get { return new Color(unchecked((int)0xffffa500)); } }
 
         public bool Equals(Color other)
         {
@@ -104,16 +79,6 @@ namespace Android.Graphics
         public override int GetHashCode()
         {
             return argb;
-        }
-
-        public static bool operator ==(Color a, Color b)
-        {
-            return a.argb == b.argb;
-        }
-
-        public static bool operator !=(Color a, Color b)
-        {
-            return a.argb != b.argb;
         }
 
         public override string ToString()

@@ -7,7 +7,6 @@ namespace Android
         {
             public const string Camera = "android.permission.CAMERA";
             public const string CallPhone = "android.permission.CALL_PHONE";
-            public const string Internet = "android.permission.INTERNET";
             public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
             public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
         }
@@ -22,7 +21,6 @@ namespace Android
 
         public sealed class Id : Java.Lang.Object
         {
-            public const int Content = 0x01020002;
             public const int List = 0x0102000a;
         }
 

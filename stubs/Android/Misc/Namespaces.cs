@@ -33,10 +33,5 @@ namespace Android.Preferences
         PreferenceManager()
         {
         }
-
-        public static Android.Content.ISharedPreferences GetDefaultSharedPreferences(Android.Content.Context context)
-        {
-            return context.GetSharedPreferences(context.PackageName + "_preferences", Android.Content.FileCreationMode.Private);
-        }
     }
 }

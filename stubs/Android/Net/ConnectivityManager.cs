@@ -1,12 +1,6 @@
 // Stand-in for Mono.Android (Xamarin.Android): Android.Net.ConnectivityManager and NetworkInfo, driven by DeviceHost.Connected.
 namespace Android.Net
 {
-    public enum ConnectivityType
-    {
-        Mobile = 0,
-        Wifi = 1
-    }
-
     public class ConnectivityManager : Java.Lang.Object
     {
         internal ConnectivityManager()
@@ -26,10 +20,6 @@ namespace Android.Net
         }
 
         public bool IsConnected { get { return true; } }
-        public bool IsConnectedOrConnecting { get { return true; } }
-        public bool IsAvailable { get { return true; } }
-        public ConnectivityType Type { get { return ConnectivityType.Wifi; } }
-        public string TypeName { get { return "WIFI"; } }
     }
 }
 
@@ -39,11 +29,6 @@ namespace Android.Net.Wifi
     {
         internal WifiManager()
         {
-        }
-
-        public bool IsWifiEnabled
-        {
-            get { return Android.App.DeviceHost.Connected; }
         }
     }
 }

@@ -49,8 +49,6 @@ namespace Android.Net
             return System.Uri.UnescapeDataString(s);
         }
 
-        public static readonly Uri Empty = new Uri("");
-
         public string Scheme { get; private set; }
         public string SchemeSpecificPart { get; private set; }
         public string Authority { get; private set; }
@@ -58,18 +56,6 @@ namespace Android.Net
         public string Query { get; private set; }
         public string EncodedQuery { get; private set; }
         public string Fragment { get; private set; }
-
-        public string Host
-        {
-            get
-            {
-                if (Authority == null)
-                    return null;
-                string host = Authority.Substring(Authority.LastIndexOf('@') + 1);
-                int port = host.LastIndexOf(':');
-                return port >= 0 ? host.Substring(0, port) : host;
-            }
-        }
 
         public IList<string> PathSegments
         {
@@ -85,20 +71,6 @@ namespace Android.Net
             }
         }
 
-        public string GetQueryParameter(string key)
-        {
-            if (EncodedQuery == null)
-                return null;
-            foreach (var pair in EncodedQuery.Split('&'))
-            {
-                int eq = pair.IndexOf('=');
-                string name = Decode(eq < 0 ? pair : pair.Substring(0, eq));
-                if (name == key)
-                    return eq < 0 ? "" : Decode(pair.Substring(eq + 1).Replace('+', ' '));
-            }
-            return null;
-        }
-
         public static Uri Parse(string uriString)
         {
             return new Uri(uriString);
@@ -107,11 +79,6 @@ namespace Android.Net
         public static Uri FromFile(Java.IO.File file)
         {
             return new Uri("file://" + System.Uri.EscapeUriString(System.IO.Path.GetFullPath(file.Path).Replace('\\', '/')));
-        }
-
-        public static Uri WithAppendedPath(Uri baseUri, string pathSegment)
-        {
-            return new Uri(baseUri.text.TrimEnd('/') + "/" + System.Uri.EscapeDataString(pathSegment));
         }
 
         public override string ToString()

@@ -12,10 +12,6 @@ namespace Android.OS
     {
     }
 
-    public class Binder : Java.Lang.Object, IBinder
-    {
-    }
-
     public sealed class Bundle : Java.Lang.Object, IParcelable
     {
         readonly Dictionary<string, object> map = new Dictionary<string, object>();
@@ -30,34 +26,9 @@ namespace Android.OS
                 PutAll(b);
         }
 
-        public bool IsEmpty
-        {
-            get { lock (map) return map.Count == 0; }
-        }
-
-        public int Size()
-        {
-            lock (map) return map.Count;
-        }
-
-        public bool ContainsKey(string key)
-        {
-            lock (map) return map.ContainsKey(key);
-        }
-
         public ICollection<string> KeySet()
         {
             lock (map) return new List<string>(map.Keys);
-        }
-
-        public void Clear()
-        {
-            lock (map) map.Clear();
-        }
-
-        public void Remove(string key)
-        {
-            lock (map) map.Remove(key);
         }
 
         public void PutAll(Bundle bundle)
@@ -90,13 +61,6 @@ namespace Android.OS
 
         public void PutString(string key, string value) { Put(key, value); }
         public void PutInt(string key, int value) { Put(key, value); }
-        public void PutLong(string key, long value) { Put(key, value); }
-        public void PutBoolean(string key, bool value) { Put(key, value); }
-        public void PutDouble(string key, double value) { Put(key, value); }
-        public void PutStringArray(string key, string[] value) { Put(key, value); }
-        public void PutCharSequence(string key, Java.Lang.ICharSequence value) { Put(key, value); }
-        public void PutParcelable(string key, IParcelable value) { Put(key, value); }
-        public void PutBundle(string key, Bundle value) { Put(key, value); }
 
         public string GetString(string key)
         {
@@ -104,22 +68,8 @@ namespace Android.OS
             return value is Java.Lang.ICharSequence cs ? cs.ToString() : value as string;
         }
 
-        public string GetString(string key, string defaultValue)
-        {
-            return GetString(key) ?? defaultValue;
-        }
-
         public int GetInt(string key) { return Get(key, 0); }
-        public int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-        public long GetLong(string key) { return Get(key, 0L); }
-        public long GetLong(string key, long defaultValue) { return Get(key, defaultValue); }
         public bool GetBoolean(string key) { return Get(key, false); }
-        public bool GetBoolean(string key, bool defaultValue) { return Get(key, defaultValue); }
-        public double GetDouble(string key) { return Get(key, 0.0); }
-        public string[] GetStringArray(string key) { return Get<string[]>(key, null); }
-        public Java.Lang.ICharSequence GetCharSequence(string key) { return GetValue(key) as Java.Lang.ICharSequence ?? (GetValue(key) is string s ? new Java.Lang.String(s) : null); }
-        public Java.Lang.Object GetParcelable(string key) { return GetValue(key) as Java.Lang.Object; }
-        public Bundle GetBundle(string key) { return Get<Bundle>(key, null); }
 
         public override string ToString()
         {

@@ -4,16 +4,6 @@ namespace Android.OS
     public class Environment : Java.Lang.Object
     {
         public static string DirectoryDocuments { get { return "Documents"; } }
-        public static string DirectoryDownloads { get { return "Download"; } }
-        public static string DirectoryPictures { get { return "Pictures"; } }
-        public static string DirectoryDcim { get { return "DCIM"; } }
-        public static string DirectoryMovies { get { return "Movies"; } }
-        public static string MediaMounted { get { return "mounted"; } }
-
-        public static string ExternalStorageState
-        {
-            get { return MediaMounted; }
-        }
 
         public static Java.IO.File ExternalStorageDirectory
         {

@@ -31,11 +31,6 @@ namespace Android.OS
             get { return main; }
         }
 
-        public static Looper MyLooper()
-        {
-            return Android.App.DeviceHost.IsUiThread ? main : null;
-        }
-
         internal long Now
         {
             get { return clock.ElapsedMilliseconds + Interlocked.Read(ref offset); }
@@ -52,21 +47,10 @@ namespace Android.OS
                 queue.Add(new Work { Due = Now + Math.Max(0, delayMillis), Seq = sequence++, Action = action });
         }
 
-        internal void Remove(Action action)
-        {
-            lock (queue)
-                queue.RemoveAll(w => w.Action == action);
-        }
-
         internal void Clear()
         {
             lock (queue)
                 queue.Clear();
-        }
-
-        internal int Count
-        {
-            get { lock (queue) return queue.Count; }
         }
 
         internal int RunPending()
@@ -105,11 +89,6 @@ namespace Android.OS
             this.looper = looper ?? Looper.MainLooper;
         }
 
-        public Looper Looper
-        {
-            get { return looper; }
-        }
-
         public bool Post(Action action)
         {
             looper.Enqueue(action, 0);
@@ -120,11 +99,6 @@ namespace Android.OS
         {
             looper.Enqueue(action, delayMillis);
             return true;
-        }
-
-        public void RemoveCallbacks(Action action)
-        {
-            looper.Remove(action);
         }
     }
 }

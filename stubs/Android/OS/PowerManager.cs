@@ -7,23 +7,13 @@ namespace Android.OS
     [Flags]
     public enum WakeLockFlags
     {
-        Partial = 1,
-        ScreenDim = 6,
-        ScreenBright = 10,
-        Full = 26,
-        AcquireCausesWakeup = 0x10000000,
-        OnAfterRelease = 0x20000000
+        Partial = 1
     }
 
     public sealed class PowerManager : Java.Lang.Object
     {
         internal PowerManager()
         {
-        }
-
-        public bool IsInteractive
-        {
-            get { return true; }
         }
 
         public static PowerManager FromContext(Context context)
@@ -48,11 +38,6 @@ namespace Android.OS
 
             public WakeLockFlags Flags { get; private set; }
             public string Tag { get; private set; }
-
-            public bool IsHeld
-            {
-                get { lock (this) return count > 0; }
-            }
 
             public void Acquire()
             {

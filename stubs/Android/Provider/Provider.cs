@@ -40,14 +40,10 @@ namespace Android.Provider
             public sealed class Media : Java.Lang.Object
             {
                 public static Android.Net.Uri ExternalContentUri { get { return Android.Net.Uri.Parse("content://media/external/images/media"); } }
-                public static Android.Net.Uri InternalContentUri { get { return Android.Net.Uri.Parse("content://media/internal/images/media"); } }
 
                 public static class InterfaceConsts
                 {
-                    public const string Id = "_id";
                     public const string Data = "_data";
-                    public const string DisplayName = "_display_name";
-                    public const string Size = "_size";
                 }
             }
         }
@@ -66,7 +62,6 @@ namespace Android.Provider
             public sealed class Media : Java.Lang.Object
             {
                 public static Android.Net.Uri ExternalContentUri { get { return Android.Net.Uri.Parse("content://media/external/audio/media"); } }
-                public static Android.Net.Uri InternalContentUri { get { return Android.Net.Uri.Parse("content://media/internal/audio/media"); } }
             }
         }
     }

@@ -1,6 +1,4 @@
 // Stand-in for Mono.Android (Xamarin.Android): Android.Support.V4 (only the names the app imports or aliases).
-using Android.Content;
-using Android.Content.PM;
 
 namespace Android.Support.V4.App
 {
@@ -17,9 +15,5 @@ namespace Android.Support.V4.Content
 {
     public class ContextCompat : Java.Lang.Object
     {
-        public static Permission CheckSelfPermission(Context context, string permission)
-        {
-            return context.CheckSelfPermission(permission);
-        }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for Mono.Android (Xamarin.Android): Android.Text spans, Html, text-change events, input types
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using Java.Lang;
@@ -11,12 +10,7 @@ namespace Android.Text
     [Flags]
     public enum SpanTypes
     {
-        InclusiveExclusive = 17,
-        InclusiveInclusive = 18,
-        ExclusiveExclusive = 33,
-        ExclusiveInclusive = 34,
-        MarkMark = 17,
-        PointPoint = 34
+        ExclusiveExclusive = 33
     }
 
     [Flags]
@@ -26,41 +20,22 @@ namespace Android.Text
         ClassText = 1,
         ClassNumber = 2,
         ClassPhone = 3,
-        ClassDatetime = 4,
-        TextVariationUri = 16,
-        NumberVariationPassword = 16,
-        DatetimeVariationDate = 16,
         TextVariationEmailAddress = 32,
         TextVariationPersonName = 96,
-        TextVariationPostalAddress = 112,
-        TextVariationPassword = 128,
-        TextVariationVisiblePassword = 144,
-        NumberFlagSigned = 4096,
-        TextFlagCapCharacters = 4096,
-        NumberFlagDecimal = 8192,
-        TextFlagCapWords = 8192,
-        TextFlagCapSentences = 16384,
-        TextFlagMultiLine = 131072,
-        TextFlagNoSuggestions = 524288
+        TextVariationPassword = 128
     }
 
     public interface ISpanned : ICharSequence
     {
-        int GetSpanStart(Java.Lang.Object tag);
-        int GetSpanEnd(Java.Lang.Object tag);
-        SpanTypes GetSpanFlags(Java.Lang.Object tag);
-        Java.Lang.Object[] GetSpans(int start, int end, Type type);
     }
 
     public interface ISpannable : ISpanned
     {
         void SetSpan(Java.Lang.Object what, int start, int end, SpanTypes flags);
-        void RemoveSpan(Java.Lang.Object what);
     }
 
     public interface IEditable : ISpannable
     {
-        void Clear();
     }
 
     public class SpannableStringBuilder : Java.Lang.Object, IEditable
@@ -75,42 +50,9 @@ namespace Android.Text
         readonly System.Text.StringBuilder text;
         readonly List<Span> spans = new List<Span>();
 
-        public SpannableStringBuilder() : this("")
-        {
-        }
-
         public SpannableStringBuilder(string text)
         {
             this.text = new System.Text.StringBuilder(text ?? "");
-        }
-
-        public SpannableStringBuilder(ICharSequence text) : this(text == null ? "" : text.ToString())
-        {
-            if (text is ISpanned s)
-                foreach (var o in s.GetSpans(0, s.Length(), null))
-                    SetSpan(o, s.GetSpanStart(o), s.GetSpanEnd(o), s.GetSpanFlags(o));
-        }
-
-        public SpannableStringBuilder Append(string s)
-        {
-            text.Append(s);
-            return this;
-        }
-
-        public SpannableStringBuilder Append(ICharSequence s)
-        {
-            int at = text.Length;
-            text.Append(s == null ? "null" : s.ToString());
-            if (s is ISpanned sp)
-                foreach (var o in sp.GetSpans(0, sp.Length(), null))
-                    SetSpan(o, at + sp.GetSpanStart(o), at + sp.GetSpanEnd(o), sp.GetSpanFlags(o));
-            return this;
-        }
-
-        public void Clear()
-        {
-            text.Clear();
-            spans.Clear();
         }
 
         public void SetSpan(Java.Lang.Object what, int start, int end, SpanTypes flags)
@@ -126,50 +68,14 @@ namespace Android.Text
             spans.RemoveAll(s => s.What == what);
         }
 
-        Span Find(Java.Lang.Object tag)
-        {
-            return spans.FirstOrDefault(s => s.What == tag);
-        }
-
-        public int GetSpanStart(Java.Lang.Object tag) { var s = Find(tag); return s == null ? -1 : s.Start; }
-        public int GetSpanEnd(Java.Lang.Object tag) { var s = Find(tag); return s == null ? -1 : s.End; }
-        public SpanTypes GetSpanFlags(Java.Lang.Object tag) { var s = Find(tag); return s == null ? 0 : s.Flags; }
-
-        public Java.Lang.Object[] GetSpans(int start, int end, Type type)
-        {
-            return spans.Where(s => s.Start <= end && s.End >= start && (type == null || type.IsInstanceOfType(s.What)))
-                .Select(s => s.What).ToArray();
-        }
-
-        public char CharAt(int index)
-        {
-            return text[index];
-        }
-
         public int Length()
         {
             return text.Length;
         }
 
-        public ICharSequence SubSequenceFormatted(int start, int end)
-        {
-            return new SpannableStringBuilder(text.ToString(start, end - start));
-        }
-
         public override string ToString()
         {
             return text.ToString();
-        }
-    }
-
-    public class SpannableString : SpannableStringBuilder
-    {
-        public SpannableString(string source) : base(source)
-        {
-        }
-
-        public SpannableString(ICharSequence source) : base(source)
-        {
         }
     }
 

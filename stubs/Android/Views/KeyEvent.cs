@@ -1,5 +1,4 @@
 // Stand-in for Mono.Android (Xamarin.Android): Android.Views.KeyEvent and MotionEvent
-using System;
 
 namespace Android.Views
 {
@@ -13,12 +12,11 @@ namespace Android.Views
 
         public KeyEventActions Action { get; private set; }
         public Keycode KeyCode { get; private set; }
-        public int RepeatCount { get; set; }
     }
 
     public class MotionEvent : Java.Lang.Object
     {
-        float x, y;
+        float x;
 
         MotionEvent()
         {
@@ -26,28 +24,16 @@ namespace Android.Views
 
         public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState)
         {
-            return new MotionEvent { DownTime = downTime, EventTime = eventTime, Action = action, x = x, y = y };
+            return new MotionEvent { DownTime = downTime, EventTime = eventTime, Action = action, x = x };
         }
 
         public MotionEventActions Action { get; private set; }
-        public MotionEventActions ActionMasked { get { return Action & MotionEventActions.Mask; } }
         public long DownTime { get; private set; }
         public long EventTime { get; private set; }
-        public float RawX { get { return x; } }
-        public float RawY { get { return y; } }
 
         public float GetX()
         {
             return x;
-        }
-
-        public float GetY()
-        {
-            return y;
-        }
-
-        public void Recycle()
-        {
         }
     }
 }

@@ -9,7 +9,6 @@ namespace Android.Views
     {
         public class LayoutParams : Java.Lang.Object
         {
-            public const int FillParent = -1;
             public const int MatchParent = -1;
             public const int WrapContent = -2;
 
@@ -17,10 +16,6 @@ namespace Android.Views
             {
                 Width = width;
                 Height = height;
-            }
-
-            public LayoutParams(LayoutParams source) : this(source.Width, source.Height)
-            {
             }
 
             public int Width { get; set; }
@@ -33,16 +28,10 @@ namespace Android.Views
             {
             }
 
-            public MarginLayoutParams(LayoutParams source) : base(source)
-            {
-            }
-
             public int LeftMargin { get; set; }
             public int TopMargin { get; set; }
             public int RightMargin { get; set; }
             public int BottomMargin { get; set; }
-            public int MarginStart { get { return LeftMargin; } set { LeftMargin = value; } }
-            public int MarginEnd { get { return RightMargin; } set { RightMargin = value; } }
 
             public void SetMargins(int left, int top, int right, int bottom)
             {
@@ -63,20 +52,11 @@ namespace Android.Views
         {
         }
 
-        protected ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
         public virtual int ChildCount { get { return children.Count; } }
 
         public virtual View GetChildAt(int index)
         {
             return index >= 0 && index < children.Count ? children[index] : null;
-        }
-
-        public int IndexOfChild(View child)
-        {
-            return children.IndexOf(child);
         }
 
         public void AddView(View child)
@@ -92,11 +72,6 @@ namespace Android.Views
         public void AddView(View child, LayoutParams @params)
         {
             AddView(child, -1, @params);
-        }
-
-        public void AddView(View child, int width, int height)
-        {
-            AddView(child, -1, CreateLayoutParams(width, height));
         }
 
         public virtual void AddView(View child, int index, LayoutParams @params)
@@ -115,11 +90,6 @@ namespace Android.Views
         {
             if (children.Remove(view))
                 view.Parent = null;
-        }
-
-        public void RemoveViewAt(int index)
-        {
-            RemoveView(children[index]);
         }
 
         public virtual void RemoveAllViews()
@@ -153,18 +123,6 @@ namespace Android.Views
                     return v;
             }
             return null;
-        }
-
-        internal override View FindViewWithTagTraversal(Java.Lang.Object tag)
-        {
-            var v = base.FindViewWithTagTraversal(tag);
-            for (int i = 0; v == null && i < children.Count; i++)
-                v = children[i].FindViewWithTagTraversal(tag);
-            return v;
-        }
-
-        protected virtual void OnLayout(bool changed, int l, int t, int r, int b)
-        {
         }
     }
 }

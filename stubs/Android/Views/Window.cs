@@ -1,7 +1,5 @@
 // Stand-in for Mono.Android (Xamarin.Android): Android.Views.Window
 using Android.Content;
-using Android.Graphics;
-using Android.Graphics.Drawables;
 using Android.Widget;
 
 namespace Android.Views
@@ -20,10 +18,7 @@ namespace Android.Views
 
         public Context Context { get; private set; }
         public WindowManagerFlags Flags { get; private set; }
-        public SoftInput SoftInputMode { get; private set; }
         public int Features { get; private set; }
-        public Drawable BackgroundDrawable { get; private set; }
-        public Color StatusBarColor { get; private set; }
 
         public View DecorViewRoot
         {
@@ -77,45 +72,10 @@ namespace Android.Views
             Flags |= flags;
         }
 
-        public void ClearFlags(WindowManagerFlags flags)
-        {
-            Flags &= ~flags;
-        }
-
-        public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask)
-        {
-            Flags = (Flags & ~mask) | (flags & mask);
-        }
-
-        public void SetSoftInputMode(SoftInput mode)
-        {
-            SoftInputMode = mode;
-        }
-
         public bool RequestFeature(WindowFeatures featureId)
         {
             Features |= 1 << (int)featureId;
             return true;
-        }
-
-        public bool HasFeature(WindowFeatures featureId)
-        {
-            return (Features & (1 << (int)featureId)) != 0;
-        }
-
-        public void SetBackgroundDrawable(Drawable drawable)
-        {
-            BackgroundDrawable = drawable;
-        }
-
-        public void SetBackgroundDrawableResource(int resId)
-        {
-            BackgroundDrawable = Android.Content.Res.ResourceTable.GetDrawable(resId);
-        }
-
-        public void SetStatusBarColor(Color color)
-        {
-            StatusBarColor = color;
         }
     }
 }

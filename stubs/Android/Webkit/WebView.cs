@@ -23,14 +23,6 @@ namespace Android.Webkit
 
         public bool JavaScriptEnabled { get; set; }
         public bool JavaScriptCanOpenWindowsAutomatically { get; set; }
-        public bool BuiltInZoomControls { get; set; }
-        public bool DomStorageEnabled { get; set; }
-        public bool LoadWithOverviewMode { get; set; }
-        public bool UseWideViewPort { get; set; }
-        public bool AllowFileAccess { get; set; }
-        public bool SaveFormData { get; set; }
-        public int DefaultFontSize { get; set; } = 16;
-        public string UserAgentString { get; set; } = "Mozilla/5.0 (Linux; Android) AppleWebKit/537.36 (KHTML, like Gecko) Mobile Safari/537.36";
     }
 
     public class WebViewClient : Java.Lang.Object
@@ -47,19 +39,11 @@ namespace Android.Webkit
         public virtual void OnPageFinished(WebView view, string url)
         {
         }
-
-        public virtual void OnReceivedError(WebView view, int errorCode, string description, string failingUrl)
-        {
-        }
     }
 
     public class WebChromeClient : Java.Lang.Object
     {
         public virtual void OnProgressChanged(WebView view, int newProgress)
-        {
-        }
-
-        public virtual void OnReceivedTitle(WebView view, string title)
         {
         }
     }
@@ -88,22 +72,11 @@ namespace Android.Webkit
         public WebSettings Settings { get; private set; }
         public WebViewClient WebViewClient { get; private set; }
         public WebChromeClient WebChromeClient { get; private set; }
-        public IDictionary<string, Java.Lang.Object> JavascriptInterfaces { get; } = new Dictionary<string, Java.Lang.Object>();
         public bool IsLoading { get; private set; }
 
         public string Url { get { return current < 0 ? null : history[current].Url; } }
-        public string OriginalUrl { get { return Url; } }
         public string BaseUrl { get { return current < 0 ? null : history[current].BaseUrl; } }
         public string Html { get { return current < 0 ? null : history[current].Html; } }
-
-        public string Title
-        {
-            get
-            {
-                var m = Html == null ? null : Regex.Match(Html, "<title>(.*?)</title>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-                return m != null && m.Success ? m.Groups[1].Value.Trim() : Url;
-            }
-        }
 
         public void SetWebViewClient(WebViewClient client)
         {
@@ -115,24 +88,9 @@ namespace Android.Webkit
             WebChromeClient = client;
         }
 
-        public void AddJavascriptInterface(Java.Lang.Object @object, string name)
-        {
-            JavascriptInterfaces[name] = @object;
-        }
-
-        public void RemoveJavascriptInterface(string name)
-        {
-            JavascriptInterfaces.Remove(name);
-        }
-
         public void LoadUrl(string url)
         {
             Load(new Page { Url = url, BaseUrl = url });
-        }
-
-        public void LoadUrl(string url, IDictionary<string, string> additionalHttpHeaders)
-        {
-            LoadUrl(url);
         }
 
         public void LoadData(string data, string mimeType, string encoding)
@@ -187,20 +145,9 @@ namespace Android.Webkit
             IsLoading = false;
         }
 
-        public void Reload()
-        {
-            if (current >= 0)
-                Started(history[current].Url);
-        }
-
         public bool CanGoBack()
         {
             return current > 0;
-        }
-
-        public bool CanGoForward()
-        {
-            return current < history.Count - 1;
         }
 
         public void GoBack()
@@ -208,15 +155,6 @@ namespace Android.Webkit
             if (CanGoBack())
             {
                 current--;
-                Started(history[current].Url);
-            }
-        }
-
-        public void GoForward()
-        {
-            if (CanGoForward())
-            {
-                current++;
                 Started(history[current].Url);
             }
         }

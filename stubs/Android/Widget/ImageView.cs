@@ -9,22 +9,6 @@ namespace Android.Widget
 {
     public class ImageView : View
     {
-        public class ScaleType : Java.Lang.Object
-        {
-            ScaleType(string name)
-            {
-                Name = name;
-            }
-
-            public string Name { get; private set; }
-            public static ScaleType Center { get; } = new ScaleType("CENTER");
-            public static ScaleType CenterCrop { get; } = new ScaleType("CENTER_CROP");
-            public static ScaleType CenterInside { get; } = new ScaleType("CENTER_INSIDE");
-            public static ScaleType FitCenter { get; } = new ScaleType("FIT_CENTER");
-            public static ScaleType FitXy { get; } = new ScaleType("FIT_XY");
-            public static ScaleType Matrix { get; } = new ScaleType("MATRIX");
-        }
-
         public ImageView(Context context) : base(context)
         {
         }
@@ -38,8 +22,6 @@ namespace Android.Widget
         public Android.Net.Uri ImageUri { get; private set; }
         public Color? FilterColor { get; private set; }
         public PorterDuff.Mode FilterMode { get; private set; }
-        public ScaleType ImageScaleType { get; private set; }
-        public bool AdjustViewBounds { get; set; }
 
         public void SetImageResource(int resId)
         {
@@ -72,21 +54,6 @@ namespace Android.Widget
             FilterColor = color;
             FilterMode = mode;
         }
-
-        public void SetColorFilter(Color color)
-        {
-            SetColorFilter(color, PorterDuff.Mode.SrcAtop);
-        }
-
-        public void ClearColorFilter()
-        {
-            FilterColor = null;
-        }
-
-        public void SetScaleType(ScaleType scaleType)
-        {
-            ImageScaleType = scaleType;
-        }
     }
 
     public class ImageButton : ImageView
@@ -108,14 +75,7 @@ namespace Android.Widget
         {
             Max = 100;
         }
-
-        public ProgressBar(Context context, IAttributeSet attrs) : this(context)
-        {
-        }
-
-        public int Progress { get; set; }
         public int Max { get; set; }
-        public bool Indeterminate { get; set; }
     }
 
     public class VideoView : View
@@ -136,24 +96,9 @@ namespace Android.Widget
             VideoUri = uri;
         }
 
-        public void SetVideoPath(string path)
-        {
-            VideoUri = Android.Net.Uri.Parse(path);
-        }
-
         public void Start()
         {
             IsPlaying = VideoUri != null;
-        }
-
-        public void Pause()
-        {
-            IsPlaying = false;
-        }
-
-        public void StopPlayback()
-        {
-            IsPlaying = false;
         }
     }
 }

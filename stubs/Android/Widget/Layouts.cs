@@ -14,28 +14,11 @@ namespace Android.Widget
 
     public enum LayoutRules
     {
-        LeftOf = 0,
-        RightOf = 1,
-        Above = 2,
-        Below = 3,
-        AlignBaseline = 4,
         AlignLeft = 5,
-        AlignTop = 6,
-        AlignRight = 7,
-        AlignBottom = 8,
         AlignParentLeft = 9,
-        AlignParentTop = 10,
         AlignParentRight = 11,
-        AlignParentBottom = 12,
-        CenterInParent = 13,
         CenterHorizontal = 14,
-        CenterVertical = 15,
-        StartOf = 16,
-        EndOf = 17,
-        AlignStart = 18,
-        AlignEnd = 19,
-        AlignParentStart = 20,
-        AlignParentEnd = 21
+        CenterVertical = 15
     }
 
     public class FrameLayout : ViewGroup
@@ -51,30 +34,8 @@ namespace Android.Widget
 
     public class ScrollView : FrameLayout
     {
-        public ScrollView(Context context) : base(context)
-        {
-        }
-
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
-        }
-
-        public int ScrollY { get; private set; }
-
-        public void ScrollTo(int x, int y)
-        {
-            ScrollY = y;
-        }
-
-        public void SmoothScrollTo(int x, int y)
-        {
-            ScrollY = y;
-        }
-
-        public bool FullScroll(FocusSearchDirection direction)
-        {
-            ScrollY = direction == FocusSearchDirection.Up ? 0 : int.MaxValue;
-            return true;
         }
     }
 
@@ -83,15 +44,6 @@ namespace Android.Widget
         public new class LayoutParams : MarginLayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height)
-            {
-            }
-
-            public LayoutParams(int width, int height, float weight) : base(width, height)
-            {
-                Weight = weight;
-            }
-
-            public LayoutParams(ViewGroup.LayoutParams source) : base(source)
             {
             }
 
@@ -108,12 +60,6 @@ namespace Android.Widget
         }
 
         public Orientation Orientation { get; set; }
-        public GravityFlags Gravity { get; private set; }
-
-        public void SetGravity(GravityFlags gravity)
-        {
-            Gravity = gravity;
-        }
 
         internal override ViewGroup.LayoutParams CreateLayoutParams(int width, int height)
         {
@@ -131,25 +77,9 @@ namespace Android.Widget
             {
             }
 
-            public LayoutParams(ViewGroup.LayoutParams source) : base(source)
-            {
-            }
-
-            public IDictionary<LayoutRules, int> Rules { get { return rules; } }
-
             public void AddRule(LayoutRules verb)
             {
                 rules[verb] = -1;
-            }
-
-            public void AddRule(LayoutRules verb, int subject)
-            {
-                rules[verb] = subject;
-            }
-
-            public void RemoveRule(LayoutRules verb)
-            {
-                rules.Remove(verb);
             }
         }
 
@@ -159,13 +89,6 @@ namespace Android.Widget
 
         public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
-        }
-
-        public GravityFlags Gravity { get; private set; }
-
-        public void SetGravity(GravityFlags gravity)
-        {
-            Gravity = gravity;
         }
 
         internal override ViewGroup.LayoutParams CreateLayoutParams(int width, int height)
@@ -188,10 +111,6 @@ namespace Android.Widget
 
     public class TableRow : LinearLayout
     {
-        public TableRow(Context context) : base(context)
-        {
-        }
-
         public TableRow(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }

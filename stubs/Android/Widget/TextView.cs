@@ -3,7 +3,6 @@ using System;
 using Android.Content;
 using Android.Graphics;
 using Android.Text;
-using Android.Text.Method;
 using Android.Util;
 using Android.Views;
 using Java.Lang;
@@ -14,13 +13,10 @@ namespace Android.Widget
     {
         public enum BufferType
         {
-            Normal,
-            Spannable,
-            Editable
+            Normal
         }
 
         string text = "";
-        ICharSequence formatted;
 
         public TextView(Context context) : base(context)
         {
@@ -29,10 +25,6 @@ namespace Android.Widget
         }
 
         public TextView(Context context, IAttributeSet attrs) : this(context)
-        {
-        }
-
-        public TextView(Context context, IAttributeSet attrs, int defStyleAttr) : this(context)
         {
         }
 
@@ -46,36 +38,13 @@ namespace Android.Widget
             set { SetText(value, BufferType.Normal); }
         }
 
-        public ICharSequence TextFormatted
-        {
-            get { return formatted ?? new Java.Lang.String(text); }
-            set { SetText(value, BufferType.Normal); }
-        }
-
         public string Hint { get; set; }
         public float TextSize { get; set; }
         public int CurrentTextColor { get; private set; }
-        public int CurrentHintTextColor { get; private set; }
         public Typeface Typeface { get; set; }
-        public GravityFlags Gravity { get; set; }
         public InputTypes InputType { get; set; }
-        public IMovementMethod MovementMethod { get; set; }
         public int Lines { get; private set; }
-        public int MaxLines { get; private set; }
-        public bool SingleLine { get; private set; }
         public int FixedHeight { get; private set; }
-        public int FixedWidth { get; private set; }
-        public int Length() { return text.Length; }
-
-        public void SetText(string text)
-        {
-            SetText(text, BufferType.Normal);
-        }
-
-        public void SetText(ICharSequence text)
-        {
-            SetText(text, BufferType.Normal);
-        }
 
         public void SetText(int resid)
         {
@@ -84,22 +53,21 @@ namespace Android.Widget
 
         public void SetText(string text, BufferType type)
         {
-            Change(text ?? "", null);
+            Change(text ?? "");
         }
 
         public void SetText(ICharSequence text, BufferType type)
         {
-            Change(text == null ? "" : text.ToString(), text);
+            Change(text == null ? "" : text.ToString());
         }
 
-        void Change(string value, ICharSequence value2)
+        void Change(string value)
         {
             string old = text;
             var before = BeforeTextChanged;
             if (before != null)
                 before(this, new TextChangedEventArgs(old, 0, old.Length, value.Length));
             text = value;
-            formatted = value2;
             var changed = TextChanged;
             if (changed != null)
                 changed(this, new TextChangedEventArgs(value, 0, old.Length, value.Length));
@@ -108,19 +76,9 @@ namespace Android.Widget
                 after(this, new AfterTextChangedEventArgs(new SpannableStringBuilder(value)));
         }
 
-        public void Append(string text)
-        {
-            Change(this.text + text, null);
-        }
-
         public void SetTextColor(Color color)
         {
             CurrentTextColor = color.ToArgb();
-        }
-
-        public void SetHintTextColor(Color color)
-        {
-            CurrentHintTextColor = color.ToArgb();
         }
 
         public void SetTextSize(ComplexUnitType unit, float size)
@@ -133,43 +91,14 @@ namespace Android.Widget
             Typeface = Typeface.Create(tf, style);
         }
 
-        public void SetTypeface(Typeface tf)
-        {
-            Typeface = tf;
-        }
-
         public void SetLines(int lines)
         {
             Lines = lines;
         }
 
-        public void SetMaxLines(int maxLines)
-        {
-            MaxLines = maxLines;
-        }
-
-        public void SetSingleLine(bool singleLine)
-        {
-            SingleLine = singleLine;
-        }
-
-        public void SetSingleLine()
-        {
-            SingleLine = true;
-        }
-
         public void SetHeight(int pixels)
         {
             FixedHeight = pixels;
-        }
-
-        public void SetWidth(int pixels)
-        {
-            FixedWidth = pixels;
-        }
-
-        public void SetTextIsSelectable(bool selectable)
-        {
         }
     }
 
@@ -184,25 +113,6 @@ namespace Android.Widget
 
         public EditText(Context context, IAttributeSet attrs) : this(context)
         {
-        }
-
-        public int SelectionStart { get; private set; }
-        public int SelectionEnd { get; private set; }
-
-        public void SetSelection(int index)
-        {
-            SelectionStart = SelectionEnd = index;
-        }
-
-        public void SetSelection(int start, int stop)
-        {
-            SelectionStart = start;
-            SelectionEnd = stop;
-        }
-
-        public void SelectAll()
-        {
-            SetSelection(0, Length());
         }
     }
 
@@ -237,10 +147,6 @@ namespace Android.Widget
         {
         }
 
-        protected CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
 
         public bool Checked
@@ -272,10 +178,6 @@ namespace Android.Widget
     public class CheckBox : CompoundButton
     {
         public CheckBox(Context context) : base(context)
-        {
-        }
-
-        public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
     }

@@ -28,16 +28,6 @@ namespace Android.Widget
             return new Toast(context) { Text = text, Duration = duration };
         }
 
-        public static Toast MakeText(Context context, int resId, ToastLength duration)
-        {
-            return MakeText(context, Android.Content.Res.ResourceTable.GetString(resId), duration);
-        }
-
-        public void SetText(string s)
-        {
-            Text = s;
-        }
-
         public void SetGravity(GravityFlags gravity, int xOffset, int yOffset)
         {
             Gravity = gravity;
@@ -46,10 +36,6 @@ namespace Android.Widget
         public void Show()
         {
             Android.App.DeviceHost.ShowToast(Text);
-        }
-
-        public void Cancel()
-        {
         }
     }
 

@@ -8,16 +8,13 @@ namespace Android.Content.Res
 {
     public enum Orientation
     {
-        Undefined = 0,
         Portrait = 1,
-        Landscape = 2,
-        Square = 3
+        Landscape = 2
     }
 
     public class Configuration : Java.Lang.Object
     {
         public Orientation Orientation { get; set; } = Orientation.Portrait;
-        public float FontScale { get; set; } = 1f;
     }
 
     public class AssetManager : Java.Lang.Object
@@ -30,20 +27,11 @@ namespace Android.Content.Res
         {
             return File.OpenRead(Path.Combine(AppContext.BaseDirectory, "Assets", fileName));
         }
-
-        public string[] List(string path)
-        {
-            string dir = Path.Combine(AppContext.BaseDirectory, "Assets", path);
-            if (!Directory.Exists(dir))
-                return new string[0];
-            return Array.ConvertAll(Directory.GetFileSystemEntries(dir), Path.GetFileName);
-        }
     }
 
     public class Resources : Java.Lang.Object
     {
         readonly DisplayMetrics metrics = new DisplayMetrics();
-        readonly Configuration configuration = new Configuration();
 
         internal Resources()
         {
@@ -52,11 +40,6 @@ namespace Android.Content.Res
         public DisplayMetrics DisplayMetrics
         {
             get { return metrics; }
-        }
-
-        public Configuration Configuration
-        {
-            get { return configuration; }
         }
 
         public string GetString(int id)

@@ -32,21 +32,6 @@ namespace Java.IO
             get { return System.IO.Path.GetFullPath(path); }
         }
 
-        public string Name
-        {
-            get { return System.IO.Path.GetFileName(path); }
-        }
-
-        public string Parent
-        {
-            get { return System.IO.Path.GetDirectoryName(path); }
-        }
-
-        public bool IsDirectory
-        {
-            get { return Directory.Exists(path); }
-        }
-
         public bool Exists()
         {
             return System.IO.File.Exists(path) || Directory.Exists(path);
@@ -57,17 +42,6 @@ namespace Java.IO
             if (Exists())
                 return false;
             Directory.CreateDirectory(path);
-            return true;
-        }
-
-        public bool Delete()
-        {
-            if (System.IO.File.Exists(path))
-                System.IO.File.Delete(path);
-            else if (Directory.Exists(path))
-                Directory.Delete(path);
-            else
-                return false;
             return true;
         }
 

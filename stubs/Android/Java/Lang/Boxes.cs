@@ -12,11 +12,6 @@ namespace Java.Lang
             this.value = value;
         }
 
-        public int IntValue()
-        {
-            return value;
-        }
-
         public override string ToString()
         {
             return value.ToString(CultureInfo.InvariantCulture);
@@ -40,11 +35,6 @@ namespace Java.Lang
         public Long(long value)
         {
             this.value = value;
-        }
-
-        public long LongValue()
-        {
-            return value;
         }
 
         public static string ToHexString(long i)
@@ -77,11 +67,6 @@ namespace Java.Lang
             this.value = value;
         }
 
-        public bool BooleanValue()
-        {
-            return value;
-        }
-
         public override string ToString()
         {
             return value ? "true" : "false";
@@ -103,10 +88,5 @@ namespace Java.Lang
         Math()
         {
         }
-
-        public static int Abs(int a) { return System.Math.Abs(a); }
-        public static int Max(int a, int b) { return System.Math.Max(a, b); }
-        public static int Min(int a, int b) { return System.Math.Min(a, b); }
-        public static long Round(double a) { return (long)System.Math.Floor(a + 0.5); }
     }
 }

@@ -6,9 +6,7 @@ namespace Java.Lang
 {
     public interface ICharSequence : IJavaObject, IDisposable
     {
-        char CharAt(int index);
         int Length();
-        ICharSequence SubSequenceFormatted(int start, int end);
         string ToString();
     }
 
@@ -16,29 +14,14 @@ namespace Java.Lang
     {
         readonly string value;
 
-        public String()
-            : this("")
-        {
-        }
-
         public String(string value)
         {
             this.value = value ?? "";
         }
 
-        public char CharAt(int index)
-        {
-            return value[index];
-        }
-
         public int Length()
         {
             return value.Length;
-        }
-
-        public ICharSequence SubSequenceFormatted(int start, int end)
-        {
-            return new String(value.Substring(start, end - start));
         }
 
         public override string ToString()

@@ -1,13 +1,10 @@
 // Stand-in for Mono.Android (Xamarin.Android): Java.Lang.Throwable and the exception classes the code catches.
-using System;
 using Android.Runtime;
 
 namespace Java.Lang
 {
     public class Throwable : System.Exception, IJavaObject
     {
-        readonly Object peer = new Object();
-
         public Throwable()
         {
         }
@@ -15,11 +12,6 @@ namespace Java.Lang
         public Throwable(string message)
             : base(message)
         {
-        }
-
-        public IntPtr Handle
-        {
-            get { return peer.Handle; }
         }
 
         public void Dispose()

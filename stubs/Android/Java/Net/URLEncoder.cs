@@ -3,9 +3,5 @@ namespace Java.Net
 {
     public class URLEncoder : Java.Lang.Object
     {
-        public static string Encode(string s, string charsetName)
-        {
-            return System.Net.WebUtility.UrlEncode(s);
-        }
     }
 }

@@ -14,11 +14,6 @@ namespace Java.Security
             this.algorithm = algorithm;
         }
 
-        public string Algorithm
-        {
-            get { return algorithm; }
-        }
-
         public static MessageDigest GetInstance(string algorithm)
         {
             switch ((algorithm ?? "").ToUpperInvariant())
