@@ -19,9 +19,12 @@ class Start
         Directory.CreateDirectory(Path.Combine(data, "Documents"));
         DeviceHost.DataDir = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
         DeviceHost.Connected = !args.Contains("--offline");
+        // The app's own console lines go to standard error, like a device log; the screen keeps standard output.
+        var screen = Console.Out;
+        Console.SetOut(Console.Error);
         var assembly = typeof(belreria.Vacancies).Assembly;
         var app = (Application)Activator.CreateInstance(assembly.GetTypes().First(t => t.GetCustomAttribute<ApplicationAttribute>() != null), IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
         var launcher = assembly.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-        Device.Run(app, launcher, Console.In, Console.Out);
+        Device.Run(app, launcher, Console.In, screen);
     }
 }
