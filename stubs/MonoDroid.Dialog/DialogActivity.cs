@@ -16,30 +16,12 @@ namespace MonoDroid.Dialog
 
         public RootElement Root { get; set; }
 
-        // Content view: header strip (minuslayout1 holding buttonMain), the element list,
-        // a divider (lineC) and a save button (btnSaveE) that is gone until a screen shows it.
+        // Content view: the app's dialog_activity layout (header strip minuslayout1 holding buttonMain,
+        // the divider lineC, the element list and the save button btnSaveE).
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            var content = new LinearLayout(this);
-            content.Orientation = Android.Widget.Orientation.Vertical;
-            var header = new LinearLayout(this);
-            header.Id = ResourceTable.IdOf("id", "minuslayout1");
-            var main = new Button(this);
-            main.Id = ResourceTable.IdOf("id", "buttonMain");
-            header.AddView(main);
-            content.AddView(header);
-            var list = new ListView(this);
-            list.Id = Android.Resource.Id.List;
-            content.AddView(list);
-            var line = new View(this);
-            line.Id = ResourceTable.IdOf("id", "lineC");
-            content.AddView(line);
-            var save = new Button(this);
-            save.Id = ResourceTable.IdOf("id", "btnSaveE");
-            save.Visibility = ViewStates.Gone;
-            content.AddView(save);
-            SetContentView(content);
+            SetContentView(ResourceTable.IdOf("layout", "dialog_activity"));
             if (Root != null && Root.Caption != null)
                 Title = Root.Caption;
             created = true;

@@ -76,7 +76,6 @@ namespace Server
                 case "linkedin.aspx": return LinkedIn(c);
                 case "file.aspx": return DropboxCv(c);
                 case "json.aspx": return Bookings(c);
-                case "opps.aspx": return Json(new object[0]);
             }
             return new Response { Status = 404, Body = Encoding.UTF8.GetBytes("Not found") };
         }

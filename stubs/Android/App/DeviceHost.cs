@@ -94,6 +94,12 @@ namespace Android.App
             get { lock (dialogs) return dialogs.ToArray(); }
         }
 
+        // The dialogs on the top screen: its own, and those of no activity.
+        public static IEnumerable<Dialog> OpenDialogs
+        {
+            get { return Dialogs.Where(d => d.IsShowing && (!(d.Context is Activity) || d.Context == Top)); }
+        }
+
         public static bool IsUiThread
         {
             get { return uiThreadId == 0 || System.Environment.CurrentManagedThreadId == uiThreadId; }
@@ -132,6 +138,7 @@ namespace Android.App
             PendingResult = null;
             Popup = null;
             Killed = false;
+            Android.Net.Network.Install();
             App = app;
             app.OnCreate();
             var intent = new Intent(app, launcher).SetAction(Intent.ActionMain).AddCategory(Intent.CategoryLauncher).AddFlags(ActivityFlags.NewTask);
@@ -181,7 +188,7 @@ namespace Android.App
 
         public static void Back()
         {
-            var open = Dialogs.LastOrDefault(d => d.IsShowing);
+            var open = OpenDialogs.LastOrDefault();
             if (open != null)
             {
                 if (open.Cancelable)

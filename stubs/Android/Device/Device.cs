@@ -71,10 +71,19 @@ namespace Android.App
                     DeviceHost.Kill();
                     return;
                 }
-                bool busy = Open().Any(d => d is ProgressDialog);
+                bool busy = Open().Any(d => d is ProgressDialog) || WorkersBusy();
                 quiet = ran > 0 || busy ? 0 : quiet + 1;
                 System.Threading.Thread.Sleep(25);
             }
+        }
+
+        // The app's worker threads (the thread pool's work items, queued or running) keep the device waiting too.
+        static bool WorkersBusy()
+        {
+            int available, io, max, maxIo;
+            System.Threading.ThreadPool.GetAvailableThreads(out available, out io);
+            System.Threading.ThreadPool.GetMaxThreads(out max, out maxIo);
+            return System.Threading.ThreadPool.PendingWorkItemCount > 0 || available < max;
         }
 
         static bool Command(string line)
@@ -99,11 +108,24 @@ namespace Android.App
                 case "row":
                     {
                         var lists = Views().OfType<ListView>().ToList();
+                        if (lists.Count == 0)
+                            throw new ArgumentException("no list on the screen");
                         var list = lists.FirstOrDefault(l => rest.StartsWith(IdName(l) + " ")) ?? lists.First();
                         string which = rest.StartsWith(IdName(list) + " ") ? rest.Substring(IdName(list).Length + 1) : rest;
+                        var rows = list.Rows;
                         int n;
                         if (!int.TryParse(which, out n))
-                            n = list.Rows.ToList().FindIndex(r => Walk(r).OfType<TextView>().Any(t => string.Equals(t.Text, which, StringComparison.OrdinalIgnoreCase)));
+                            n = rows.ToList().FindIndex(r => Walk(r).OfType<TextView>().Any(t => string.Equals(t.Text, which, StringComparison.OrdinalIgnoreCase)));
+                        if (n < 0 || n >= rows.Count)
+                            throw new ArgumentException("no such row: " + which);
+                        // A finger on the row's text: the innermost clickable view under it takes the tap, else the list's item click.
+                        var label = Walk(rows[n]).OfType<TextView>().FirstOrDefault(t => !(t is Button) && !(t is EditText) && !string.IsNullOrWhiteSpace(t.Text));
+                        for (View v = label; v != null && v != rows[n]; v = v.Parent as View)
+                            if (v.Clickable)
+                            {
+                                v.Tap();
+                                return true;
+                            }
                         list.PerformItemClick(null, n, list.Adapter.GetItemId(n));
                         return true;
                     }
@@ -116,7 +138,7 @@ namespace Android.App
                                 d.PressButton(b);
                                 return true;
                             }
-                        throw new ArgumentException("no such button");
+                        throw new ArgumentException("no such button: " + rest);
                     }
                 case "item":
                     {
@@ -127,7 +149,11 @@ namespace Android.App
                         }
                         var d = TopDialog();
                         int i;
-                        d.PressItem(int.TryParse(rest, out i) ? i : Array.FindIndex(d.Items, s => string.Equals(s, rest, StringComparison.OrdinalIgnoreCase)));
+                        if (!int.TryParse(rest, out i))
+                            i = d.Items == null ? -1 : Array.FindIndex(d.Items, s => string.Equals(s, rest, StringComparison.OrdinalIgnoreCase));
+                        if (d.Items == null || i < 0 || i >= d.Items.Length)
+                            throw new ArgumentException("no such item: " + rest);
+                        d.PressItem(i);
                         return true;
                     }
                 case "menu":
@@ -194,12 +220,12 @@ namespace Android.App
 
         static IEnumerable<Dialog> Open()
         {
-            return DeviceHost.Dialogs.Where(d => d.IsShowing && (!(d.Context is Activity) || d.Context == DeviceHost.Top));
+            return DeviceHost.OpenDialogs;
         }
 
         static AlertDialog TopDialog()
         {
-            return (AlertDialog)Open().Last();
+            return Open().LastOrDefault() as AlertDialog ?? throw new ArgumentException("no dialog with buttons or items is open");
         }
 
         static View Root()
@@ -313,6 +339,13 @@ namespace Android.App
             return sb.ToString();
         }
 
+        static string RowText(View v)
+        {
+            if (v is ImageView image)
+                return image.Drawable is Android.Graphics.Drawables.BitmapDrawable b && b.Bitmap != null && b.Bitmap.Name != null ? "image " + b.Bitmap.Name : null;
+            return v is CompoundButton c ? (c.Checked ? "[x] " : "[ ] ") + c.Text : ((TextView)v).Text;
+        }
+
         static void Describe(View v, StringBuilder sb, string indent)
         {
             string id = v.Id > 0 ? IdName(v) : null;
@@ -324,7 +357,7 @@ namespace Android.App
                 sb.AppendLine(indent + "list " + label + " (" + rows.Count + " rows)");
                 for (int r = 0; r < rows.Count; r++)
                 {
-                    sb.AppendLine(indent + "  row " + r + ": " + string.Join(" | ", Walk(rows[r]).OfType<TextView>().Where(t => !(t is EditText)).Select(t => t is CompoundButton c ? (c.Checked ? "[x] " : "[ ] ") + c.Text : t.Text).Where(s => !string.IsNullOrWhiteSpace(s))));
+                    sb.AppendLine(indent + "  row " + r + ": " + string.Join(" | ", Walk(rows[r]).Where(t => t is TextView && !(t is EditText) || t is ImageView).Select(RowText).Where(s => !string.IsNullOrWhiteSpace(s))));
                     foreach (var field in Walk(rows[r]).Where(f => f is EditText || f is CompoundButton || f is Button))
                         Describe(field, sb, indent + "    ");
                 }
@@ -332,7 +365,8 @@ namespace Android.App
             }
             if (v is WebView web)
             {
-                string html = web.Html ?? "";
+                // Elements marked hidden are not shown by a WebView.
+                string html = Regex.Replace(web.Html ?? "", "<([A-Za-z][\\w-]*)\\b[^>]*\\shidden(?=[\\s>=/])[^>]*>.*?</\\1\\s*>", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 foreach (Match m in Regex.Matches(html, "href\\s*=\\s*[\"']([^\"']*)[\"']", RegexOptions.IgnoreCase))
                     links.Add(m.Groups[1].Value);
                 string plain = System.Net.WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(html, "<(br|/p|/div|/h\\d|/li)[^>]*>", "\n", RegexOptions.IgnoreCase), "<[^>]*>", ""));

@@ -17,6 +17,8 @@ namespace Android.Graphics
         public int Height { get; private set; }
         public bool IsRecycled { get; private set; }
         internal byte[] Data { get; private set; }
+        // The file it was decoded from, which the device shows for the image.
+        internal string Name { get; set; }
 
         public void Recycle()
         {
@@ -42,7 +44,10 @@ namespace Android.Graphics
             var ms = new MemoryStream();
             stream.CopyTo(ms);
             var data = ms.ToArray();
-            return DecodeByteArray(data, 0, data.Length, opts);
+            var bitmap = DecodeByteArray(data, 0, data.Length, opts);
+            if (bitmap != null && stream is FileStream file)
+                bitmap.Name = Path.GetFileName(file.Name);
+            return bitmap;
         }
 
         public static Bitmap DecodeFile(string pathName)
