@@ -25,6 +25,11 @@ namespace belreria
 			if (string.IsNullOrEmpty(Vacancies.Token))
 				GcmClient.Register(this, GcmBroadcastReceiver.SENDER_IDS);
 
+			// This build's GDPR options, which Register and Update require confirmed; the stored list stays when nothing comes back.
+			string strGDPR = Vacancies.GetWeb(Vacancies.GDPR + Vacancies.agency_guid, null, false);
+			if (!string.IsNullOrEmpty(strGDPR))
+				NSUserDefaults.StandardUserDefaults.SetString(strGDPR, "GDPR");
+
 			// On the first start there is no database yet: MainActivity downloads it.
 			string path = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "pol.db3");
 			if (File.Exists(path))
