@@ -168,8 +168,11 @@ namespace Server
         Response Login(Call c)
         {
             var r = ByEmail(c.Q("User"));
-            if (r == null || !Matches(r["Password"], c.Q("Password")))
+            if (r == null)
                 return Status(1, "Incorrect Email or Password!");
+            // A known address with a wrong password: the app offers a password reminder to the address in the message.
+            if (!Matches(r["Password"], c.Q("Password")))
+                return Status(3, S(r, "Email"));
             return PersonResult(S(r, "GUID"));
         }
 
