@@ -215,7 +215,8 @@ namespace Android.App
         static T Pick<T>(IList<T> items, string which) where T : MenuItem
         {
             int i;
-            return int.TryParse(which, out i) ? items[i] : items.First(m => string.Equals(m.Title, which, StringComparison.OrdinalIgnoreCase));
+            var item = int.TryParse(which, out i) ? items.ElementAtOrDefault(i) : items.FirstOrDefault(m => string.Equals(m.Title, which, StringComparison.OrdinalIgnoreCase));
+            return item ?? throw new ArgumentException("no such item: " + which);
         }
 
         static IEnumerable<Dialog> Open()
