@@ -27,7 +27,16 @@ namespace belreria
 				Finish();
 				return;
 			}
-			StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(contents)));
+			try
+			{
+				StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(contents)));
+			}
+			catch (ActivityNotFoundException)
+			{
+				// Text that no app opens is shown as it is.
+				new AlertDialog.Builder(this).SetMessage(contents).SetPositiveButton(Resource.String.OK, (a, b) => Finish()).Show();
+				return;
+			}
 			Finish();
 		}
 	}

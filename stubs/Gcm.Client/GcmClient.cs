@@ -72,11 +72,12 @@ namespace Gcm.Client
     {
         const string Prefs = "com.google.android.gcm";
 
+        // The push service's answer: a new registration id for this install, broadcast to the app's receiver.
         public static void Register(Context context, params string[] senderIds)
         {
-            var editor = context.GetSharedPreferences(Prefs, FileCreationMode.Private).Edit();
-            editor.PutString("senderIds", string.Join(",", senderIds));
-            editor.Commit();
+            var intent = new Intent(Constants.INTENT_FROM_GCM_REGISTRATION_CALLBACK);
+            intent.PutExtra(Constants.EXTRA_REGISTRATION_ID, System.Guid.NewGuid().ToString("N"));
+            DeviceHost.Broadcast(intent);
         }
 
         public static string GetRegistrationId(Context context)

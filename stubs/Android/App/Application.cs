@@ -99,7 +99,8 @@ namespace Android.App
                     return StartCommandResult.NotSticky;
                 running = true;
             }
-            new Thread(Run) { IsBackground = true, Name = GetType().Name }.Start();
+            // A worker thread of the pool, which the device waits for as for the app's other workers.
+            ThreadPool.QueueUserWorkItem(_ => Run());
             return StartCommandResult.NotSticky;
         }
 

@@ -233,6 +233,14 @@ namespace Android.App
                 notification.Notification.ContentIntent.Send();
         }
 
+        // Hands an intent to each of the app's receivers whose filter names its action, on the UI thread, as a broadcast.
+        public static void Broadcast(Intent intent)
+        {
+            foreach (var t in App.GetType().Assembly.GetTypes().Where(t => typeof(BroadcastReceiver).IsAssignableFrom(t) && !t.IsAbstract))
+                if (t.GetCustomAttributes<IntentFilterAttribute>(false).Any(f => f.Actions.Contains(intent.Action)))
+                    Looper.MainLooper.Enqueue(() => ((BroadcastReceiver)Activator.CreateInstance(t)).OnReceive(App, intent), 0);
+        }
+
         internal static void Notify(int id, Notification notification)
         {
             var posted = new PostedNotification
@@ -339,6 +347,9 @@ namespace Android.App
 
         internal static void StartActivity(Intent intent, Context from, int requestCode)
         {
+            // No app opens a VIEW of data without a scheme (plain text): Android throws to the caller.
+            if (intent.ComponentType == null && intent.Action == Intent.ActionView && intent.Data != null && string.IsNullOrEmpty(intent.Data.Scheme))
+                throw new ActivityNotFoundException("No Activity found to handle " + intent);
             if (!IsUiThread)
             {
                 Looper.MainLooper.Enqueue(() => StartActivity(intent, from, requestCode), 0);

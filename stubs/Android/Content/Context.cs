@@ -170,7 +170,8 @@ namespace Android.Content
 
     public class ActivityNotFoundException : Java.Lang.RuntimeException
     {
-        public ActivityNotFoundException()
+        public ActivityNotFoundException(string message)
+            : base(message)
         {
         }
     }

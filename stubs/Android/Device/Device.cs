@@ -16,7 +16,8 @@ namespace Android.App
     public static class Device
     {
         static TextWriter output;
-        static int toastsShown, intentsShown, notesShown;
+        static int toastsShown, intentsShown;
+        static HashSet<PostedNotification> notesShown = new HashSet<PostedNotification>();
         static Dictionary<int, View> numbered = new Dictionary<int, View>();
         static List<string> links = new List<string>();
 
@@ -202,10 +203,8 @@ namespace Android.App
                 case "push":
                     {
                         var intent = new Intent("com.google.android.c2dm.intent.RECEIVE");
-                        intent.PutExtra("message", rest);
-                        foreach (var t in DeviceHost.App.GetType().Assembly.GetTypes().Where(t => typeof(BroadcastReceiver).IsAssignableFrom(t) && !t.IsAbstract))
-                            if (t.GetCustomAttributes(typeof(IntentFilterAttribute), false).Cast<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action)))
-                                ((BroadcastReceiver)Activator.CreateInstance(t)).OnReceive(DeviceHost.App, intent);
+                        intent.PutExtra("alert", rest);
+                        DeviceHost.Broadcast(intent);
                         return true;
                     }
             }
@@ -314,9 +313,11 @@ namespace Android.App
             lock (DeviceHost.Toasts)
                 for (; toastsShown < DeviceHost.Toasts.Count; toastsShown++)
                     sb.AppendLine("  toast: " + DeviceHost.Toasts[toastsShown]);
+            // Each notification posted since the last print, numbered by its place in the shade (an opened one leaves it).
             lock (DeviceHost.Notifications)
-                for (; notesShown < DeviceHost.Notifications.Count; notesShown++)
-                    sb.AppendLine("  notification " + notesShown + ": " + DeviceHost.Notifications[notesShown].Title + " - " + DeviceHost.Notifications[notesShown].Text);
+                for (int i = 0; i < DeviceHost.Notifications.Count; i++)
+                    if (notesShown.Add(DeviceHost.Notifications[i]))
+                        sb.AppendLine("  notification " + i + ": " + DeviceHost.Notifications[i].Title + " - " + DeviceHost.Notifications[i].Text);
             lock (DeviceHost.SentIntents)
                 for (; intentsShown < DeviceHost.SentIntents.Count; intentsShown++)
                     sb.AppendLine("  intent sent: " + Intent(DeviceHost.SentIntents[intentsShown].Intent));
