@@ -323,6 +323,7 @@ namespace belreria
 					view.StopLoading();
 					Intent icm = new Intent(Intent.ActionView, Android.Net.Uri.Parse(url));
 					con.StartActivity(icm);
+					return true;
 				}
 
 				if (url == "http://www.appvendor.example/#contact")

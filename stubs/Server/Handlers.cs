@@ -591,13 +591,14 @@ namespace Server
         }
 
         // Details is "<reason><br/><text>" for a call-back, or "<thread ID><br/><original><br/><reply>" with M=1.
+        // Without a GUID (signed out) it is a visitor's message, stored with no candidate.
         Response MessageCall(Call c)
         {
             var r = Candidate(c.Q("GUID"));
             var details = c.F("Details");
-            if (r == null || string.IsNullOrEmpty(details))
+            if ((r == null && !string.IsNullOrEmpty(c.Q("GUID"))) || string.IsNullOrEmpty(details))
                 return Status(1, "Message failed.");
-            string guid = S(r, "GUID");
+            string guid = r == null ? null : S(r, "GUID");
             var parts = details.Split("<br/>");
             if (c.Q("M") == "1" && parts.Length >= 2 && long.TryParse(parts[0], out var thread) &&
                 store.Row("select ID from Message where ID = @p0 and GUID = @p1 and ThreadID is null", thread, guid) != null)
