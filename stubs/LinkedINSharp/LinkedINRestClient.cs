@@ -12,8 +12,8 @@ namespace LinkedINSharp
 {
     public class LinkedINRestClient
     {
-        // Base address of the LinkedIn service (LINKEDIN_URL in the environment); unset means none.
-        public static string ServiceUrl = Environment.GetEnvironmentVariable("LINKEDIN_URL");
+        // Base address of the LinkedIn service (answered by the server replacement through the proxy).
+        const string ServiceUrl = "https://api.linkedin.com/";
 
         static readonly HttpClient http = new HttpClient();
         readonly string consumerKey;
@@ -29,14 +29,8 @@ namespace LinkedINSharp
             this.accessToken = accessToken;
         }
 
-        // Without a service the callback is answered at once with oauth_problem, as a refused sign-in.
         public Uri RequestAuthorizationToken(Uri callbackUri, out RequestToken token)
         {
-            if (string.IsNullOrEmpty(ServiceUrl))
-            {
-                token = new RequestToken("", "");
-                return new Uri(callbackUri + (callbackUri.Query.Length > 0 ? "&" : "?") + "oauth_problem=service_unavailable");
-            }
             var form = Form(Get("requestToken?oauth_consumer_key=" + Esc(consumerKey) + "&oauth_callback=" + Esc(callbackUri.ToString())));
             token = new RequestToken(form["oauth_token"], form["oauth_token_secret"]);
             return new Uri(Url("authorize?oauth_token=" + Esc(token.Token)));
@@ -63,9 +57,7 @@ namespace LinkedINSharp
 
         static string Url(string path)
         {
-            if (string.IsNullOrEmpty(ServiceUrl))
-                throw new InvalidOperationException("No LinkedIn service is set (LINKEDIN_URL).");
-            return ServiceUrl.TrimEnd('/') + "/" + path;
+            return ServiceUrl + path;
         }
 
         static string Get(string path)

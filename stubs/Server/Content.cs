@@ -62,6 +62,7 @@ namespace Server
         public bool Active => (bool?)Settings["active"] ?? false;
         public string Welcome => (string)Settings["welcome"];
         public JArray Gdpr => (JArray)Settings["gdpr"] ?? new JArray();
+        public JObject LinkedInMember => (JObject)Settings["linkedinMember"];
 
         public IEnumerable<JObject> Rows(string table)
         {

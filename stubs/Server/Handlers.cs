@@ -10,7 +10,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Server
 {
-    public class Handlers
+    public partial class Handlers
     {
         readonly Store store;
         readonly Content content;
@@ -61,6 +61,8 @@ namespace Server
             if (type.StartsWith("application/x-www-form-urlencoded", StringComparison.OrdinalIgnoreCase))
                 c.Form = ParseForm(Encoding.UTF8.GetString(req.Body));
             string path = req.Url.AbsolutePath.ToLowerInvariant();
+            if (req.Url.Host == LinkedInHost)
+                return LinkedInService(c, path);
             if (path.EndsWith(".db3"))
             {
                 if (c.Q("Agency") != null && !content.IsAgency(c.Q("Agency")))

@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android (Xamarin.Android): Android.Webkit (WebView keeps the loaded URL/HTML; no rendering)
+// Stand-in for Mono.Android (Xamarin.Android): Android.Webkit (WebView keeps the loaded URL/HTML and fetches http(s) pages through the phone's network; no rendering)
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -90,7 +90,7 @@ namespace Android.Webkit
 
         public void LoadUrl(string url)
         {
-            Load(new Page { Url = url, BaseUrl = url });
+            Load(new Page { Url = url, BaseUrl = url }, Regex.IsMatch(url, "^https?://", RegexOptions.IgnoreCase));
         }
 
         public void LoadData(string data, string mimeType, string encoding)
@@ -103,21 +103,23 @@ namespace Android.Webkit
             Load(new Page { Url = baseUrl ?? "about:blank", BaseUrl = baseUrl, Html = data });
         }
 
-        void Load(Page page)
+        void Load(Page page, bool fetch = false)
         {
             history.RemoveRange(current + 1, history.Count - current - 1);
             history.Add(page);
             current = history.Count - 1;
-            Started(page.Url);
+            Started(page.Url, fetch ? page : null);
         }
 
-        void Started(string url)
+        // A page to fetch is read on a worker thread through the phone's network (the proxy settings), then finishes on the UI thread.
+        void Started(string url, Page fetch = null)
         {
             int load = ++loads;
             IsLoading = true;
             if (WebViewClient != null)
                 WebViewClient.OnPageStarted(this, url, null);
-            new Handler(Looper.MainLooper).Post(() =>
+            var ui = new Handler(Looper.MainLooper);
+            Action finished = () =>
             {
                 if (load != loads)
                     return;
@@ -126,7 +128,31 @@ namespace Android.Webkit
                     WebChromeClient.OnProgressChanged(this, 100);
                 if (WebViewClient != null)
                     WebViewClient.OnPageFinished(this, url);
-            });
+            };
+            if (fetch == null)
+                ui.Post(finished);
+            else
+                System.Threading.Tasks.Task.Run(() =>
+                {
+                    fetch.Html = Fetch(url);
+                    ui.Post(finished);
+                });
+        }
+
+        static readonly System.Net.Http.HttpClient http = new System.Net.Http.HttpClient();
+
+        // The server's page whatever its status, or the error page when it can't be reached.
+        static string Fetch(string url)
+        {
+            try
+            {
+                using (var resp = http.GetAsync(url).GetAwaiter().GetResult())
+                    return resp.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+            }
+            catch (Exception e)
+            {
+                return "<h1>Webpage not available</h1><p>" + url + " could not be loaded: " + e.Message + "</p>";
+            }
         }
 
         public bool FollowLink(string url)
