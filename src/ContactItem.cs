@@ -245,9 +245,9 @@ namespace belreria
 		{
 			string s, t, v;
 
-			s = NSUserDefaults.StandardUserDefaults.StringForKey("selAvail");
+			s = NSUserDefaults.StandardUserDefaults.StringForKey("selAvailable");
 			t = "";
-			// t is always empty here, so the request body is the "selAvail" value followed by
+			// t is always empty here, so the request body is the "selAvailable" value followed by
 			// "<br/>".
 			v = s + "<br/>" + t.Replace("\n", "<br/>");
 			// An empty or null reply counts as a failure; any other reply shows the confirmation
