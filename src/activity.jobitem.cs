@@ -262,6 +262,7 @@ namespace belreria
                 {
                     btnApply.SetImageResource(Resource.Drawable.cancel);
                     btnApply.Click -= handleapply;
+                    btnApply.Click -= handlecancel;
                     btnApply.Click += handlecancel;
                 }
                 else

@@ -36,6 +36,10 @@ namespace belreria
 			{
 				CSConfig.SetDB(path);
 				((Vacancies)Application).Regen(this);
+				// Regen leaves the phone number that Call me reads: it is restored from the stored user as well.
+				datamap.User user = CSObject<datamap.User>.ReadSafe(1);
+				if (user != null)
+					Vacancies.strPhoneNo = user.PhoneNo;
 			}
 
 			Intent i = new Intent(this, typeof(MainActivity));
