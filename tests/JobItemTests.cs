@@ -1,0 +1,89 @@
+using System.IO;
+using System.Linq;
+using Microsoft.Data.Sqlite;
+using Xunit;
+
+namespace belreria.Tests
+{
+    // Jobs 7 (apply, see and cancel applications), 8 (call me) and 13 (manage CVs), from a candidate registered through the app.
+    public class JobItemTests
+    {
+        const string Register = "tap emailB\ntap linkedInLogo\ntype firstnameEdit Ann\ntype lastnameEdit Lee\ntype phonenumberEdit 07700900123\n" +
+            "type emailEdit ann@example.com\ntype passwordEdit secret123\ntap register\npress OK\ncheck #0\npress OK\nrow 3\ntap register\nback\n";
+
+        // The screen the device printed after the first command that starts so.
+        static string After(string text, string command)
+        {
+            return text.Replace("\r", "").Split("\n> ").First(s => s.StartsWith(command));
+        }
+
+        static object Scalar(Phone phone, string sql)
+        {
+            using (var db = new SqliteConnection("Data Source=" + phone.StoreFile + ";Pooling=False"))
+            {
+                db.Open();
+                var cmd = db.CreateCommand();
+                cmd.CommandText = sql;
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        [Fact]
+        public void AppliesWithoutAndWithCvListsBothAndCancelsOneOnce()
+        {
+            using (var phone = new Phone())
+            {
+                string cv = Path.Combine(phone.Dir, "dropcv.txt");
+                File.WriteAllText(cv, "CV");
+                string text = phone.Run(Register + "tap imageButton0\nrow Care Assistants\nrow Senior Care Assistant\ntap btnApply\npress Apply\npress OK\nback\nback\nback\n" +
+                    "tap emailB\nrow CVs\nrow Add Dropbox CV\nresult file " + cv + "\nback\nback\n" +
+                    "tap imageButton0\nrow Nursing\nrow Staff Nurse - Surgical Ward\ntap btnApply\nrow dropcv.txt\npress OK\npress OK\nback\nback\nback\n" +
+                    "tap imageButton1\nrow Staff Nurse - Surgical Ward\ntap btnApply");
+                Assert.Contains("| Apply Without CV", After(text, "tap btnApply"));
+                Assert.Contains("Your job application has been received.", After(text, "press Apply"));
+                Assert.Contains("| Apply with dropcv.txt?", After(text, "row dropcv.txt"));
+                string apps = After(text, "tap imageButton1");
+                Assert.Contains("row 0: Senior Care Assistant", apps);
+                Assert.Contains("row 1: Staff Nurse - Surgical Ward", apps);
+                Assert.Contains("| Your Application has been Cancelled.", text.Substring(text.LastIndexOf("> tap btnApply")));
+                Assert.Equal(0L, Scalar(phone, "select CVID from Application where Ref = 'BR5003!CAR'"));
+                Assert.NotEqual(0L, Scalar(phone, "select CVID from Application where Ref = 'BR5001!NUR'"));
+                Assert.Equal("BR5001!NUR", Scalar(phone, "select group_concat(Ref) from Application join AppStatus on ApplicationID = Application.ID where Status = 8"));
+            }
+        }
+
+        [Fact]
+        public void CallMeWorksAfterTheAppIsStartedAgain()
+        {
+            using (var phone = new Phone())
+            {
+                const string Call = "One of our consultants will call you shortly";
+                Assert.Contains(Call, After(phone.Run(Register + "tap imageButton0\nrow Care Assistants\nrow Senior Care Assistant\ntap btnCall"), "tap btnCall"));
+                Assert.Contains(Call, After(phone.Run("tap imageButton0\nrow Nursing\nrow Agency Nurse & Mentor\ntap btnCall"), "tap btnCall"));
+                Assert.Equal("BR5003!CAR,BR5002!NUR", Scalar(phone, "select group_concat(Ref) from CallRequest"));
+            }
+        }
+
+        [Fact]
+        public void UploadsAFileAddsADropboxCvDeletesOneAndCancelledPickAddsNothing()
+        {
+            using (var phone = new Phone())
+            {
+                string upload = Path.Combine(phone.Dir, "mycv.txt"), drop = Path.Combine(phone.Dir, "dropcv.txt");
+                File.WriteAllText(upload, "My CV");
+                File.WriteAllText(drop, "Dropbox CV");
+                string text = phone.Run(Register + "tap emailB\nrow CVs\nrow Upload CV\nresult file " + upload + "\nrow Add Dropbox CV\nresult file " + drop +
+                    "\nrow mycv.txt\npress positive\nrow Upload CV\nresult cancel");
+                Assert.Contains("android.intent.action.GET_CONTENT", After(text, "row Upload CV"));
+                Assert.Contains("row 3: mycv.txt", After(text, "result file " + upload));
+                Assert.Contains("row 4: dropcv.txt", After(text, "result file " + drop));
+                Assert.Contains("(4 rows)", After(text, "press positive"));
+                Assert.Contains("row 3: dropcv.txt", After(text, "press positive"));
+                Assert.Contains("(4 rows)", After(text, "result cancel"));
+                Assert.Equal("My CV", Scalar(phone, "select cast(Data as text) from CV where Name = 'mycv.txt' and Deleted = 1"));
+                Assert.Equal(0L, Scalar(phone, "select Deleted from CV where Name = 'dropcv.txt'"));
+                Assert.Equal(2L, Scalar(phone, "select count(*) from CV"));
+            }
+        }
+    }
+}
