@@ -176,7 +176,9 @@ namespace Android.App
                 case "link":
                     {
                         int i;
-                        var web = Views().OfType<WebView>().First();
+                        var web = Views().OfType<WebView>().FirstOrDefault() ?? throw new ArgumentException("no web page on the screen");
+                        if (int.TryParse(rest, out i) && (i < 0 || i >= links.Count))
+                            throw new ArgumentException("no such link: " + rest);
                         web.FollowLink(int.TryParse(rest, out i) ? links[i] : rest);
                         return true;
                     }
