@@ -8,6 +8,10 @@ namespace belreria.Tests
 {
     static class JobHelpers
     {
+        // Registers candidate Ann through Profile and the GDPR screen (the required choice ticked).
+        public const string Register = "tap emailB\ntap linkedInLogo\ntype firstnameEdit Ann\ntype lastnameEdit Lee\ntype phonenumberEdit 07700900123\n" +
+            "type emailEdit ann@example.com\ntype passwordEdit secret123\ntap register\npress OK\ncheck #0\npress OK\nrow 3\ntap register\n";
+
         // Puts a candidate into the server's store and returns the commands that sign her in through Profile.
         public static string SignIn(this Phone phone)
         {

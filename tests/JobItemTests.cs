@@ -1,33 +1,12 @@
 using System.IO;
-using System.Linq;
-using Microsoft.Data.Sqlite;
 using Xunit;
+using static belreria.Tests.JobHelpers;
 
 namespace belreria.Tests
 {
     // Jobs 7 (apply, see and cancel applications), 8 (call me) and 13 (manage CVs), from a candidate registered through the app.
     public class JobItemTests
     {
-        const string Register = "tap emailB\ntap linkedInLogo\ntype firstnameEdit Ann\ntype lastnameEdit Lee\ntype phonenumberEdit 07700900123\n" +
-            "type emailEdit ann@example.com\ntype passwordEdit secret123\ntap register\npress OK\ncheck #0\npress OK\nrow 3\ntap register\nback\n";
-
-        // The screen the device printed after the first command that starts so.
-        static string After(string text, string command)
-        {
-            return text.Replace("\r", "").Split("\n> ").First(s => s.StartsWith(command));
-        }
-
-        static object Scalar(Phone phone, string sql)
-        {
-            using (var db = new SqliteConnection("Data Source=" + phone.StoreFile + ";Pooling=False"))
-            {
-                db.Open();
-                var cmd = db.CreateCommand();
-                cmd.CommandText = sql;
-                return cmd.ExecuteScalar();
-            }
-        }
-
         [Fact]
         public void AppliesWithoutAndWithCvListsBothAndCancelsOneOnce()
         {
@@ -35,7 +14,7 @@ namespace belreria.Tests
             {
                 string cv = Path.Combine(phone.Dir, "dropcv.txt");
                 File.WriteAllText(cv, "CV");
-                string text = phone.Run(Register + "tap imageButton0\nrow Care Assistants\nrow Senior Care Assistant\ntap btnApply\npress Apply\npress OK\nback\nback\nback\n" +
+                string text = phone.Run(Register + "back\ntap imageButton0\nrow Care Assistants\nrow Senior Care Assistant\ntap btnApply\npress Apply\npress OK\nback\nback\nback\n" +
                     "tap emailB\nrow CVs\nrow Add Dropbox CV\nresult file " + cv + "\nback\nback\n" +
                     "tap imageButton0\nrow Nursing\nrow Staff Nurse - Surgical Ward\ntap btnApply\nrow dropcv.txt\npress OK\npress OK\nback\nback\nback\n" +
                     "tap imageButton1\nrow Staff Nurse - Surgical Ward\ntap btnApply");
@@ -46,9 +25,8 @@ namespace belreria.Tests
                 Assert.Contains("row 0: Senior Care Assistant", apps);
                 Assert.Contains("row 1: Staff Nurse - Surgical Ward", apps);
                 Assert.Contains("| Your Application has been Cancelled.", text.Substring(text.LastIndexOf("> tap btnApply")));
-                Assert.Equal(0L, Scalar(phone, "select CVID from Application where Ref = 'BR5003!CAR'"));
-                Assert.NotEqual(0L, Scalar(phone, "select CVID from Application where Ref = 'BR5001!NUR'"));
-                Assert.Equal("BR5001!NUR", Scalar(phone, "select group_concat(Ref) from Application join AppStatus on ApplicationID = Application.ID where Status = 8"));
+                Assert.Equal(new[] { "BR5001!NUR|1", "BR5003!CAR|0" }, phone.Rows("select Ref, CVID > 0 from Application order by Ref"));
+                Assert.Equal(new[] { "BR5001!NUR" }, phone.Rows("select Ref from Application join AppStatus on ApplicationID = Application.ID where Status = 8"));
             }
         }
 
@@ -58,9 +36,9 @@ namespace belreria.Tests
             using (var phone = new Phone())
             {
                 const string Call = "One of our consultants will call you shortly";
-                Assert.Contains(Call, After(phone.Run(Register + "tap imageButton0\nrow Care Assistants\nrow Senior Care Assistant\ntap btnCall"), "tap btnCall"));
+                Assert.Contains(Call, After(phone.Run(Register + "back\ntap imageButton0\nrow Care Assistants\nrow Senior Care Assistant\ntap btnCall"), "tap btnCall"));
                 Assert.Contains(Call, After(phone.Run("tap imageButton0\nrow Nursing\nrow Agency Nurse & Mentor\ntap btnCall"), "tap btnCall"));
-                Assert.Equal("BR5003!CAR,BR5002!NUR", Scalar(phone, "select group_concat(Ref) from CallRequest"));
+                Assert.Equal(new[] { "BR5003!CAR", "BR5002!NUR" }, phone.Rows("select Ref from CallRequest order by ID"));
             }
         }
 
@@ -72,7 +50,7 @@ namespace belreria.Tests
                 string upload = Path.Combine(phone.Dir, "mycv.txt"), drop = Path.Combine(phone.Dir, "dropcv.txt");
                 File.WriteAllText(upload, "My CV");
                 File.WriteAllText(drop, "Dropbox CV");
-                string text = phone.Run(Register + "tap emailB\nrow CVs\nrow Upload CV\nresult file " + upload + "\nrow Add Dropbox CV\nresult file " + drop +
+                string text = phone.Run(Register + "back\ntap emailB\nrow CVs\nrow Upload CV\nresult file " + upload + "\nrow Add Dropbox CV\nresult file " + drop +
                     "\nrow mycv.txt\npress positive\nrow Upload CV\nresult cancel");
                 Assert.Contains("android.intent.action.GET_CONTENT", After(text, "row Upload CV"));
                 Assert.Contains("row 3: mycv.txt", After(text, "result file " + upload));
@@ -80,9 +58,7 @@ namespace belreria.Tests
                 Assert.Contains("(4 rows)", After(text, "press positive"));
                 Assert.Contains("row 3: dropcv.txt", After(text, "press positive"));
                 Assert.Contains("(4 rows)", After(text, "result cancel"));
-                Assert.Equal("My CV", Scalar(phone, "select cast(Data as text) from CV where Name = 'mycv.txt' and Deleted = 1"));
-                Assert.Equal(0L, Scalar(phone, "select Deleted from CV where Name = 'dropcv.txt'"));
-                Assert.Equal(2L, Scalar(phone, "select count(*) from CV"));
+                Assert.Equal(new[] { "mycv.txt|My CV|1", "dropcv.txt||0" }, phone.Rows("select Name, cast(Data as text), Deleted from CV order by ID"));
             }
         }
     }

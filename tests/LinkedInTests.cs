@@ -1,4 +1,3 @@
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace belreria.Tests
@@ -11,17 +10,6 @@ namespace belreria.Tests
         static string[] Screens(string text)
         {
             return text.Split("\n> ");
-        }
-
-        static long Count(Phone phone, string sql)
-        {
-            using (var db = new SqliteConnection("Data Source=" + phone.StoreFile + ";Pooling=False"))
-            {
-                db.Open();
-                var cmd = db.CreateCommand();
-                cmd.CommandText = sql;
-                return (long)cmd.ExecuteScalar();
-            }
         }
 
         [Fact]
@@ -39,14 +27,13 @@ namespace belreria.Tests
                     Assert.Contains("signout: button \"Sign Out\"", s[i]);
                 }
                 Assert.Contains("[Social]", s[4]);
-                Assert.Equal(1, Count(phone, "select count(*) from Candidate where Email = 'alex.morgan@example.com' and FirstName = 'Alex' and Phone = '07700 900461'"));
-                Assert.Equal(1, Count(phone, "select count(*) from Candidate"));
+                Assert.Equal(new[] { "alex.morgan@example.com|Alex|07700 900461" }, phone.Rows("select Email, FirstName, Phone from Candidate"));
 
                 s = Screens(phone.Run("tap emailB\nrow CVs\nrow Authorise LinkedIn\nlink 0"));
                 Assert.Contains(Page, s[3]);
                 Assert.Contains("[CVList]", s[4]);
                 Assert.Contains(": LinkedIn Profile", s[4]);
-                Assert.Equal(1, Count(phone, "select count(*) from CV where Name = 'LinkedIn Profile' and Deleted = 0"));
+                Assert.Equal(new[] { "1" }, phone.Rows("select count(*) from CV where Name = 'LinkedIn Profile' and Deleted = 0"));
             }
         }
 
@@ -58,7 +45,7 @@ namespace belreria.Tests
                 var s = Screens(phone.Run("tap emailB\ntap fbLogo\nlink 1\ntap fbLogo"));
                 Assert.Contains("[Social]", s[3]);
                 Assert.Contains(Page, s[4]);
-                Assert.Equal(0, Count(phone, "select count(*) from Candidate"));
+                Assert.Empty(phone.Rows("select * from Candidate"));
             }
         }
     }

@@ -60,17 +60,6 @@ namespace belreria.Tests
             }
         }
 
-        public object Scalar(string sql)
-        {
-            using (var db = new SqliteConnection("Data Source=" + StoreFile + ";Pooling=False"))
-            {
-                db.Open();
-                var cmd = db.CreateCommand();
-                cmd.CommandText = sql;
-                return cmd.ExecuteScalar();
-            }
-        }
-
         static ProcessStartInfo Info(string dll, params string[] args)
         {
             var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };

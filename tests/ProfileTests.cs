@@ -1,11 +1,12 @@
 using Xunit;
+using static belreria.Tests.JobHelpers;
 
 namespace belreria.Tests
 {
     // Job 10 (register, sign in, update, sign out, reminder) and job 11 (GDPR consent, account deletion).
     public class ProfileTests
     {
-        const string Register = "tap emailB\ntap linkedInLogo\ntype firstnameEdit Ann\ntype lastnameEdit Lee\ntype phonenumberEdit 07700900123\ntype emailEdit ann@example.com\n";
+        const string Fields = "tap emailB\ntap linkedInLogo\ntype firstnameEdit Ann\ntype lastnameEdit Lee\ntype phonenumberEdit 07700900123\ntype emailEdit ann@example.com\n";
 
         // The screen after the last command before quit.
         static string Last(string text)
@@ -19,7 +20,7 @@ namespace belreria.Tests
         {
             using (var phone = new Phone())
             {
-                string text = phone.Run(Register + "type passwordEdit secret123\ntap register\npress OK\nrow 3\npress OK\npress OK\ncheck #0\npress OK\nrow 3\n" +
+                string text = phone.Run(Fields + "type passwordEdit secret123\ntap register\npress OK\nrow 3\npress OK\npress OK\ncheck #0\npress OK\nrow 3\n" +
                     "tap register\ntype lastnameEdit Lee-Smith\ntype phonenumberEdit 07700900999\ntap update");
                 Assert.Contains("| Please confirm your GDPR options.", text);
                 Assert.Contains("row 0: [ ] Store my details*", text);
@@ -31,7 +32,7 @@ namespace belreria.Tests
                 Assert.Contains("signout: button \"Sign Out\"", profile);
                 Assert.DoesNotContain("register:", profile);
                 Assert.DoesNotContain("signin:", profile);
-                Assert.Equal("Lee-Smith|07700900999|0", phone.Scalar("select LastName || '|' || Phone || '|' || Deleted from Candidate where Email = 'ann@example.com'"));
+                Assert.Equal(new[] { "Lee-Smith|07700900999|0" }, phone.Rows("select LastName, Phone, Deleted from Candidate where Email = 'ann@example.com'"));
             }
         }
 
@@ -45,14 +46,15 @@ namespace belreria.Tests
                 Assert.Contains("| Please enter your First Name", checks);
                 Assert.Contains("| Invalid Email Address", checks);
                 Assert.Contains("| Password should be 8 characters or more.", checks);
-                Assert.Equal(0L, phone.Scalar("select count(*) from Candidate"));
+                Assert.Empty(phone.Rows("select * from Candidate"));
 
-                phone.Sql("insert into Candidate (GUID, Agency, Email, Password, FirstName, LastName, Phone, Created) values ('g-ann', 3027, 'ann@example.com', 'secret123', 'Ann', 'Lee', '07700900123', '2026-01-01T00:00:00')");
+                // Ann in the server's store; an unknown address, then hers with a wrong password (the reminder), then the right one.
+                phone.SignIn();
                 string text = phone.Run("tap emailB\ntap linkedInLogo\ntype emailEdit bob@example.com\ntype passwordEdit secret123\ntap signin\npress OK\n" +
                     "type emailEdit ann@example.com\ntype passwordEdit wrongpass1\ntap signin\npress Yes\npress OK\ntype passwordEdit secret123\ntap signin");
                 Assert.Contains("| Incorrect Email or Password!", text);
                 Assert.Contains("| Send Password Reminder?", text);
-                Assert.Equal("ann@example.com", phone.Scalar("select ToAddress from Outbox where Body like '%secret123%'"));
+                Assert.Equal(new[] { "ann@example.com" }, phone.Rows("select ToAddress from Outbox where Body like '%secret123%'"));
                 Assert.Contains("signout: button \"Sign Out\"", Last(text));
             }
         }
@@ -62,14 +64,13 @@ namespace belreria.Tests
         {
             using (var phone = new Phone())
             {
-                phone.Sql("insert into Candidate (GUID, Agency, Email, Password, FirstName, LastName, Phone, Created) values ('g-ann', 3027, 'ann@example.com', 'secret123', 'Ann', 'Lee', '07700900123', '2026-01-01T00:00:00')");
-                string text = phone.Run("tap emailB\ntap linkedInLogo\ntype emailEdit ann@example.com\ntype passwordEdit secret123\ntap signin\npress OK\n" +
+                string text = phone.Run(phone.SignIn() + "press OK\n" +
                     "type firstnameEdit Ann\ntype lastnameEdit Lee\ntype phonenumberEdit 07700900123\ntap update\npress OK\nrow 3\npress Yes\npress OK");
                 Assert.Contains("| Please confirm your GDPR options.", text);
                 Assert.Contains("image GDPRDelete.png", text);
                 Assert.Contains("| Your REQUEST has been registered and will be actioned shortly. App will now close.", text);
                 Assert.Contains("(no screen of the app is open)", Last(text));
-                Assert.Equal(1L, phone.Scalar("select Deleted from Candidate where GUID = 'g-ann'"));
+                Assert.Equal(new[] { "1" }, phone.Rows("select Deleted from Candidate where GUID = 'g-ann'"));
             }
         }
     }
