@@ -47,7 +47,7 @@ namespace MonoDroid.Dialog
                 alert.SetMessage("Do you want to delete?");
                 alert.SetPositiveButton("Ok", (a, b) =>
                 {
-                    if (!string.IsNullOrEmpty(belreria.Vacancies.GetWeb("http://bookings.example/delete.aspx?GUID=" + belreria.Vacancies.strGUID + "&ID=" + ID.ToString(), null, false)))
+                    if (!string.IsNullOrEmpty(belreria.Vacancies.GetWeb("https://bookings.example/delete.aspx?GUID=" + belreria.Vacancies.strGUID + "&ID=" + ID.ToString(), null, false)))
                     {
                         Section tempmy = (Section)Parent;
                         if (tempmy != null)
