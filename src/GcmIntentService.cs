@@ -88,8 +88,9 @@ namespace belreria
             editor.PutString ("last_msg", stringBuilder.ToString());
             editor.Commit();
 
-            // The notification text comes from the "alert" extra.
-            createNotification(Resources.GetString(Resource.String.app_name), intent.Extras.Get("alert").ToString());
+            // The notification text comes from the "alert" extra; a message without one posts none.
+            if (intent.Extras != null && intent.Extras.Get("alert") != null)
+                createNotification(Resources.GetString(Resource.String.app_name), intent.Extras.Get("alert").ToString());
 
 		}
 
