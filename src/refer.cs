@@ -121,11 +121,21 @@ namespace belreria
                         // An empty response is treated as no connection.
                         if (String.IsNullOrEmpty(url))
                         {
-                            RunOnUiThread(() => { progress.Hide(); showCustomDialog("There has been a problem! No connection?"); });
+                            RunOnUiThread(() => { progress.Dismiss(); showCustomDialog("There has been a problem! No connection?"); });
                             return;
                         }
 
-                        deviceresult result = JsonConvert.DeserializeObject<deviceresult>(url);
+                        deviceresult result;
+                        // An answer that is not JSON is shown as the same problem as no answer.
+                        try
+                        {
+                            result = JsonConvert.DeserializeObject<deviceresult>(url);
+                        }
+                        catch
+                        {
+                            RunOnUiThread(() => { progress.Dismiss(); showCustomDialog("There has been a problem! No connection?"); });
+                            return;
+                        }
                         // An errorCode of 0 means success; any other code shows the server's own
                         // message.
                         if (result.errorCode!=0)
@@ -133,7 +143,7 @@ namespace belreria
                             strMess = result.errorMessage;
                         }
 
-                        RunOnUiThread(() => { progress.Hide(); showCustomDialog(strMess); });
+                        RunOnUiThread(() => { progress.Dismiss(); showCustomDialog(strMess); });
                     });
                 }
 			};
