@@ -43,8 +43,9 @@ namespace belreria
 
             Section Brochures = new Section("") { Hidden = true };
             // Brochures are the contacts in the category titled "_Internal"; if that category is
-            // absent, All is null and the loop throws.
+            // absent, All is null and the list stays empty.
             datamap.ContactCat All=Vici.CoolStorage.CSObject<datamap.ContactCat>.All().Where("Title ='_Internal'").FirstOrDefault();
+            if (All != null)
             foreach (datamap.Contact b in All.Contacts)
             {
                 BrochureElement Be = null;
