@@ -65,6 +65,7 @@ namespace Android.Views
         public bool Focusable { get; set; }
         public bool FocusableInTouchMode { get; set; }
         public string ContentDescription { get; set; }
+        public Java.Lang.Object Tag { get; set; }
         public IViewParent Parent { get; internal set; }
         public Drawable Background { get; set; }
         public int BackgroundResource { get; private set; }
