@@ -76,13 +76,16 @@ namespace MonoDroid.Dialog
                 _textView = (TextView)((ViewGroup)relLayout1).GetChildAt(1);
                 _imageView2 = (ImageView)((ViewGroup)relLayout1).GetChildAt(2);
 
-                // Removing this element's own handler before adding it again means rebinding a
-                // recycled row to the same element leaves one click handler, not one more per
-                // rebind.
-                relLayout1.Click -= act2;
+                // Removing the handler of the element the row was last bound to (its Tag) before
+                // adding this element's own leaves one click handler, the one of the element the
+                // row shows now.
+                var old = relLayout1.Tag as myTick;
+                if (old != null)
+                    relLayout1.Click -= old.act2;
             }
 
             relLayout1.Click += act2;
+            relLayout1.Tag = this;
 
             relLayout1.SetPadding(0, 4, 0, 4);
             relLayout1.SetBackgroundColor(Color.LightGray);
@@ -232,23 +235,25 @@ namespace MonoDroid.Dialog
                 _imageView = new ImageView(context);
                 _imageView.Clickable = true;
                 // Click handlers are wired only when the views are first created. A recycled
-                // layout keeps the handlers it was built with.
+                // layout keeps them, and they act on the element it is bound to now (its Tag).
                 _imageView.Click += (a, b) =>
                     {
+                        var el = (DoubleImageButtonElement)relLayout1.Tag;
                         // bclicked records which half was tapped, 1 for left and 2 for right. It
                         // is set before the action runs, so the action can read it.
-                        this.bclicked = 1;
-                        if (act1 != null)
-                            act1();
+                        el.bclicked = 1;
+                        if (el.act1 != null)
+                            el.act1();
                     };
                 _imageView2 = new ImageView(context);
                 _imageView2.Clickable = true;
                 
                 _imageView2.Click += (a, b) =>
                 {
-                    this.bclicked = 2;
-                    if (act2 != null)
-                        act2();
+                    var el = (DoubleImageButtonElement)relLayout1.Tag;
+                    el.bclicked = 2;
+                    if (el.act2 != null)
+                        el.act2();
                 };
             }
             else
@@ -256,6 +261,7 @@ namespace MonoDroid.Dialog
                 _imageView = (ImageView)((ViewGroup)relLayout1).GetChildAt(0);
                 _imageView2 = (ImageView)((ViewGroup)relLayout1).GetChildAt(1);
             }
+            relLayout1.Tag = this;
 
             _imageView.SetImageBitmap(img);
             _imageView2.SetImageBitmap(this._image2);
@@ -434,12 +440,16 @@ namespace MonoDroid.Dialog
                 // A MaxLength of zero or less means no limit. Longer text is cut to its first
                 // MaxLength characters, so with MaxLength 200, pasting 250 characters keeps 200.
                 // Setting Text raises TextChanged again, but the length then equals MaxLength, so
-                // the cut stops there.
+                // the cut stops there. The box gets one handler, the first time an element binds
+                // it; it cuts to the MaxLength of the element the box is bound to now (its Tag).
+                if (!(_entry.Tag is MultilineElement))
                 _entry.TextChanged += (sender, e) =>
                 {
-                    if (MaxLength > 0 && _entry.Text.Length > MaxLength)
-                        _entry.Text = _entry.Text.Substring(0, MaxLength);
+                    var el = (MultilineElement)((View)sender).Tag;
+                    if (el.MaxLength > 0 && el._entry.Text.Length > el.MaxLength)
+                        el._entry.Text = el._entry.Text.Substring(0, el.MaxLength);
                 };
+                _entry.Tag = this;
             }
 
             return v;
