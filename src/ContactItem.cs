@@ -47,7 +47,7 @@ namespace belreria
 			t = "";
 			if (Vacancies.nAgency == 3151)
 			{
-				s = "<style>@font-face {font-family:Lato; src:url('file:///android_assets/Lato-Bold.ttf');   }</style>";
+				s = "<style>@font-face {font-family:Lato; src:url('file:///android_asset/Lato-Bold.ttf');   }</style>";
 				t = "face='Lato'";
 			}
 			// ToArgb gives eight hex digits with alpha first; Substring(2) drops the alpha, so
@@ -119,7 +119,7 @@ namespace belreria
 			string t = "";
 			if (Vacancies.nAgency == 3151)
 			{
-				s = "<style>@font-face {font-family:Lato; src:url('file:///android_assets/Lato-Bold.ttf');   }</style>";
+				s = "<style>@font-face {font-family:Lato; src:url('file:///android_asset/Lato-Bold.ttf');   }</style>";
 				t = "face='Lato'";
 			}
 			webItem.LoadDataWithBaseURL("file:///android_asset", s + "<font " + t + " color='#" + Vacancies.TextColor.ToArgb().ToString("x").ToUpper().Substring(2) + "'>" + strText + "</font>", "text/html", "utf-8", "");
