@@ -27,7 +27,7 @@ namespace belreria
         public WebClientEx(Uri address)
         {
             timeout = 190000;
-            this.GetWebRequest(address);
+            this.BaseAddress = address.ToString();
         }
 
         /// <summary>
