@@ -164,6 +164,13 @@ namespace belreria
 			base.OnResume();
 		}
 
+		protected override void OnSaveInstanceState(Bundle outState)
+		{
+			// OnCreate reads the shown contact back from the saved state after a restart.
+			outState.PutInt("ContactID", Vacancies.ContactID);
+			base.OnSaveInstanceState(outState);
+		}
+
 		public override Boolean OnOptionsItemSelected(IMenuItem item)
 		{
 			int nIndex;
