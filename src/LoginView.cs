@@ -271,16 +271,20 @@ namespace belreria
 					return;
 				}
 
+				var progress = ProgressDialog.Show(this, "Signing In             ", "Please Wait...", true);
+				System.Threading.ThreadPool.QueueUserWorkItem(w =>
+				{
 				string strRegister = JsonConvert.SerializeObject(new { Password = strPassword, EmailAddress = strEmail });
-				String Doc = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=register&Register=" + HttpUtility.UrlEncode(strRegister), null, false);
+				String Doc = Vacancies.uploadWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=register", "Register", strRegister, false);
 				if (string.IsNullOrEmpty(Doc)) {
+					RunOnUiThread(() => { progress.Hide(); });
 					return;	
 				}
 
 				dataresult people = JsonConvert.DeserializeObject<dataresult>(Doc);
 
-				var progress = ProgressDialog.Show(this, "Signing In             ", "Please Wait...", true);
-
+				RunOnUiThread(() =>
+				{
 				if (people.errorCode == 0)
 				{
 					System.Threading.ThreadPool.QueueUserWorkItem(o =>
@@ -301,6 +305,8 @@ namespace belreria
 					dialog.Show();
 					return;
 				}
+				});
+				});
 			},"Register.png", () =>
 			{
 				var activity2 = new Intent(this, typeof(Profile));

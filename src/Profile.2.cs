@@ -1404,7 +1404,7 @@ namespace belreria
 						return;
 					}
 
-					string strResult = Vacancies.GetWeb(Vacancies.strAPI+Vacancies.nAgency.ToString()+"&Request=login&User=" + System.Uri.EscapeDataString(strEmail) + "&Password=" + System.Uri.EscapeDataString(strPassword), null, false);
+					string strResult = Vacancies.uploadWeb2(Vacancies.strAPI+Vacancies.nAgency.ToString()+"&Request=login", new string[] { "User", "Password" }, new string[] { strEmail, strPassword }, false);
 					if (string.IsNullOrEmpty(strResult)) {
 						RunOnUiThread (() => {
 							progress.Hide ();

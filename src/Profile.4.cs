@@ -65,10 +65,10 @@ namespace belreria
                             return;
                         }
 
-                        string strURL = Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=register&Register={%22Password%22:%22" + HttpUtility.UrlEncode(strPassword) + "%22,%22EmailAddress%22:%22" + HttpUtility.UrlEncode(strEmailAddress) + "%22}";
+                        string strURL = Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=register";
 
                         string result = "";
-                        result = Vacancies.GetWeb(strURL, this, false);
+                        result = Vacancies.uploadWeb(strURL, "Register", "{\"Password\":\"" + HttpUtility.UrlEncode(strPassword) + "\",\"EmailAddress\":\"" + strEmailAddress + "\"}", false);
 
                         if (String.IsNullOrEmpty(result))
                         {

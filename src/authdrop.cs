@@ -515,7 +515,7 @@ namespace belreria
 				}
 			}
 
-			string strURL = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=register&Register={%22Social%22:%22true%22,%22Password%22:%22" + System.Web.HttpUtility.UrlEncode(strAcToken) + "%22,%22EmailAddress%22:%22" + email + "%22}");
+			string strURL = Vacancies.uploadWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=register", "Register", "{\"Social\":\"true\",\"Password\":\"" + System.Web.HttpUtility.UrlEncode(strAcToken) + "\",\"EmailAddress\":\"" + email + "\"}");
 			if (string.IsNullOrEmpty(strURL))
 			{
 				Vacancies.progress.Hide();

@@ -25,7 +25,7 @@ namespace Server
         {
             public Request Req;
             public Dictionary<string, string> Query, Form = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-            public string Q(string k) => Query.TryGetValue(k, out var v) ? v : null;
+            public string Q(string k) => Query.TryGetValue(k, out var v) ? v : F(k);
             public string F(string k) => Form.TryGetValue(k, out var v) ? v : null;
         }
 
@@ -128,7 +128,7 @@ namespace Server
             return store.Row("select * from Candidate where lower(Email) = lower(@p0) and Agency = @p1 and Deleted = 0", email.Trim(), content.Agency);
         }
 
-        // The app sends passwords sometimes URL-encoded once more than the query itself.
+        // The app sends passwords sometimes URL-encoded once more than the query or form itself.
         static bool Matches(object stored, string given)
         {
             var s = stored as string;
