@@ -116,6 +116,9 @@ namespace belreria
 					}
 				}
 				Doc = Vacancies.uploadWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=extradata&GUID=" + Vacancies.strGUID, "ExtraData", "", true);
+				if (string.IsNullOrEmpty(Doc)) {
+					return;	
+				}
 				extraresult md = JsonConvert.DeserializeObject<extraresult>(Doc);
 
                 if (!string.IsNullOrEmpty(md.data)) {

@@ -331,6 +331,10 @@ namespace belreria
 				}
 
 				strURL = Vacancies.uploadWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=extradata&GUID=" + Vacancies.strGUID, "ExtraData", "", true);
+				if (string.IsNullOrEmpty(strURL))
+				{
+					return;
+				}
 				
 				datamap.extraresult extra;
 				extra = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.extraresult>(strURL);
