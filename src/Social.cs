@@ -118,11 +118,11 @@ namespace belreria
 			else
 				if (Vacancies.nAgency == 3140 && Vacancies.nIRet == 1) // Ireland
 				{
-					setCustomText(view, RESID.id.textView1, RESID.string1.CommitIrish, agency.Name);
+					setCustomText(view, RESID.id.textView1, RESID.string1.CommitIrish, agency != null ? agency.Name : "");
 				}
 				else // Sweden
 				{
-					setCustomText(view, RESID.id.textView1, RESID.string1.CommitSwedish, agency.Name);
+					setCustomText(view, RESID.id.textView1, RESID.string1.CommitSwedish, agency != null ? agency.Name : "");
 				}
 
 
