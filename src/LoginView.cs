@@ -135,9 +135,9 @@ namespace belreria
 						}
 						strData = strData.Replace("\"*\"", "\"\"");
                         foreach (var item in JsonConvert.DeserializeObject<JContainer>(strData)) {
-							var i = item.ToString().Split(':');
+							var i = item.ToString().Split(new[] { ':' }, 2);
 							i[0] = i[0].Replace("\"", "");
-							NSUserDefaults.StandardUserDefaults.SetString(i[1].Replace("\"", ""), i[0]);
+							NSUserDefaults.StandardUserDefaults.SetString(i[1].Replace("\"", "").Trim(), i[0]);
 						}
                         if (Vacancies.nAgency == 3280) {
 							RDB rs = JsonConvert.DeserializeObject<RDB>(md.data);

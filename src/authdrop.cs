@@ -359,9 +359,9 @@ namespace belreria
 
                         foreach (var item1 in Newtonsoft.Json.JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JContainer>(strdat))
                         {
-                            string[] string1 = item1.ToString().Split(':');
+                            string[] string1 = item1.ToString().Split(new[] { ':' }, 2);
                             string1[0] = string1[0].Replace("\"", "");
-							NSUserDefaults.StandardUserDefaults.SetString(string1[1].Replace("\"", ""), string1[0]);
+							NSUserDefaults.StandardUserDefaults.SetString(string1[1].Replace("\"", "").Trim(), string1[0]);
 						}
 
 						if (Vacancies.nAgency == 3246)
