@@ -108,6 +108,7 @@ namespace belreria
 						StartActivityForResult(extra, 44);
 					});
 					alert.Show();
+					Vacancies.progress.Hide();
 					return;
 				}
 				else
@@ -130,6 +131,7 @@ namespace belreria
                                     StartActivityForResult(extra, 44);
                                 });
                                 alert.Show();
+                                Vacancies.progress.Hide();
                                 return;
                             }
                         }
@@ -148,6 +150,7 @@ namespace belreria
 
 					Intent extra = new Intent(this, typeof(ExtraGeneral247));
 					StartActivityForResult(extra, 44);
+					Vacancies.progress.Hide();
 					return;
 				}
 				else
@@ -166,6 +169,7 @@ namespace belreria
                                 toast.Show();
                                 Intent extra = new Intent(this, typeof(ExtraGeneral247));
                                 StartActivityForResult(extra, 44);
+                                Vacancies.progress.Hide();
                                 return;
                             }
                         }
