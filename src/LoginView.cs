@@ -116,15 +116,12 @@ namespace belreria
 					}
 				}
 				Doc = Vacancies.uploadWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=extradata&GUID=" + Vacancies.strGUID, "ExtraData", "", true);
-				if (string.IsNullOrEmpty(Doc)) {
-					return;	
-				}
-				extraresult md = JsonConvert.DeserializeObject<extraresult>(Doc);
+				extraresult md = JsonConvert.DeserializeObject<extraresult>(Doc ?? "");
 
-                if (!string.IsNullOrEmpty(md.data)) {
+                if (md != null && !string.IsNullOrEmpty(md.data)) {
 					NSUserDefaults.StandardUserDefaults.SetString(md.data, "ExtraGeneral");
 				}
-                if (!string.IsNullOrEmpty(md.data)) {
+                if (md != null && !string.IsNullOrEmpty(md.data)) {
 					NSUserDefaults.StandardUserDefaults.SetString(md.data, "ExtraGeneral");
 					
 					var strData = md.data;

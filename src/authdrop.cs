@@ -335,20 +335,16 @@ namespace belreria
 				}
 
 				strURL = Vacancies.uploadWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=extradata&GUID=" + Vacancies.strGUID, "ExtraData", "", true);
-				if (string.IsNullOrEmpty(strURL))
-				{
-					return;
-				}
 				
 				datamap.extraresult extra;
-				extra = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.extraresult>(strURL);
+				extra = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.extraresult>(strURL ?? "");
   					
-                if (!string.IsNullOrEmpty(extra.data))
+                if (extra != null && !string.IsNullOrEmpty(extra.data))
                 {
                     NSUserDefaults.StandardUserDefaults.SetString(extra.data, "ExtraGeneral");
                 }
 
-				if (!string.IsNullOrEmpty(extra.data))
+				if (extra != null && !string.IsNullOrEmpty(extra.data))
 				{
                     NSUserDefaults.StandardUserDefaults.SetString(extra.data, "ExtraGeneral");
 
