@@ -116,12 +116,12 @@ namespace belreria
 					}
 				}
 				Doc = Vacancies.uploadWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=extradata&GUID=" + Vacancies.strGUID, "ExtraData", "", true);
-				extraresult md = JsonConvert.DeserializeObject<extraresult>(Doc);
+				extraresult md = JsonConvert.DeserializeObject<extraresult>(Doc ?? "");
 
-                if (!string.IsNullOrEmpty(md.data)) {
+                if (md != null && !string.IsNullOrEmpty(md.data)) {
 					NSUserDefaults.StandardUserDefaults.SetString(md.data, "ExtraGeneral");
 				}
-                if (!string.IsNullOrEmpty(md.data)) {
+                if (md != null && !string.IsNullOrEmpty(md.data)) {
 					NSUserDefaults.StandardUserDefaults.SetString(md.data, "ExtraGeneral");
 					
 					var strData = md.data;
@@ -132,9 +132,9 @@ namespace belreria
 						}
 						strData = strData.Replace("\"*\"", "\"\"");
                         foreach (var item in JsonConvert.DeserializeObject<JContainer>(strData)) {
-							var i = item.ToString().Split(':');
+							var i = item.ToString().Split(new[] { ':' }, 2);
 							i[0] = i[0].Replace("\"", "");
-							NSUserDefaults.StandardUserDefaults.SetString(i[1].Replace("\"", ""), i[0]);
+							NSUserDefaults.StandardUserDefaults.SetString(i[1].Replace("\"", "").Trim(), i[0]);
 						}
                         if (Vacancies.nAgency == 3280) {
 							RDB rs = JsonConvert.DeserializeObject<RDB>(md.data);
@@ -271,16 +271,20 @@ namespace belreria
 					return;
 				}
 
+				var progress = ProgressDialog.Show(this, "Signing In             ", "Please Wait...", true);
+				System.Threading.ThreadPool.QueueUserWorkItem(w =>
+				{
 				string strRegister = JsonConvert.SerializeObject(new { Password = strPassword, EmailAddress = strEmail });
-				String Doc = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=register&Register=" + HttpUtility.UrlEncode(strRegister), null, false);
+				String Doc = Vacancies.uploadWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=register", "Register", strRegister, false);
 				if (string.IsNullOrEmpty(Doc)) {
+					RunOnUiThread(() => { progress.Hide(); });
 					return;	
 				}
 
 				dataresult people = JsonConvert.DeserializeObject<dataresult>(Doc);
 
-				var progress = ProgressDialog.Show(this, "Signing In             ", "Please Wait...", true);
-
+				RunOnUiThread(() =>
+				{
 				if (people.errorCode == 0)
 				{
 					System.Threading.ThreadPool.QueueUserWorkItem(o =>
@@ -301,6 +305,8 @@ namespace belreria
 					dialog.Show();
 					return;
 				}
+				});
+				});
 			},"Register.png", () =>
 			{
 				var activity2 = new Intent(this, typeof(Profile));

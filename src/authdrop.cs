@@ -108,6 +108,7 @@ namespace belreria
 						StartActivityForResult(extra, 44);
 					});
 					alert.Show();
+					Vacancies.progress.Hide();
 					return;
 				}
 				else
@@ -130,6 +131,7 @@ namespace belreria
                                     StartActivityForResult(extra, 44);
                                 });
                                 alert.Show();
+                                Vacancies.progress.Hide();
                                 return;
                             }
                         }
@@ -148,6 +150,7 @@ namespace belreria
 
 					Intent extra = new Intent(this, typeof(ExtraGeneral247));
 					StartActivityForResult(extra, 44);
+					Vacancies.progress.Hide();
 					return;
 				}
 				else
@@ -166,6 +169,7 @@ namespace belreria
                                 toast.Show();
                                 Intent extra = new Intent(this, typeof(ExtraGeneral247));
                                 StartActivityForResult(extra, 44);
+                                Vacancies.progress.Hide();
                                 return;
                             }
                         }
@@ -333,14 +337,14 @@ namespace belreria
 				strURL = Vacancies.uploadWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=extradata&GUID=" + Vacancies.strGUID, "ExtraData", "", true);
 				
 				datamap.extraresult extra;
-				extra = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.extraresult>(strURL);
+				extra = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.extraresult>(strURL ?? "");
   					
-                if (!string.IsNullOrEmpty(extra.data))
+                if (extra != null && !string.IsNullOrEmpty(extra.data))
                 {
                     NSUserDefaults.StandardUserDefaults.SetString(extra.data, "ExtraGeneral");
                 }
 
-				if (!string.IsNullOrEmpty(extra.data))
+				if (extra != null && !string.IsNullOrEmpty(extra.data))
 				{
                     NSUserDefaults.StandardUserDefaults.SetString(extra.data, "ExtraGeneral");
 
@@ -355,9 +359,9 @@ namespace belreria
 
                         foreach (var item1 in Newtonsoft.Json.JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JContainer>(strdat))
                         {
-                            string[] string1 = item1.ToString().Split(':');
+                            string[] string1 = item1.ToString().Split(new[] { ':' }, 2);
                             string1[0] = string1[0].Replace("\"", "");
-							NSUserDefaults.StandardUserDefaults.SetString(string1[1].Replace("\"", ""), string1[0]);
+							NSUserDefaults.StandardUserDefaults.SetString(string1[1].Replace("\"", "").Trim(), string1[0]);
 						}
 
 						if (Vacancies.nAgency == 3246)
@@ -515,7 +519,7 @@ namespace belreria
 				}
 			}
 
-			string strURL = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=register&Register={%22Social%22:%22true%22,%22Password%22:%22" + System.Web.HttpUtility.UrlEncode(strAcToken) + "%22,%22EmailAddress%22:%22" + email + "%22}");
+			string strURL = Vacancies.uploadWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=register", "Register", "{\"Social\":\"true\",\"Password\":\"" + System.Web.HttpUtility.UrlEncode(strAcToken) + "\",\"EmailAddress\":\"" + email + "\"}");
 			if (string.IsNullOrEmpty(strURL))
 			{
 				Vacancies.progress.Hide();
