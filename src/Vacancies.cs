@@ -1513,7 +1513,7 @@ namespace belreria
                      "on attribute.AttributeID = AttributeItem.AttributeID  "+
             "inner join job "+
                      "on job.JobID = attribjob.jobid "+
-            "WHERE AttributeItem.Visible = 1 )" +
+            "WHERE AttributeItem.Visible = 1 " +
         "    ) group by jobid     having count(AttributeId) = {0})";
 				
                 nBadge = CSDatabase.GetScalar<int>(string.Format(strCount, ats));

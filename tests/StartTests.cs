@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -25,6 +26,21 @@ namespace belreria.Tests
                 Assert.Contains(Home, second);
                 Assert.Contains("\" 8 \"", second);
                 Assert.DoesNotContain("Initial Connection", second);
+            }
+        }
+
+        [Fact]
+        public void TheNewJobsBadgeLeavesOutJobsOfAHiddenAttributeItem()
+        {
+            using (var phone = new Phone())
+            {
+                var data = JObject.Parse(File.ReadAllText(phone.DataFile));
+                data["pol"]["AttributeItem"].First(i => (int)i["AttributeItemID"] == 13)["Visible"] = 0;
+                File.WriteAllText(phone.DataFile, data.ToString());
+
+                string text = phone.Run("");
+                Assert.Contains(Home, text);
+                Assert.Contains("\" 5 \"", text);
             }
         }
 
