@@ -1251,7 +1251,7 @@ namespace belreria
                                         rq.username = "YOUR_USERNAME";
                                         rq.password = "YOUR_PASSWORD";
                                         rq.agency_guid = Vacancies.agency_guid;
-                                        strAvail = Vacancies.SendJson("http://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                        strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
                                         progress.Dismiss();
                                         if (string.IsNullOrEmpty(strAvail))
                                         {
@@ -1452,7 +1452,7 @@ namespace belreria
                                         rq.username = "YOUR_USERNAME";
                                         rq.password = "YOUR_PASSWORD";
                                         rq.agency_guid = Vacancies.agency_guid;
-                                        strAvail = Vacancies.SendJson("http://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                        strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
                                         progress.Dismiss();
                                         if (string.IsNullOrEmpty(strAvail))
                                         {
@@ -1761,7 +1761,7 @@ namespace belreria
                                     rq.username = "YOUR_USERNAME";
                                     rq.password = "YOUR_PASSWORD";
                                     rq.agency_guid = Vacancies.agency_guid;
-                                    strAvail = Vacancies.SendJson("http://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
                                     if (string.IsNullOrEmpty(strAvail))
                                     {
                                         Vacancies.Synced = true;
@@ -2420,7 +2420,7 @@ namespace belreria
                                 rq.username = "YOUR_USERNAME";
                                 rq.password = "YOUR_PASSWORD";
                                 rq.agency_guid = Vacancies.agency_guid;
-                                strAvail = Vacancies.SendJson("http://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
                                 if (string.IsNullOrEmpty(strAvail))
                                 {
                                     Vacancies.Synced = true;
@@ -2664,7 +2664,7 @@ namespace belreria
                                     rq.username = "YOUR_USERNAME";
                                     rq.password = "YOUR_PASSWORD";
                                     rq.agency_guid = Vacancies.agency_guid;
-                                    strAvail = Vacancies.SendJson("http://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
                                     if (string.IsNullOrEmpty(strAvail))
                                     {
                                         Vacancies.Synced = true;
@@ -2856,7 +2856,7 @@ namespace belreria
                                     rq.username = "YOUR_USERNAME";
                                     rq.password = "YOUR_PASSWORD";
                                     rq.agency_guid = Vacancies.agency_guid;
-                                    strAvail = Vacancies.SendJson("http://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
                                     if (string.IsNullOrEmpty(strAvail))
                                     {
                                         Vacancies.Synced = true;
@@ -3393,7 +3393,7 @@ namespace belreria
                                     rq.username = "YOUR_USERNAME";
                                     rq.password = "YOUR_PASSWORD";
                                     rq.agency_guid = Vacancies.agency_guid;
-                                    strAvail = Vacancies.SendJson("http://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
                                     if (string.IsNullOrEmpty(strAvail))
                                     {
                                         Vacancies.Synced = true;

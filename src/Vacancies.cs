@@ -1355,7 +1355,7 @@ namespace belreria
             bookings.Events = Events;
 			bookings.Events = null;
             var strJson = "";
-            var strUrl = "http://bookings.prilara.co.uk/json.aspx";
+            var strUrl = "https://bookings.prilara.co.uk/json.aspx";
             if (NewEvents.Count != 0)
             {
                 bookings.command = "update";
@@ -1912,7 +1912,7 @@ namespace belreria
 							bookings.password = "YOUR_BOOKINGS_PASSWORD";
 							bookings.agency_guid = agency_guid;
 
-							strAvail = SendJson("http://bookings.prilara.co.uk/json.aspx", JsonConvert.SerializeObject(bookings), 30000);
+							strAvail = SendJson("https://bookings.prilara.co.uk/json.aspx", JsonConvert.SerializeObject(bookings), 30000);
 							if (string.IsNullOrEmpty(strAvail))
 							{
 								Synced = true;
