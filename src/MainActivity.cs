@@ -704,7 +704,7 @@ namespace belreria
             {
                 case 1:
                 case 99:
-                    if (Vacancies.nAgency != 3023 && Vacancies.nAgency != 3079 || Vacancies.nAgency != 3061)
+                    if (Vacancies.nAgency != 3023 && Vacancies.nAgency != 3079 && Vacancies.nAgency != 3061)
                     {
                         SetContentView(Resource.Layout.main);
                         if (Vacancies.nAgency != 3023)
