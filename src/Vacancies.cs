@@ -89,7 +89,7 @@ namespace belreria
             {"No jobs match your criteria, change filters to extend your search.",
             "Aucune offres ne correspond à vos critères, modifiez les filtres pour étendre votre recherche."+
             "*Keine Jobs entsprechen Ihren Kriterien, ändern Sie den Filter, um Ihre Suche zu erweitern."+
-            "Nessuna offerta di lavoro corrisponde ai tuoi criteri, modifica i criteri per estendere la tua ricerca."+
+            "*Nessuna offerta di lavoro corrisponde ai tuoi criteri, modifica i criteri per estendere la tua ricerca."+
             "*"
             }, //0
             {"No jobs have been marked as Favourite",
@@ -305,7 +305,8 @@ namespace belreria
            {"You will begin to receive job alerts from us once you have selected your preferred search options",
             "Vous recevrez des alertes d’emplois par rapport aux critères de recherche sélectionnés"+
                 "*Sie werden von uns mit neuen Stellenbeschreibungen kontaktiert, nachdem Sie Ihre Präferenzen für die Suche angegeben haben"+
-            "*Riceverai le nostre notifiche non appena ti avrai selezionato le opzioni di ricerca preferite"
+            "*Riceverai le nostre notifiche non appena ti avrai selezionato le opzioni di ricerca preferite"+
+            "*"
             }, //36
            {"Locations",
             "Lieu"+
@@ -1092,6 +1093,8 @@ namespace belreria
             string strSub = NSUserDefaults.StandardUserDefaults.StringForKey("Subsite");
             if (string.IsNullOrEmpty(strRol)) strRol = JsonConvert.SerializeObject(new string[0]);
             if (string.IsNullOrEmpty(strLoc)) strLoc = JsonConvert.SerializeObject(new string[0]);
+            if (string.IsNullOrEmpty(strSec)) strSec = JsonConvert.SerializeObject(new string[0]);
+            if (string.IsNullOrEmpty(strNat)) strNat = JsonConvert.SerializeObject(new datamap.Gdpr[0]);
             if (string.IsNullOrEmpty(strSub)) strSub = "App";
             
             int nLang = Vacancies.nLang;
@@ -1432,7 +1435,7 @@ namespace belreria
                 return;
             }
             string strCount = "select count(*) from NewCat inner join NewStory on NewStory.CatID = NewCat.CatID where NewCat.AgencyID = " +nAgency+" and NewStory.Viewed = 0";
-			if ((nAgency == 3079)||((nAgency == 3023)))
+			if (((nAgency == 3079)||((nAgency == 3023))) && screen != 0)
 			{
 				var oo = strIndustry[screen - 1];
 				strCount = "select count(*) from NewCat inner join NewStory on NewStory.CatID = NewCat.CatID where NewCat.AgencyID = " +nAgency+" and (NewCat.Title like '%" +oo+ "%' and NewStory.Viewed = 0 ) or (NewCat.Title ='General' and NewStory.Viewed = 0)";
