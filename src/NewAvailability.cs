@@ -480,9 +480,9 @@ namespace belreria
 					}
 					else
 						{
-							// This revives a Gone event for the tapped day. Unlike the new-event
-							// branch above, it does not add a day when FromHour is greater than
-							// ToHour.
+							// This revives a Gone event for the tapped day. As in the new-event
+							// branch above, the end moves to the next day when FromHour is greater
+							// than ToHour.
 							_event.DayState = "ALL -";
 							_event.Subject = "None";
 							_event.Description = "None";
@@ -547,6 +547,10 @@ namespace belreria
 								_event.StartDateTime = date.Date.AddHours(fromHour).AddMinutes(fromMinute);
 
 								_event.EndDateTime = date.Date.AddHours(toHour).AddMinutes(toMinute);
+								if(fromHour > toHour)
+								{
+									_event.EndDateTime = _event.EndDateTime.AddDays(1);
+								}
 								
 							}
 						
@@ -605,6 +609,19 @@ namespace belreria
 									
 									_event.DayState = "CUSTOM -";
 									break;
+								case "Early":
+									_event.DayState = "AM -";
+									break;
+								case "Late":
+									_event.DayState = "PM -";
+									break;
+								case "Full Day":
+								case "Long Day":
+									_event.DayState = "ALL -";
+									break;
+								case "Twilight":
+									_event.DayState = "TWILIGHT -";
+									break;
 								case "Unavailable":
 									
 									_event.DayState = "NOT -";
@@ -620,6 +637,10 @@ namespace belreria
 								_event.StartDateTime = date.Date.AddHours(fromHour).AddMinutes(fromMinute);
 
 								_event.EndDateTime = date.Date.AddHours(toHour).AddMinutes(toMinute);
+								if(fromHour > toHour)
+								{
+									_event.EndDateTime = _event.EndDateTime.AddDays(1);
+								}
 
 								_event.Gone = false;
 							}
