@@ -277,6 +277,7 @@ namespace belreria
 						if(Vacancies.SyncAvail(ref Events))
 						{
 							Update(ref Events);
+							Vacancies.bookings.Events = Events;
 							Vacancies.bEnteredNoSync = false;
 						}
 						else

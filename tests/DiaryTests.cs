@@ -21,7 +21,7 @@ namespace belreria.Tests
             {
                 string signIn = phone.SignIn();
                 phone.Sql("insert into Booking (GUID, ParentID, DayState, StartDateTime, EndDateTime, Subject, Description, Location, Changed) values ('g-ann', 0, 'Working', @p0, @p1, 'Ward 5', 'Night cover', 'St Mary Hospital', '2026-01-01T00:00:00')", Date(20, 8), Date(20, 18));
-                string text = phone.Run(signIn + "menu Availability\npress OK\ntap >\ntap btnEdit\ntap " + Day(10) + "\ntap " + Day(11) + "\ntap btnSave\nback\n" +
+                string text = phone.Run(signIn + "menu Availability\npress OK\ntap >\ntap btnEdit\ntap " + Day(10) + "\ntap " + Day(11) + "\ntap btnSave\ntap " + Day(20) + "\nback\nback\n" +
                     "menu Availability\ntap >\ntap " + Day(20));
                 Assert.Equal(new[] { "ALL -|" + Date(10, 9) + "|" + Date(10, 17), "ALL -|" + Date(11, 9) + "|" + Date(11, 17) },
                     phone.Rows("select DayState, StartDateTime, EndDateTime from Booking where DayState <> 'Working' order by StartDateTime"));
@@ -29,10 +29,14 @@ namespace belreria.Tests
                 Assert.Contains("\"10 available\"", reopened);
                 Assert.Contains("\"11 available\"", reopened);
                 Assert.Contains("\"20 working\"", reopened);
-                string booking = After(text, "tap " + Day(20));
-                Assert.Contains("[BookingsList] ==", booking);
-                Assert.Contains("row 0: Ward 5", booking);
-                Assert.Contains("Location | St Mary Hospital", booking);
+                for (int n = 1; n <= 2; n++)
+                {
+                    // Right after Save (n = 1) and on reopening the diary.
+                    string booking = After(text, "tap " + Day(20), n);
+                    Assert.Contains("[BookingsList] ==", booking);
+                    Assert.Contains("row 0: Ward 5", booking);
+                    Assert.Contains("Location | St Mary Hospital", booking);
+                }
             }
         }
 
