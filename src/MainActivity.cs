@@ -1275,6 +1275,7 @@ namespace belreria
                                         Vacancies.bEnteredNoSync = true;
                                         if (string.IsNullOrEmpty(strAvail))
                                         {
+                                            progress.Dismiss();
                                             return;
                                         }
 
@@ -1476,6 +1477,7 @@ namespace belreria
                                         Vacancies.bEnteredNoSync = true;
                                         if (string.IsNullOrEmpty(strAvail))
                                         {
+                                            progress.Dismiss();
                                             return;
                                         }
 
