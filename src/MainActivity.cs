@@ -1754,46 +1754,53 @@ namespace belreria
                         {
                             if (Vacancies.signedin)
                             {
-                                string strAvail = "";
-                                if (Vacancies.Synced)
+                                ProgressDialog progress = ProgressDialog.Show(this, "My Diary", "Checking and Fetching, please wait.");
+                                ThreadPool.QueueUserWorkItem(o =>
                                 {
-                                    connex.Availability rq = new connex.Availability();
-                                    rq.command = "all";
-                                    rq.candidate_guid = Vacancies.strGUID;
-                                    rq.username = "YOUR_USERNAME";
-                                    rq.password = "YOUR_PASSWORD";
-                                    rq.agency_guid = Vacancies.agency_guid;
-                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
-                                    if (string.IsNullOrEmpty(strAvail))
+                                    string strAvail = "";
+                                    if (Vacancies.Synced)
                                     {
-                                        Vacancies.Synced = true;
-                                        strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                        connex.Availability rq = new connex.Availability();
+                                        rq.command = "all";
+                                        rq.candidate_guid = Vacancies.strGUID;
+                                        rq.username = "YOUR_USERNAME";
+                                        rq.password = "YOUR_PASSWORD";
+                                        rq.agency_guid = Vacancies.agency_guid;
+                                        strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                        progress.Dismiss();
                                         if (string.IsNullOrEmpty(strAvail))
                                         {
+                                            Vacancies.Synced = true;
+                                            strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                            if (string.IsNullOrEmpty(strAvail))
+                                            {
+                                                return;
+                                            }
+
+                                        }
+                                        else
+                                        {
+                                            Vacancies.StoreAvail(strAvail);
+
+                                        }
+                                    }
+                                    else
+                                    {
+                                        strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                        Vacancies.bEnteredNoSync = true;
+                                        if (string.IsNullOrEmpty(strAvail))
+                                        {
+                                            progress.Dismiss();
                                             return;
                                         }
 
                                     }
-                                    else
-                                    {
-                                        Vacancies.StoreAvail(strAvail);
-
-                                    }
-                                }
-                                else
-                                {
-                                    strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-                                    Vacancies.bEnteredNoSync = true;
-                                    if (string.IsNullOrEmpty(strAvail))
-                                    {
-                                        return;
-                                    }
-
-                                }
-                                Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
-                                Intent i = new Intent(this, typeof(NewAvailability));
-                                i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
-                                StartActivity(i);
+                                    Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
+                                    Intent i = new Intent(this, typeof(NewAvailability));
+                                    i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
+                                    StartActivity(i);
+                                    progress.Dismiss();
+                                });
                                 return;
                             }
                             if (Vacancies.nAgency != 3088)
@@ -2413,48 +2420,55 @@ namespace belreria
                         if (Vacancies.signedin)
 
                         {
-                            strAvail = "";
-                            if (Vacancies.Synced)
+                            ProgressDialog progress = ProgressDialog.Show(this, "My Diary", "Checking and Fetching, please wait.");
+                            ThreadPool.QueueUserWorkItem(o =>
                             {
-                                rq = new connex.Availability();
-                                rq.command = "all";
-                                rq.candidate_guid = Vacancies.strGUID;
-                                rq.username = "YOUR_USERNAME";
-                                rq.password = "YOUR_PASSWORD";
-                                rq.agency_guid = Vacancies.agency_guid;
-                                strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
-                                if (string.IsNullOrEmpty(strAvail))
+                                strAvail = "";
+                                if (Vacancies.Synced)
                                 {
-                                    Vacancies.Synced = true;
-                                    strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                    rq = new connex.Availability();
+                                    rq.command = "all";
+                                    rq.candidate_guid = Vacancies.strGUID;
+                                    rq.username = "YOUR_USERNAME";
+                                    rq.password = "YOUR_PASSWORD";
+                                    rq.agency_guid = Vacancies.agency_guid;
+                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                    progress.Dismiss();
                                     if (string.IsNullOrEmpty(strAvail))
                                     {
+                                        Vacancies.Synced = true;
+                                        strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                        if (string.IsNullOrEmpty(strAvail))
+                                        {
+                                            return;
+                                        }
+
+                                    }
+                                    else
+                                    {
+                                        Vacancies.StoreAvail(strAvail);
+
+                                    }
+                                }
+                                else
+                                {
+                                    strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                    Vacancies.bEnteredNoSync = true;
+                                    if (string.IsNullOrEmpty(strAvail))
+                                    {
+                                        progress.Dismiss();
                                         return;
                                     }
 
                                 }
-                                else
-                                {
-                                    Vacancies.StoreAvail(strAvail);
 
-                                }
-                            }
-                            else
-                            {
-                                strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-                                Vacancies.bEnteredNoSync = true;
-                                if (string.IsNullOrEmpty(strAvail))
-                                {
-                                    return;
-                                }
+                                Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
 
-                            }
-
-                            Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
-
-                            i = new Intent(this, typeof(NewAvailability));
-                            i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
-                            this.StartActivity(i);
+                                i = new Intent(this, typeof(NewAvailability));
+                                i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
+                                this.StartActivity(i);
+                                progress.Dismiss();
+                            });
                             return;
 
                         }
@@ -2657,48 +2671,55 @@ namespace belreria
                             {
 
                            
-                                string strAvail = "";
-                                if (Vacancies.Synced)
+                                ProgressDialog progress = ProgressDialog.Show(this, "My Diary", "Checking and Fetching, please wait.");
+                                ThreadPool.QueueUserWorkItem(o =>
                                 {
-                                    connex.Availability rq = new connex.Availability();
-                                    rq.command = "all";
-                                    rq.candidate_guid = Vacancies.strGUID;
-                                    rq.username = "YOUR_USERNAME";
-                                    rq.password = "YOUR_PASSWORD";
-                                    rq.agency_guid = Vacancies.agency_guid;
-                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
-                                    if (string.IsNullOrEmpty(strAvail))
+                                    string strAvail = "";
+                                    if (Vacancies.Synced)
                                     {
-                                        Vacancies.Synced = true;
-                                        strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                        connex.Availability rq = new connex.Availability();
+                                        rq.command = "all";
+                                        rq.candidate_guid = Vacancies.strGUID;
+                                        rq.username = "YOUR_USERNAME";
+                                        rq.password = "YOUR_PASSWORD";
+                                        rq.agency_guid = Vacancies.agency_guid;
+                                        strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                        progress.Dismiss();
                                         if (string.IsNullOrEmpty(strAvail))
                                         {
+                                            Vacancies.Synced = true;
+                                            strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                            if (string.IsNullOrEmpty(strAvail))
+                                            {
+                                                return;
+                                            }
+
+                                        }
+                                        else
+                                        {
+                                            Vacancies.StoreAvail(strAvail);
+
+                                        }
+                                    }
+                                    else
+                                    {
+                                        strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                        Vacancies.bEnteredNoSync = true;
+                                        if (string.IsNullOrEmpty(strAvail))
+                                        {
+                                            progress.Dismiss();
                                             return;
                                         }
 
                                     }
-                                    else
-                                    {
-                                        Vacancies.StoreAvail(strAvail);
 
-                                    }
-                                }
-                                else
-                                {
-                                    strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-                                    Vacancies.bEnteredNoSync = true;
-                                    if (string.IsNullOrEmpty(strAvail))
-                                    {
-                                        return;
-                                    }
+                                    Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
 
-                                }
-
-                                Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
-
-                                Intent i = new Intent(this, typeof(NewAvailability));
-                                i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
-                                this.StartActivity(i);
+                                    Intent i = new Intent(this, typeof(NewAvailability));
+                                    i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
+                                    this.StartActivity(i);
+                                    progress.Dismiss();
+                                });
                                 return;
 
 
@@ -2849,48 +2870,55 @@ namespace belreria
                             if (Vacancies.signedin)
                             {
 
-                                string strAvail = "";
-                                if (Vacancies.Synced)
+                                ProgressDialog progress = ProgressDialog.Show(this, "My Diary", "Checking and Fetching, please wait.");
+                                ThreadPool.QueueUserWorkItem(o =>
                                 {
-                                    connex.Availability rq = new connex.Availability();
-                                    rq.command = "all";
-                                    rq.candidate_guid = Vacancies.strGUID;
-                                    rq.username = "YOUR_USERNAME";
-                                    rq.password = "YOUR_PASSWORD";
-                                    rq.agency_guid = Vacancies.agency_guid;
-                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
-                                    if (string.IsNullOrEmpty(strAvail))
+                                    string strAvail = "";
+                                    if (Vacancies.Synced)
                                     {
-                                        Vacancies.Synced = true;
-                                        strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                        connex.Availability rq = new connex.Availability();
+                                        rq.command = "all";
+                                        rq.candidate_guid = Vacancies.strGUID;
+                                        rq.username = "YOUR_USERNAME";
+                                        rq.password = "YOUR_PASSWORD";
+                                        rq.agency_guid = Vacancies.agency_guid;
+                                        strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                        progress.Dismiss();
                                         if (string.IsNullOrEmpty(strAvail))
                                         {
+                                            Vacancies.Synced = true;
+                                            strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                            if (string.IsNullOrEmpty(strAvail))
+                                            {
+                                                return;
+                                            }
+
+                                        }
+                                        else
+                                        {
+                                            Vacancies.StoreAvail(strAvail);
+
+                                        }
+                                    }
+                                    else
+                                    {
+                                        strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                        Vacancies.bEnteredNoSync = true;
+                                        if (string.IsNullOrEmpty(strAvail))
+                                        {
+                                            progress.Dismiss();
                                             return;
                                         }
 
                                     }
-                                    else
-                                    {
-                                        Vacancies.StoreAvail(strAvail);
 
-                                    }
-                                }
-                                else
-                                {
-                                    strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-                                    Vacancies.bEnteredNoSync = true;
-                                    if (string.IsNullOrEmpty(strAvail))
-                                    {
-                                        return;
-                                    }
+                                    Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
 
-                                }
-
-                                Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
-
-                                Intent i = new Intent(this, typeof(NewAvailability));
-                                i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
-                                this.StartActivity(i);
+                                    Intent i = new Intent(this, typeof(NewAvailability));
+                                    i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
+                                    this.StartActivity(i);
+                                    progress.Dismiss();
+                                });
                                 return;
 
 
@@ -3386,48 +3414,55 @@ namespace belreria
                         {
                             if (Vacancies.signedin)
                             {
-                                string strAvail = "";
-                                if (Vacancies.Synced)
+                                ProgressDialog progress = ProgressDialog.Show(this, "My Diary", "Checking and Fetching, please wait.");
+                                ThreadPool.QueueUserWorkItem(o =>
                                 {
-                                    connex.Availability rq = new connex.Availability();
-                                    rq.command = "all";
-                                    rq.candidate_guid = Vacancies.strGUID;
-                                    rq.username = "YOUR_USERNAME";
-                                    rq.password = "YOUR_PASSWORD";
-                                    rq.agency_guid = Vacancies.agency_guid;
-                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
-                                    if (string.IsNullOrEmpty(strAvail))
+                                    string strAvail = "";
+                                    if (Vacancies.Synced)
                                     {
-                                        Vacancies.Synced = true;
-                                        strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                        connex.Availability rq = new connex.Availability();
+                                        rq.command = "all";
+                                        rq.candidate_guid = Vacancies.strGUID;
+                                        rq.username = "YOUR_USERNAME";
+                                        rq.password = "YOUR_PASSWORD";
+                                        rq.agency_guid = Vacancies.agency_guid;
+                                        strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                        progress.Dismiss();
                                         if (string.IsNullOrEmpty(strAvail))
                                         {
+                                            Vacancies.Synced = true;
+                                            strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                            if (string.IsNullOrEmpty(strAvail))
+                                            {
+                                                return;
+                                            }
+
+                                        }
+                                        else
+                                        {
+                                            Vacancies.StoreAvail(strAvail);
+
+                                        }
+                                    }
+                                    else
+                                    {
+                                        strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                        Vacancies.bEnteredNoSync = true;
+                                        if (string.IsNullOrEmpty(strAvail))
+                                        {
+                                            progress.Dismiss();
                                             return;
                                         }
 
                                     }
-                                    else
-                                    {
-                                        Vacancies.StoreAvail(strAvail);
 
-                                    }
-                                }
-                                else
-                                {
-                                    strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-                                    Vacancies.bEnteredNoSync = true;
-                                    if (string.IsNullOrEmpty(strAvail))
-                                    {
-                                        return;
-                                    }
+                                    Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
 
-                                }
-
-                                Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
-
-                                Intent i = new Intent(this, typeof(NewAvailability));
-                                i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
-                                this.StartActivity(i);
+                                    Intent i = new Intent(this, typeof(NewAvailability));
+                                    i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
+                                    this.StartActivity(i);
+                                    progress.Dismiss();
+                                });
                             }
                             else
                             {

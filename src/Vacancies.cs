@@ -1905,36 +1905,39 @@ namespace belreria
 					}
 					else
 					{
-						string strAvail = "";
-						if (Synced)
+						System.Threading.ThreadPool.QueueUserWorkItem(o =>
 						{
-							var bookings = new connex.Availability();
-							bookings.command = "all";
-							bookings.candidate_guid = strGUID;
-							bookings.username = "prilara";
-							bookings.password = "YOUR_BOOKINGS_PASSWORD";
-							bookings.agency_guid = agency_guid;
-
-							strAvail = SendJson("https://bookings.prilara.co.uk/json.aspx", JsonConvert.SerializeObject(bookings), 30000);
-							if (string.IsNullOrEmpty(strAvail))
+							string strAvail = "";
+							if (Synced)
 							{
-								Synced = true;
+								var bookings = new connex.Availability();
+								bookings.command = "all";
+								bookings.candidate_guid = strGUID;
+								bookings.username = "prilara";
+								bookings.password = "YOUR_BOOKINGS_PASSWORD";
+								bookings.agency_guid = agency_guid;
+
+								strAvail = SendJson("https://bookings.prilara.co.uk/json.aspx", JsonConvert.SerializeObject(bookings), 30000);
+								if (string.IsNullOrEmpty(strAvail))
+								{
+									Synced = true;
+									strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+									if (string.IsNullOrEmpty(strAvail)) return;
+								}
+								else StoreAvail(strAvail);
+							}
+							else
+							{
 								strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+								bEnteredNoSync = true;
 								if (string.IsNullOrEmpty(strAvail)) return;
 							}
-							else StoreAvail(strAvail);
-						}
-						else
-						{
-							strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-							bEnteredNoSync = true;
-							if (string.IsNullOrEmpty(strAvail)) return;
-						}
 
-						bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
-						var search = new Intent(it, typeof (NewAvailability));
-						search.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
-						it.StartActivity(search);
+							bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
+							var search = new Intent(it, typeof (NewAvailability));
+							search.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
+							it.StartActivity(search);
+						});
 						return;
 					}
 				}
