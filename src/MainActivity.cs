@@ -135,6 +135,10 @@ namespace belreria
                         {
                             string strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
                             Vacancies.bEnteredNoSync = true;
+                            if (string.IsNullOrEmpty(strAvail))
+                            {
+                                return;
+                            }
                             Vacancies.bookings = JsonConvert.DeserializeObject<Availability>(strAvail);
                         }
 

@@ -244,11 +244,11 @@ namespace belreria
 			
 			Button btnSave = (Button) view.FindViewById(Resource.Id.btnSave);
 			btnSave.SetTextSize(ComplexUnitType.Pt,6);
-			btnSave.SetText(Vacancies.nIRet == 1?"golygu":"Save",TextView.BufferType.Normal);
+			btnSave.SetText(Vacancies.nIRet == 1?"cadw":"Save",TextView.BufferType.Normal);
 			
 			Button btnDelete = (Button) view.FindViewById(Resource.Id.btnDelete);		
 			btnDelete.SetTextSize(ComplexUnitType.Pt,6);
-			btnDelete.SetText(Vacancies.nIRet == 1?"golygu":"Delete",TextView.BufferType.Normal);
+			btnDelete.SetText(Vacancies.nIRet == 1?"dileu":"Delete",TextView.BufferType.Normal);
 
 			if(Vacancies.nAgency == 3140 || Vacancies.nAgency == 3132)
 			{
