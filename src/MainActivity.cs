@@ -1761,49 +1761,49 @@ namespace belreria
                                 ProgressDialog progress = ProgressDialog.Show(this, "My Diary", "Checking and Fetching, please wait.");
                                 ThreadPool.QueueUserWorkItem(o =>
                                 {
-                                    string strAvail = "";
-                                    if (Vacancies.Synced)
+                                string strAvail = "";
+                                if (Vacancies.Synced)
+                                {
+                                    connex.Availability rq = new connex.Availability();
+                                    rq.command = "all";
+                                    rq.candidate_guid = Vacancies.strGUID;
+                                    rq.username = "YOUR_USERNAME";
+                                    rq.password = "YOUR_PASSWORD";
+                                    rq.agency_guid = Vacancies.agency_guid;
+                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                    progress.Dismiss();
+                                    if (string.IsNullOrEmpty(strAvail))
                                     {
-                                        connex.Availability rq = new connex.Availability();
-                                        rq.command = "all";
-                                        rq.candidate_guid = Vacancies.strGUID;
-                                        rq.username = "YOUR_USERNAME";
-                                        rq.password = "YOUR_PASSWORD";
-                                        rq.agency_guid = Vacancies.agency_guid;
-                                        strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
-                                        progress.Dismiss();
-                                        if (string.IsNullOrEmpty(strAvail))
-                                        {
-                                            Vacancies.Synced = true;
-                                            strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-                                            if (string.IsNullOrEmpty(strAvail))
-                                            {
-                                                return;
-                                            }
-
-                                        }
-                                        else
-                                        {
-                                            Vacancies.StoreAvail(strAvail);
-
-                                        }
-                                    }
-                                    else
-                                    {
+                                        Vacancies.Synced = true;
                                         strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-                                        Vacancies.bEnteredNoSync = true;
                                         if (string.IsNullOrEmpty(strAvail))
                                         {
-                                            progress.Dismiss();
                                             return;
                                         }
 
                                     }
-                                    Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
-                                    Intent i = new Intent(this, typeof(NewAvailability));
-                                    i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
-                                    StartActivity(i);
-                                    progress.Dismiss();
+                                    else
+                                    {
+                                        Vacancies.StoreAvail(strAvail);
+
+                                    }
+                                }
+                                else
+                                {
+                                    strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                    Vacancies.bEnteredNoSync = true;
+                                    if (string.IsNullOrEmpty(strAvail))
+                                    {
+                                        progress.Dismiss();
+                                        return;
+                                    }
+
+                                }
+                                Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
+                                Intent i = new Intent(this, typeof(NewAvailability));
+                                i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
+                                StartActivity(i);
+                                progress.Dismiss();
                                 });
                                 return;
                             }
@@ -2427,51 +2427,51 @@ namespace belreria
                             ProgressDialog progress = ProgressDialog.Show(this, "My Diary", "Checking and Fetching, please wait.");
                             ThreadPool.QueueUserWorkItem(o =>
                             {
-                                strAvail = "";
-                                if (Vacancies.Synced)
+                            strAvail = "";
+                            if (Vacancies.Synced)
+                            {
+                                rq = new connex.Availability();
+                                rq.command = "all";
+                                rq.candidate_guid = Vacancies.strGUID;
+                                rq.username = "YOUR_USERNAME";
+                                rq.password = "YOUR_PASSWORD";
+                                rq.agency_guid = Vacancies.agency_guid;
+                                strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                progress.Dismiss();
+                                if (string.IsNullOrEmpty(strAvail))
                                 {
-                                    rq = new connex.Availability();
-                                    rq.command = "all";
-                                    rq.candidate_guid = Vacancies.strGUID;
-                                    rq.username = "YOUR_USERNAME";
-                                    rq.password = "YOUR_PASSWORD";
-                                    rq.agency_guid = Vacancies.agency_guid;
-                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
-                                    progress.Dismiss();
-                                    if (string.IsNullOrEmpty(strAvail))
-                                    {
-                                        Vacancies.Synced = true;
-                                        strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-                                        if (string.IsNullOrEmpty(strAvail))
-                                        {
-                                            return;
-                                        }
-
-                                    }
-                                    else
-                                    {
-                                        Vacancies.StoreAvail(strAvail);
-
-                                    }
-                                }
-                                else
-                                {
+                                    Vacancies.Synced = true;
                                     strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-                                    Vacancies.bEnteredNoSync = true;
                                     if (string.IsNullOrEmpty(strAvail))
                                     {
-                                        progress.Dismiss();
                                         return;
                                     }
 
                                 }
+                                else
+                                {
+                                    Vacancies.StoreAvail(strAvail);
 
-                                Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
+                                }
+                            }
+                            else
+                            {
+                                strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                Vacancies.bEnteredNoSync = true;
+                                if (string.IsNullOrEmpty(strAvail))
+                                {
+                                    progress.Dismiss();
+                                    return;
+                                }
 
-                                i = new Intent(this, typeof(NewAvailability));
-                                i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
-                                this.StartActivity(i);
-                                progress.Dismiss();
+                            }
+
+                            Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
+
+                            i = new Intent(this, typeof(NewAvailability));
+                            i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
+                            this.StartActivity(i);
+                            progress.Dismiss();
                             });
                             return;
 
@@ -2678,51 +2678,51 @@ namespace belreria
                                 ProgressDialog progress = ProgressDialog.Show(this, "My Diary", "Checking and Fetching, please wait.");
                                 ThreadPool.QueueUserWorkItem(o =>
                                 {
-                                    string strAvail = "";
-                                    if (Vacancies.Synced)
+                                string strAvail = "";
+                                if (Vacancies.Synced)
+                                {
+                                    connex.Availability rq = new connex.Availability();
+                                    rq.command = "all";
+                                    rq.candidate_guid = Vacancies.strGUID;
+                                    rq.username = "YOUR_USERNAME";
+                                    rq.password = "YOUR_PASSWORD";
+                                    rq.agency_guid = Vacancies.agency_guid;
+                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                    progress.Dismiss();
+                                    if (string.IsNullOrEmpty(strAvail))
                                     {
-                                        connex.Availability rq = new connex.Availability();
-                                        rq.command = "all";
-                                        rq.candidate_guid = Vacancies.strGUID;
-                                        rq.username = "YOUR_USERNAME";
-                                        rq.password = "YOUR_PASSWORD";
-                                        rq.agency_guid = Vacancies.agency_guid;
-                                        strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
-                                        progress.Dismiss();
-                                        if (string.IsNullOrEmpty(strAvail))
-                                        {
-                                            Vacancies.Synced = true;
-                                            strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-                                            if (string.IsNullOrEmpty(strAvail))
-                                            {
-                                                return;
-                                            }
-
-                                        }
-                                        else
-                                        {
-                                            Vacancies.StoreAvail(strAvail);
-
-                                        }
-                                    }
-                                    else
-                                    {
+                                        Vacancies.Synced = true;
                                         strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-                                        Vacancies.bEnteredNoSync = true;
                                         if (string.IsNullOrEmpty(strAvail))
                                         {
-                                            progress.Dismiss();
                                             return;
                                         }
 
                                     }
+                                    else
+                                    {
+                                        Vacancies.StoreAvail(strAvail);
 
-                                    Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
+                                    }
+                                }
+                                else
+                                {
+                                    strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                    Vacancies.bEnteredNoSync = true;
+                                    if (string.IsNullOrEmpty(strAvail))
+                                    {
+                                        progress.Dismiss();
+                                        return;
+                                    }
 
-                                    Intent i = new Intent(this, typeof(NewAvailability));
-                                    i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
-                                    this.StartActivity(i);
-                                    progress.Dismiss();
+                                }
+
+                                Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
+
+                                Intent i = new Intent(this, typeof(NewAvailability));
+                                i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
+                                this.StartActivity(i);
+                                progress.Dismiss();
                                 });
                                 return;
 
@@ -2877,51 +2877,51 @@ namespace belreria
                                 ProgressDialog progress = ProgressDialog.Show(this, "My Diary", "Checking and Fetching, please wait.");
                                 ThreadPool.QueueUserWorkItem(o =>
                                 {
-                                    string strAvail = "";
-                                    if (Vacancies.Synced)
+                                string strAvail = "";
+                                if (Vacancies.Synced)
+                                {
+                                    connex.Availability rq = new connex.Availability();
+                                    rq.command = "all";
+                                    rq.candidate_guid = Vacancies.strGUID;
+                                    rq.username = "YOUR_USERNAME";
+                                    rq.password = "YOUR_PASSWORD";
+                                    rq.agency_guid = Vacancies.agency_guid;
+                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                    progress.Dismiss();
+                                    if (string.IsNullOrEmpty(strAvail))
                                     {
-                                        connex.Availability rq = new connex.Availability();
-                                        rq.command = "all";
-                                        rq.candidate_guid = Vacancies.strGUID;
-                                        rq.username = "YOUR_USERNAME";
-                                        rq.password = "YOUR_PASSWORD";
-                                        rq.agency_guid = Vacancies.agency_guid;
-                                        strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
-                                        progress.Dismiss();
-                                        if (string.IsNullOrEmpty(strAvail))
-                                        {
-                                            Vacancies.Synced = true;
-                                            strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-                                            if (string.IsNullOrEmpty(strAvail))
-                                            {
-                                                return;
-                                            }
-
-                                        }
-                                        else
-                                        {
-                                            Vacancies.StoreAvail(strAvail);
-
-                                        }
-                                    }
-                                    else
-                                    {
+                                        Vacancies.Synced = true;
                                         strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-                                        Vacancies.bEnteredNoSync = true;
                                         if (string.IsNullOrEmpty(strAvail))
                                         {
-                                            progress.Dismiss();
                                             return;
                                         }
 
                                     }
+                                    else
+                                    {
+                                        Vacancies.StoreAvail(strAvail);
 
-                                    Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
+                                    }
+                                }
+                                else
+                                {
+                                    strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                    Vacancies.bEnteredNoSync = true;
+                                    if (string.IsNullOrEmpty(strAvail))
+                                    {
+                                        progress.Dismiss();
+                                        return;
+                                    }
 
-                                    Intent i = new Intent(this, typeof(NewAvailability));
-                                    i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
-                                    this.StartActivity(i);
-                                    progress.Dismiss();
+                                }
+
+                                Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
+
+                                Intent i = new Intent(this, typeof(NewAvailability));
+                                i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
+                                this.StartActivity(i);
+                                progress.Dismiss();
                                 });
                                 return;
 
@@ -3421,51 +3421,51 @@ namespace belreria
                                 ProgressDialog progress = ProgressDialog.Show(this, "My Diary", "Checking and Fetching, please wait.");
                                 ThreadPool.QueueUserWorkItem(o =>
                                 {
-                                    string strAvail = "";
-                                    if (Vacancies.Synced)
+                                string strAvail = "";
+                                if (Vacancies.Synced)
+                                {
+                                    connex.Availability rq = new connex.Availability();
+                                    rq.command = "all";
+                                    rq.candidate_guid = Vacancies.strGUID;
+                                    rq.username = "YOUR_USERNAME";
+                                    rq.password = "YOUR_PASSWORD";
+                                    rq.agency_guid = Vacancies.agency_guid;
+                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                    progress.Dismiss();
+                                    if (string.IsNullOrEmpty(strAvail))
                                     {
-                                        connex.Availability rq = new connex.Availability();
-                                        rq.command = "all";
-                                        rq.candidate_guid = Vacancies.strGUID;
-                                        rq.username = "YOUR_USERNAME";
-                                        rq.password = "YOUR_PASSWORD";
-                                        rq.agency_guid = Vacancies.agency_guid;
-                                        strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
-                                        progress.Dismiss();
-                                        if (string.IsNullOrEmpty(strAvail))
-                                        {
-                                            Vacancies.Synced = true;
-                                            strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-                                            if (string.IsNullOrEmpty(strAvail))
-                                            {
-                                                return;
-                                            }
-
-                                        }
-                                        else
-                                        {
-                                            Vacancies.StoreAvail(strAvail);
-
-                                        }
-                                    }
-                                    else
-                                    {
+                                        Vacancies.Synced = true;
                                         strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-                                        Vacancies.bEnteredNoSync = true;
                                         if (string.IsNullOrEmpty(strAvail))
                                         {
-                                            progress.Dismiss();
                                             return;
                                         }
 
                                     }
+                                    else
+                                    {
+                                        Vacancies.StoreAvail(strAvail);
 
-                                    Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
+                                    }
+                                }
+                                else
+                                {
+                                    strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+                                    Vacancies.bEnteredNoSync = true;
+                                    if (string.IsNullOrEmpty(strAvail))
+                                    {
+                                        progress.Dismiss();
+                                        return;
+                                    }
 
-                                    Intent i = new Intent(this, typeof(NewAvailability));
-                                    i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
-                                    this.StartActivity(i);
-                                    progress.Dismiss();
+                                }
+
+                                Vacancies.bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
+
+                                Intent i = new Intent(this, typeof(NewAvailability));
+                                i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
+                                this.StartActivity(i);
+                                progress.Dismiss();
                                 });
                             }
                             else

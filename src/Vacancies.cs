@@ -1907,36 +1907,36 @@ namespace belreria
 					{
 						System.Threading.ThreadPool.QueueUserWorkItem(o =>
 						{
-							string strAvail = "";
-							if (Synced)
-							{
-								var bookings = new connex.Availability();
-								bookings.command = "all";
-								bookings.candidate_guid = strGUID;
-								bookings.username = "prilara";
-								bookings.password = "YOUR_BOOKINGS_PASSWORD";
-								bookings.agency_guid = agency_guid;
+						string strAvail = "";
+						if (Synced)
+						{
+							var bookings = new connex.Availability();
+							bookings.command = "all";
+							bookings.candidate_guid = strGUID;
+							bookings.username = "prilara";
+							bookings.password = "YOUR_BOOKINGS_PASSWORD";
+							bookings.agency_guid = agency_guid;
 
-								strAvail = SendJson("https://bookings.prilara.co.uk/json.aspx", JsonConvert.SerializeObject(bookings), 30000);
-								if (string.IsNullOrEmpty(strAvail))
-								{
-									Synced = true;
-									strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-									if (string.IsNullOrEmpty(strAvail)) return;
-								}
-								else StoreAvail(strAvail);
-							}
-							else
+							strAvail = SendJson("https://bookings.prilara.co.uk/json.aspx", JsonConvert.SerializeObject(bookings), 30000);
+							if (string.IsNullOrEmpty(strAvail))
 							{
+								Synced = true;
 								strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
-								bEnteredNoSync = true;
 								if (string.IsNullOrEmpty(strAvail)) return;
 							}
+							else StoreAvail(strAvail);
+						}
+						else
+						{
+							strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
+							bEnteredNoSync = true;
+							if (string.IsNullOrEmpty(strAvail)) return;
+						}
 
-							bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
-							var search = new Intent(it, typeof (NewAvailability));
-							search.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
-							it.StartActivity(search);
+						bookings = JsonConvert.DeserializeObject<connex.Availability>(strAvail);
+						var search = new Intent(it, typeof (NewAvailability));
+						search.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
+						it.StartActivity(search);
 						});
 						return;
 					}
