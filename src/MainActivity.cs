@@ -135,6 +135,10 @@ namespace belreria
                         {
                             string strAvail = NSUserDefaults.StandardUserDefaults.StringForKey("NewAvail");
                             Vacancies.bEnteredNoSync = true;
+                            if (string.IsNullOrEmpty(strAvail))
+                            {
+                                return;
+                            }
                             Vacancies.bookings = JsonConvert.DeserializeObject<Availability>(strAvail);
                         }
 
@@ -704,7 +708,7 @@ namespace belreria
             {
                 case 1:
                 case 99:
-                    if (Vacancies.nAgency != 3023 && Vacancies.nAgency != 3079 || Vacancies.nAgency != 3061)
+                    if (Vacancies.nAgency != 3023 && Vacancies.nAgency != 3079 && Vacancies.nAgency != 3061)
                     {
                         SetContentView(Resource.Layout.main);
                         if (Vacancies.nAgency != 3023)
@@ -1251,7 +1255,7 @@ namespace belreria
                                         rq.username = "YOUR_USERNAME";
                                         rq.password = "YOUR_PASSWORD";
                                         rq.agency_guid = Vacancies.agency_guid;
-                                        strAvail = Vacancies.SendJson("http://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                        strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
                                         progress.Dismiss();
                                         if (string.IsNullOrEmpty(strAvail))
                                         {
@@ -1275,6 +1279,7 @@ namespace belreria
                                         Vacancies.bEnteredNoSync = true;
                                         if (string.IsNullOrEmpty(strAvail))
                                         {
+                                            progress.Dismiss();
                                             return;
                                         }
 
@@ -1452,7 +1457,7 @@ namespace belreria
                                         rq.username = "YOUR_USERNAME";
                                         rq.password = "YOUR_PASSWORD";
                                         rq.agency_guid = Vacancies.agency_guid;
-                                        strAvail = Vacancies.SendJson("http://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                        strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
                                         progress.Dismiss();
                                         if (string.IsNullOrEmpty(strAvail))
                                         {
@@ -1476,6 +1481,7 @@ namespace belreria
                                         Vacancies.bEnteredNoSync = true;
                                         if (string.IsNullOrEmpty(strAvail))
                                         {
+                                            progress.Dismiss();
                                             return;
                                         }
 
@@ -1752,6 +1758,9 @@ namespace belreria
                         {
                             if (Vacancies.signedin)
                             {
+                                ProgressDialog progress = ProgressDialog.Show(this, "My Diary", "Checking and Fetching, please wait.");
+                                ThreadPool.QueueUserWorkItem(o =>
+                                {
                                 string strAvail = "";
                                 if (Vacancies.Synced)
                                 {
@@ -1761,7 +1770,8 @@ namespace belreria
                                     rq.username = "YOUR_USERNAME";
                                     rq.password = "YOUR_PASSWORD";
                                     rq.agency_guid = Vacancies.agency_guid;
-                                    strAvail = Vacancies.SendJson("http://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                    progress.Dismiss();
                                     if (string.IsNullOrEmpty(strAvail))
                                     {
                                         Vacancies.Synced = true;
@@ -1784,6 +1794,7 @@ namespace belreria
                                     Vacancies.bEnteredNoSync = true;
                                     if (string.IsNullOrEmpty(strAvail))
                                     {
+                                        progress.Dismiss();
                                         return;
                                     }
 
@@ -1792,6 +1803,8 @@ namespace belreria
                                 Intent i = new Intent(this, typeof(NewAvailability));
                                 i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
                                 StartActivity(i);
+                                progress.Dismiss();
+                                });
                                 return;
                             }
                             if (Vacancies.nAgency != 3088)
@@ -2411,6 +2424,9 @@ namespace belreria
                         if (Vacancies.signedin)
 
                         {
+                            ProgressDialog progress = ProgressDialog.Show(this, "My Diary", "Checking and Fetching, please wait.");
+                            ThreadPool.QueueUserWorkItem(o =>
+                            {
                             strAvail = "";
                             if (Vacancies.Synced)
                             {
@@ -2420,7 +2436,8 @@ namespace belreria
                                 rq.username = "YOUR_USERNAME";
                                 rq.password = "YOUR_PASSWORD";
                                 rq.agency_guid = Vacancies.agency_guid;
-                                strAvail = Vacancies.SendJson("http://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                progress.Dismiss();
                                 if (string.IsNullOrEmpty(strAvail))
                                 {
                                     Vacancies.Synced = true;
@@ -2443,6 +2460,7 @@ namespace belreria
                                 Vacancies.bEnteredNoSync = true;
                                 if (string.IsNullOrEmpty(strAvail))
                                 {
+                                    progress.Dismiss();
                                     return;
                                 }
 
@@ -2453,6 +2471,8 @@ namespace belreria
                             i = new Intent(this, typeof(NewAvailability));
                             i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
                             this.StartActivity(i);
+                            progress.Dismiss();
+                            });
                             return;
 
                         }
@@ -2655,6 +2675,9 @@ namespace belreria
                             {
 
                            
+                                ProgressDialog progress = ProgressDialog.Show(this, "My Diary", "Checking and Fetching, please wait.");
+                                ThreadPool.QueueUserWorkItem(o =>
+                                {
                                 string strAvail = "";
                                 if (Vacancies.Synced)
                                 {
@@ -2664,7 +2687,8 @@ namespace belreria
                                     rq.username = "YOUR_USERNAME";
                                     rq.password = "YOUR_PASSWORD";
                                     rq.agency_guid = Vacancies.agency_guid;
-                                    strAvail = Vacancies.SendJson("http://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                    progress.Dismiss();
                                     if (string.IsNullOrEmpty(strAvail))
                                     {
                                         Vacancies.Synced = true;
@@ -2687,6 +2711,7 @@ namespace belreria
                                     Vacancies.bEnteredNoSync = true;
                                     if (string.IsNullOrEmpty(strAvail))
                                     {
+                                        progress.Dismiss();
                                         return;
                                     }
 
@@ -2697,6 +2722,8 @@ namespace belreria
                                 Intent i = new Intent(this, typeof(NewAvailability));
                                 i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
                                 this.StartActivity(i);
+                                progress.Dismiss();
+                                });
                                 return;
 
 
@@ -2847,6 +2874,9 @@ namespace belreria
                             if (Vacancies.signedin)
                             {
 
+                                ProgressDialog progress = ProgressDialog.Show(this, "My Diary", "Checking and Fetching, please wait.");
+                                ThreadPool.QueueUserWorkItem(o =>
+                                {
                                 string strAvail = "";
                                 if (Vacancies.Synced)
                                 {
@@ -2856,7 +2886,8 @@ namespace belreria
                                     rq.username = "YOUR_USERNAME";
                                     rq.password = "YOUR_PASSWORD";
                                     rq.agency_guid = Vacancies.agency_guid;
-                                    strAvail = Vacancies.SendJson("http://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                    progress.Dismiss();
                                     if (string.IsNullOrEmpty(strAvail))
                                     {
                                         Vacancies.Synced = true;
@@ -2879,6 +2910,7 @@ namespace belreria
                                     Vacancies.bEnteredNoSync = true;
                                     if (string.IsNullOrEmpty(strAvail))
                                     {
+                                        progress.Dismiss();
                                         return;
                                     }
 
@@ -2889,6 +2921,8 @@ namespace belreria
                                 Intent i = new Intent(this, typeof(NewAvailability));
                                 i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
                                 this.StartActivity(i);
+                                progress.Dismiss();
+                                });
                                 return;
 
 
@@ -3384,6 +3418,9 @@ namespace belreria
                         {
                             if (Vacancies.signedin)
                             {
+                                ProgressDialog progress = ProgressDialog.Show(this, "My Diary", "Checking and Fetching, please wait.");
+                                ThreadPool.QueueUserWorkItem(o =>
+                                {
                                 string strAvail = "";
                                 if (Vacancies.Synced)
                                 {
@@ -3393,7 +3430,8 @@ namespace belreria
                                     rq.username = "YOUR_USERNAME";
                                     rq.password = "YOUR_PASSWORD";
                                     rq.agency_guid = Vacancies.agency_guid;
-                                    strAvail = Vacancies.SendJson("http://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                    strAvail = Vacancies.SendJson("https://bookings.example/json.aspx", JsonConvert.SerializeObject(rq), 30000);
+                                    progress.Dismiss();
                                     if (string.IsNullOrEmpty(strAvail))
                                     {
                                         Vacancies.Synced = true;
@@ -3416,6 +3454,7 @@ namespace belreria
                                     Vacancies.bEnteredNoSync = true;
                                     if (string.IsNullOrEmpty(strAvail))
                                     {
+                                        progress.Dismiss();
                                         return;
                                     }
 
@@ -3426,6 +3465,8 @@ namespace belreria
                                 Intent i = new Intent(this, typeof(NewAvailability));
                                 i.SetFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
                                 this.StartActivity(i);
+                                progress.Dismiss();
+                                });
                             }
                             else
                             {

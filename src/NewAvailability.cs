@@ -244,11 +244,11 @@ namespace belreria
 			
 			Button btnSave = (Button) view.FindViewById(Resource.Id.btnSave);
 			btnSave.SetTextSize(ComplexUnitType.Pt,6);
-			btnSave.SetText(Vacancies.nIRet == 1?"golygu":"Save",TextView.BufferType.Normal);
+			btnSave.SetText(Vacancies.nIRet == 1?"cadw":"Save",TextView.BufferType.Normal);
 			
 			Button btnDelete = (Button) view.FindViewById(Resource.Id.btnDelete);		
 			btnDelete.SetTextSize(ComplexUnitType.Pt,6);
-			btnDelete.SetText(Vacancies.nIRet == 1?"golygu":"Delete",TextView.BufferType.Normal);
+			btnDelete.SetText(Vacancies.nIRet == 1?"dileu":"Delete",TextView.BufferType.Normal);
 
 			if(Vacancies.nAgency == 3140 || Vacancies.nAgency == 3132)
 			{
@@ -277,6 +277,7 @@ namespace belreria
 						if(Vacancies.SyncAvail(ref Events))
 						{
 							Update(ref Events);
+							Vacancies.bookings.Events = Events;
 							Vacancies.bEnteredNoSync = false;
 						}
 						else
@@ -480,9 +481,9 @@ namespace belreria
 					}
 					else
 						{
-							// This revives a Gone event for the tapped day. Unlike the new-event
-							// branch above, it does not add a day when FromHour is greater than
-							// ToHour.
+							// This revives a Gone event for the tapped day. As in the new-event
+							// branch above, the end moves to the next day when FromHour is greater
+							// than ToHour.
 							_event.DayState = "ALL -";
 							_event.Subject = "None";
 							_event.Description = "None";
@@ -547,6 +548,10 @@ namespace belreria
 								_event.StartDateTime = date.Date.AddHours(fromHour).AddMinutes(fromMinute);
 
 								_event.EndDateTime = date.Date.AddHours(toHour).AddMinutes(toMinute);
+								if(fromHour > toHour)
+								{
+									_event.EndDateTime = _event.EndDateTime.AddDays(1);
+								}
 								
 							}
 						
@@ -605,6 +610,19 @@ namespace belreria
 									
 									_event.DayState = "CUSTOM -";
 									break;
+								case "Early":
+									_event.DayState = "AM -";
+									break;
+								case "Late":
+									_event.DayState = "PM -";
+									break;
+								case "Full Day":
+								case "Long Day":
+									_event.DayState = "ALL -";
+									break;
+								case "Twilight":
+									_event.DayState = "TWILIGHT -";
+									break;
 								case "Unavailable":
 									
 									_event.DayState = "NOT -";
@@ -620,6 +638,10 @@ namespace belreria
 								_event.StartDateTime = date.Date.AddHours(fromHour).AddMinutes(fromMinute);
 
 								_event.EndDateTime = date.Date.AddHours(toHour).AddMinutes(toMinute);
+								if(fromHour > toHour)
+								{
+									_event.EndDateTime = _event.EndDateTime.AddDays(1);
+								}
 
 								_event.Gone = false;
 							}
