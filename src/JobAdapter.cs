@@ -421,7 +421,7 @@ namespace belreria
             }
 
             ImageView iv = view.FindViewById(Resource.Id.imageHeader) as ImageView;
-            TextView title = view.FindViewById(Resource.Id.jobtitle) as TextView;
+            TextView title = view.FindViewById(Resource.Id.TextView1) as TextView;
             ImageView iv2 = view.FindViewById(Resource.Id.ImageView1) as ImageView;
             // Viewed: 0 shows a red bullet, 1 yellow and 2 the enquiry bullet; any other value
             // leaves the previous image on a recycled row.

@@ -19,7 +19,7 @@ namespace belreria.Tests
                 string jobs = After(text, "row Nursing");
                 Assert.Contains("== Nursing [joblist] ==", jobs);
                 Assert.Contains("(2 rows)", jobs);
-                Assert.Contains("Staff Nurse - Surgical Ward | 28 Nov | London | £28k - £34k/Year", jobs);
+                Assert.Contains("Staff Nurse - Surgical Ward | 28 Nov | London | £28k - £34k/Year | Band 5 nurse for a busy surgical ward", jobs);
                 Assert.Contains("Agency Nurse & Mentor | 26 Nov | Cardiff", jobs);
                 string page = After(text, "row Staff Nurse - Surgical Ward");
                 Assert.Contains("== Job Details [AgencyJobItem] ==", page);
