@@ -63,8 +63,8 @@ namespace belreria
                             "&Ref=" + System.Web.HttpUtility.UrlEncode(Vacancies.strJobRef) + "&CVID=" + ID.ToString(), "Filters", Vacancies.SendFilters(), false);
                             string strMessage = "Communication Error, Please try again.";
                             Vacancies.Success = false;
-                            // With an empty response, Vacancies.strMessage is left unchanged and
-                            // Success stays false.
+                            // With an empty response, Vacancies.strMessage gets the communication
+                            // error and Success stays false.
                             if (!string.IsNullOrEmpty(response))
                             {
                                 datamap.statusresult1 status1 = JsonConvert.DeserializeObject<datamap.statusresult1>(response);
@@ -110,8 +110,8 @@ namespace belreria
                                         }
                                     }
                                 }
-                                Vacancies.strMessage = strMessage;
                             }
+                            Vacancies.strMessage = strMessage;
                             // bApplied is set and the screen closes even when the apply failed, so
                             // the caller reads Success and strMessage.
                             Vacancies.bApplied = true;

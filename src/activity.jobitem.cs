@@ -117,7 +117,7 @@ namespace belreria
             if (Vacancies.bApplied)
             {
                 Vacancies.bApplied = false;
-                Vacancies.cancancel = true;
+                Vacancies.cancancel = Vacancies.Success;
                 showCustomDialog(Vacancies.strMessage);
                 updateVac();
             }
@@ -998,7 +998,9 @@ namespace belreria
                                 }
 
                             }
-                            Vacancies.cancancel = true;
+                            // updateVac sets cancancel, with the AppID a cancel sends, once the
+                            // refreshed status lists this job; a failed apply leaves it off.
+                            Vacancies.cancancel = false;
                             updateVac();
                             showCustomDialog(strMess);
                             Reload();

@@ -16,11 +16,15 @@ namespace belreria.Tests
                 File.WriteAllText(cv, "CV");
                 string text = phone.Run(Register + "back\ntap imageButton0\nrow Care Assistants\nrow Senior Care Assistant\ntap btnApply\npress Apply\npress OK\nback\nback\nback\n" +
                     "tap emailB\nrow CVs\nrow Add Dropbox CV\nresult file " + cv + "\nback\nback\n" +
-                    "tap imageButton0\nrow Nursing\nrow Staff Nurse - Surgical Ward\ntap btnApply\nrow dropcv.txt\npress OK\npress OK\nback\nback\nback\n" +
+                    "tap imageButton0\nrow Nursing\nrow Staff Nurse - Surgical Ward\ntap btnApply\nrow dropcv.txt\npress OK\npress OK\nback\n" +
+                    "row Agency Nurse & Mentor\ntap btnApply\nrow dropcv.txt\nnet off\npress positive\nnet on\npress OK\ntap btnApply\nback\nback\nback\nback\n" +
                     "tap imageButton1\nrow Staff Nurse - Surgical Ward\ntap btnApply");
                 Assert.Contains("| Apply Without CV", After(text, "tap btnApply"));
                 Assert.Contains("Your job application has been received.", After(text, "press Apply"));
                 Assert.Contains("| Apply with dropcv.txt?", After(text, "row dropcv.txt"));
+                // An apply that gets no answer says so, and the job still offers Apply, not a cancel of another application.
+                Assert.Contains("| Communication Error, Please try again.", After(text, "press positive"));
+                Assert.Contains("== Please select a CV [CVList] ==", After(text, "tap btnApply", 4));
                 string apps = After(text, "tap imageButton1");
                 Assert.Contains("row 0: Senior Care Assistant", apps);
                 Assert.Contains("row 1: Staff Nurse - Surgical Ward", apps);
