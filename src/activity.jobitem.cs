@@ -87,7 +87,7 @@ namespace belreria
 
         protected void updateVac()
         {
-            if (Vacancies.status != null)
+            if (Vacancies.status != null && Vacancies.status.data != null)
             {
                 retap rt = Vacancies.status.data.Where(p => p.JOBID == item.JobID).FirstOrDefault();
                 if (rt != null)

@@ -195,15 +195,13 @@ namespace belreria
 
 		void listView_ItemClick (object sender, AdapterView.ItemClickEventArgs e)
 		{
-            // Vacancies.status.data is dereferenced below without a null check, unlike status
-            // itself.
             datamap.Job job = listAdapter.GetItemAtPosition(e.Position);
             Vacancies .JobID = job .JobID ;				
             
             Vacancies .strJobRef = job .Reference ;
             Vacancies.cancancel = false;
             Vacancies.cancelled = false;
-            if (Vacancies.status != null)
+            if (Vacancies.status != null && Vacancies.status.data != null)
             {
 
                 retap soot =  Vacancies.status.data.Where(p => p.JOBID == job .JobID ).FirstOrDefault ();
