@@ -255,12 +255,13 @@ namespace belreria
                     sw.Close();
                 }
             }
-            // The new CV is taken as the last entry; if the refetch failed this adds the previous
-            // last CV again.
+            // The new CV is taken as the last entry; if the refetch failed the previous last CV is
+            // already listed and is not added again.
             if (Vacancies.myCV != null)
             {
                 datamap.CV dataCV = Vacancies.myCV.data[Vacancies.myCV.data.Count - 1];
-                listAdapter.items.Add(new CVItem(dataCV.name, dataCV.ID));
+                if (listAdapter.items.Find(x => x.ID == dataCV.ID) == null)
+                    listAdapter.items.Add(new CVItem(dataCV.name, dataCV.ID));
                 listAdapter.NotifyDataSetChanged();
             }
         }
