@@ -202,6 +202,9 @@ namespace belreria
 		protected override void OnCreate (Bundle bundle)
 		{
 			base.OnCreate (bundle);
+            // A screen recreated while the camera is open gets back the file the camera writes.
+            if (bundle != null && bundle.GetString("file") != null)
+                _file = new Java.IO.File(bundle.GetString("file"));
 
             // -1 means the key could not be read; since only 0 triggers the setup below, an
             // unreadable key skips both the folder and the chooser.
@@ -274,8 +277,9 @@ namespace belreria
                     uri = data.Data;
                     uriString = GetRealPathFromURI(uri);
                 }
-                // A null data.Data leaves uri null, so this fallback would throw.
-                if (string.IsNullOrEmpty(uriString))
+                // A null data.Data leaves uri null and uriString empty, which leads to "File Not
+                // Found." below.
+                if (string.IsNullOrEmpty(uriString) && uri != null)
                 {
                     uriString = uri.Path;
                 }
@@ -354,8 +358,7 @@ namespace belreria
                         }
                         catch (Exception ex)
                         {
-                            // After an exception, b stays null, so the empty-response branch below
-                            // also runs and a second message is queued on the same builder.
+                            // The early return keeps a second message off the same builder.
                             RunOnUiThread(() =>
                                 {
                                     progress.Hide();
@@ -367,6 +370,7 @@ namespace belreria
                                         });
                                     builder.Show();
                                 });
+                            return;
                         }
                         // An empty body counts as failure; any non-empty reply counts as sent,
                         // whatever it says.
@@ -518,8 +522,8 @@ namespace belreria
 
                     // mediaScanIntent is built but never broadcast.
                     Intent mediaScanIntent = new Intent(Intent.ActionMediaScannerScanFile);
-                    // _file is set only in the dialog handlers; if the activity was recreated
-                    // while the camera was open, _file is null here.
+                    // _file is set in the dialog handlers, or from the saved state if the
+                    // activity was recreated while the camera was open.
                     Android.Net.Uri contentUri = Android.Net.Uri.FromFile(_file);
 
                     var strPathx = GetRealPathFromURI(contentUri);
@@ -559,6 +563,13 @@ namespace belreria
             base.OnResume();
         }
 
+        protected override void OnSaveInstanceState(Bundle outState)
+        {
+            base.OnSaveInstanceState(outState);
+            if (_file != null)
+                outState.PutString("file", _file.Path);
+        }
+
         #region Image Pick Section
         /// <summary>
         /// Turns a content URI into a filesystem path for File.Exists and UploadFile. Below API 19
@@ -576,12 +587,11 @@ namespace belreria
             }
             else if (DocumentsContract.IsDocumentUri(this, uri) && !IsExternalStorageDocument(uri))
             {
-                if (IsDownloadsDocument(uri))
+                if (IsDownloadsDocument(uri) && long.TryParse(DocumentsContract.GetDocumentId(uri), out long nDocId))
                 {
-                    string docId = DocumentsContract.GetDocumentId(uri);
-                    // Download document ids must be numeric; Convert.ToInt64 throws on ids with a
-                    // prefix.
-                    Android.Net.Uri contentUri = ContentUris.WithAppendedId(Android.Net.Uri.Parse("content://downloads/public_downloads"), Convert.ToInt64(docId));
+                    // Only numeric download ids are looked up; ids with a prefix fall back to
+                    // uri.Path.
+                    Android.Net.Uri contentUri = ContentUris.WithAppendedId(Android.Net.Uri.Parse("content://downloads/public_downloads"), nDocId);
                     filePath = GetDataColumn(this, contentUri, null, null);
                 }
                 else if (IsMediaDocument(uri))
@@ -679,10 +689,11 @@ namespace belreria
         /// </summary>
         public string GetPathToImage(Android.Net.Uri contentUri)
         {
+            ICursor cursor = null;
             try
             {
                 string[] qry = { MediaStore.Images.Media.InterfaceConsts.Data };
-                ICursor cursor = this.ContentResolver.Query(contentUri, qry, null, null, null);
+                cursor = this.ContentResolver.Query(contentUri, qry, null, null, null);
 
                 if (cursor != null && cursor.Count > 0)
                 {
@@ -696,6 +707,11 @@ namespace belreria
             catch
             {
                 return null;
+            }
+            finally
+            {
+                if (cursor != null)
+                    cursor.Close();
             }
         }
 
