@@ -246,10 +246,14 @@ namespace belreria
                     }
 
                 }
-				// Assumes this request returns valid JSON; an empty response makes Events null.
+				// An empty response leaves Events null, and no documents are listed.
 				strNone = Vacancies.GetWeb (Vacancies.strAPI + Vacancies.nAgency.ToString () + "&Request=documents&GUID=" + Vacancies.strGUID, null, false);
-				var Events = Newtonsoft.Json.JsonConvert.DeserializeObject<documentresult> (strNone);
-				if (Events.data != null) {
+				documentresult Events = null;
+				if (!string.IsNullOrEmpty(strNone))
+				{
+					Events = Newtonsoft.Json.JsonConvert.DeserializeObject<documentresult> (strNone);
+				}
+				if (Events != null && Events.data != null) {
 					
 					foreach (var section in Graphs) {
 						
