@@ -41,9 +41,13 @@ namespace belreria
 			// later resumes requery the industries.
 			if (bResume) {
 				if (listAdapter != null) {
-					// The list is always re-read here ordered by Title, even for agency 3263,
-					// whose first load comes from the job categories instead.
-					jc = Vici.CoolStorage.CSObject<Industry>.All().OrderedBy("Title").ToList ();	
+					// The list is re-read as the first load read it: for agency 3263 from the job
+					// categories, for others ordered by Title.
+					if (Vacancies .nAgency ==3263 ){
+						jc = (from p in Vici.CoolStorage.CSObject<JobCat>.All() select p.Industry).Distinct().ToList();	}
+					else {
+						jc = Vici.CoolStorage.CSObject<Industry>.All().OrderedBy("Title").ToList ();	
+					}
 					listAdapter.items = jc;
 					listAdapter.NotifyDataSetChanged ();
 				}
