@@ -83,17 +83,19 @@ namespace belreria
             Finish();
             return true;
         }
+        bool bResumed = false;
         /// <summary>
         /// Reruns the search when returning, for example from the filter screen, so the list
-        /// reflects changes. A null adapter means OnCreate has not built the list yet.
+        /// reflects changes. The first resume, right after OnCreate, keeps the initial list.
         /// </summary>
         protected override void OnResume()
         {
-            if (listAdapter != null)
+            if (listAdapter != null && bResumed)
             {
                 DoSearch();
                 listAdapter.NotifyDataSetChanged();
             }
+            bResumed = true;
             base.OnResume();
         }
 
@@ -202,7 +204,7 @@ namespace belreria
             {
                 string strRemoveWords = strSearch.Replace(" or ", " ").Replace(" and ", " ");
 
-                string[] split = strRemoveWords.Split(' ');
+                string[] split = strRemoveWords.ToLower().Split(' ');
 
                 if (!String.IsNullOrEmpty(strRemoveWords))
                 {
