@@ -63,8 +63,8 @@ namespace belreria
                             "&Ref=" + System.Web.HttpUtility.UrlEncode(Vacancies.strJobRef) + "&CVID=" + ID.ToString(), "Filters", Vacancies.SendFilters(), false);
                             string strMessage = "Communication Error, Please try again.";
                             Vacancies.Success = false;
-                            // With an empty response, Vacancies.strMessage is left unchanged and
-                            // Success stays false.
+                            // With an empty response, Vacancies.strMessage gets the communication
+                            // error and Success stays false.
                             if (!string.IsNullOrEmpty(response))
                             {
                                 datamap.statusresult1 status1 = JsonConvert.DeserializeObject<datamap.statusresult1>(response);
@@ -110,8 +110,8 @@ namespace belreria
                                         }
                                     }
                                 }
-                                Vacancies.strMessage = strMessage;
                             }
+                            Vacancies.strMessage = strMessage;
                             // bApplied is set and the screen closes even when the apply failed, so
                             // the caller reads Success and strMessage.
                             Vacancies.bApplied = true;
@@ -255,12 +255,13 @@ namespace belreria
                     sw.Close();
                 }
             }
-            // The new CV is taken as the last entry; if the refetch failed this adds the previous
-            // last CV again.
+            // The new CV is taken as the last entry; if the refetch failed the previous last CV is
+            // already listed and is not added again.
             if (Vacancies.myCV != null)
             {
                 datamap.CV dataCV = Vacancies.myCV.data[Vacancies.myCV.data.Count - 1];
-                listAdapter.items.Add(new CVItem(dataCV.name, dataCV.ID));
+                if (listAdapter.items.Find(x => x.ID == dataCV.ID) == null)
+                    listAdapter.items.Add(new CVItem(dataCV.name, dataCV.ID));
                 listAdapter.NotifyDataSetChanged();
             }
         }
