@@ -179,6 +179,7 @@ namespace belreria
 				var re = new TickElement(s.Title + (s.Required == true ? "*" : ""), s.Ticked);
 				re.Do = () =>
 				{
+					bool bWas = s.Ticked;
 					s.Ticked = re.Value;
 					// Looks the item up by title, so two items sharing a title both update the
 					// first one.
@@ -186,7 +187,7 @@ namespace belreria
 
 					// The address and time are recorded whenever the item has no address yet, even
 					// if the tick state did not change.
-					if (g1.Ticked != s.Ticked || string.IsNullOrEmpty(g1.IP))
+					if (bWas != s.Ticked || string.IsNullOrEmpty(g1.IP))
 					{
 						String myIP = "Unknown";
 						

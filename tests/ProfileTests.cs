@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using Newtonsoft.Json.Linq;
 using Xunit;
 using static belreria.Tests.JobHelpers;
 
@@ -20,7 +23,7 @@ namespace belreria.Tests
         {
             using (var phone = new Phone())
             {
-                string text = phone.Run(Fields + "type passwordEdit secret123\ntap register\npress OK\nrow 3\npress OK\npress OK\ncheck #0\npress OK\nrow 3\n" +
+                string text = phone.Run(Fields + "type passwordEdit secret123\ntap register\npress OK\nrow 3\npress OK\npress OK\ncheck #1\npress OK\ncheck #0\npress OK\ncheck #1\nrow 3\n" +
                     "tap register\ntype lastnameEdit Lee-Smith\ntype phonenumberEdit 07700900999\ntap update");
                 Assert.Contains("| Please confirm your GDPR options.", text);
                 Assert.Contains("row 0: [ ] Store my details*", text);
@@ -33,6 +36,10 @@ namespace belreria.Tests
                 Assert.DoesNotContain("register:", profile);
                 Assert.DoesNotContain("signin:", profile);
                 Assert.Equal(new[] { "Lee-Smith|07700900999|0" }, phone.Rows("select LastName, Phone, Deleted from Candidate where Email = 'ann@example.com'"));
+                // Job alerts ticked, Store my details ticked, then Job alerts unticked: the withdrawal is stamped after the consent.
+                var choices = JArray.Parse((string)JObject.Parse(File.ReadAllText(phone.DeviceFile("NSUserDefaults.json")))["sendGDPR"]);
+                Assert.False((bool)choices[1]["Ticked"]);
+                Assert.True((DateTime)choices[1]["date"] > (DateTime)choices[0]["date"]);
             }
         }
 
