@@ -696,9 +696,9 @@ namespace belreria
                         builder.SetPositiveButton(Resource.String.yes, delegate
                         {
                             // Here dialogMessage holds the email typed by the user, the text that
-                            // sent showCustomDialog to dialog 1. It is added to the query string
-                            // as it stands, so a "+" or "&" in it changes the request.
-                            String data = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency + "&Request=forgotpassword&email=" + dialogMessage);
+                            // sent showCustomDialog to dialog 1. It is escaped for the query string,
+                            // so a "+" or "&" in it stays part of the email.
+                            String data = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency + "&Request=forgotpassword&email=" + System.Uri.EscapeDataString(dialogMessage));
 
                             bool bOk = false;
 

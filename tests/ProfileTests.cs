@@ -55,13 +55,16 @@ namespace belreria.Tests
                 Assert.Contains("| Password should be 8 characters or more.", checks);
                 Assert.Empty(phone.Rows("select * from Candidate"));
 
-                // Ann in the server's store; an unknown address, then hers with a wrong password (the reminder), then the right one.
+                // Ann in the server's store; an unknown address, then hers with a wrong password (the reminder), Jo's (with an '&') too, then Ann's right one.
                 phone.SignIn();
+                phone.Sql("insert into Candidate (GUID, Agency, Email, Password, FirstName, LastName, Phone, Created) values ('g-jo', 3027, 'bo&jo@example.com', 'jopass123', 'Jo', 'Bo', '07700900124', '2026-01-01T00:00:00')");
                 string text = phone.Run("tap emailB\ntap linkedInLogo\ntype emailEdit bob@example.com\ntype passwordEdit secret123\ntap signin\npress OK\n" +
-                    "type emailEdit ann@example.com\ntype passwordEdit wrongpass1\ntap signin\npress Yes\npress OK\ntype passwordEdit secret123\ntap signin");
+                    "type emailEdit ann@example.com\ntype passwordEdit wrongpass1\ntap signin\npress Yes\npress OK\n" +
+                    "type emailEdit bo&jo@example.com\ntap signin\npress Yes\npress OK\ntype emailEdit ann@example.com\ntype passwordEdit secret123\ntap signin");
                 Assert.Contains("| Incorrect Email or Password!", text);
                 Assert.Contains("| Send Password Reminder?", text);
                 Assert.Equal(new[] { "ann@example.com" }, phone.Rows("select ToAddress from Outbox where Body like '%secret123%'"));
+                Assert.Equal(new[] { "bo&jo@example.com" }, phone.Rows("select ToAddress from Outbox where Body like '%jopass123%'"));
                 Assert.Contains("signout: button \"Sign Out\"", Last(text));
             }
         }
