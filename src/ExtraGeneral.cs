@@ -38,7 +38,7 @@ namespace belreria
                 // rebuilds the fields.
                 string sT = "txt" + item.Caption.Replace(" ", "_");
                 string sV = (item is EntryElement) ? ((EntryElement)item).Value : ((PickerElement)item).Value;
-                strData = strData + "\"" + sT + "\":\"" + sV + "\",";
+                strData = strData + "\"" + sT + "\":" + JsonConvert.ToString(sV) + ",";
             }
             // Drops the trailing comma. If the section is empty, this drops the opening brace
             // instead.
@@ -54,7 +54,7 @@ namespace belreria
             {
                 string sT = "txt" + item.Caption.Replace(" ", "_");
                 string sV = (item is EntryElement) ? ((EntryElement)item).Value : ((PickerElement)item).Value;
-                strData = strData + "\"" + sT + "\":\"" + sV + "\",";
+                strData = strData + "\"" + sT + "\":" + JsonConvert.ToString(sV) + ",";
             }
             strData = strData.Substring(0, strData.Length - 1) + "}";
             NSUserDefaults.StandardUserDefaults.SetString(strData, "ExtraGeneral");
@@ -131,9 +131,8 @@ namespace belreria
                 PickerElement pic2 = null;
                 foreach (JToken item in obj)
                 {
-                    // Splitting on ':' keeps only the text before a second colon, so a value
-                    // containing ':' is cut short when it is shown again.
-                    string[] json1 = item.ToString().Split(':');
+                    // The key and its value as saved, a value containing ':' included.
+                    string[] json1 = new string[] { ((JProperty)item).Name, ((JProperty)item).Value.ToString() };
                     // "txtPost_Code" becomes "Post Code". Any other "txt" inside a key is removed
                     // too.
                     json1[0] = json1[0].Replace("\"", "").Replace("_", " ").Replace("txt", "");
