@@ -299,7 +299,7 @@ namespace belreria
 
 						LocationRow = FindViewById<TableRow>(Resource.Id.BandRow);
 						LocationRow.Visibility = ViewStates.Visible;
-						setCustomText (view, Resource.Id.SpecialityText, Resource.String.Speciality3064);
+						setCustomText (view, Resource.Id.BandText, Resource.String.Location);
 						((ImageView)FindViewById (Resource.Id.BandImage)).SetImageResource (Resource.Drawable.right_bullet); 
 						LocationRow.Click += delegate {					
 							var Act = new Intent (this, typeof(AttributeView));
@@ -1280,7 +1280,7 @@ namespace belreria
 							NSUserDefaults.StandardUserDefaults.SetString (strGeneral, "ExtraGeneral");
 						}
 
-						if (Vacancies.nAgency == 3269 || Vacancies.nAgency == 3221 || Vacancies.nAgency == 3088 || Vacancies.nAgency == 3108 || Vacancies.nAgency == 3196 || Vacancies.nAgency == 3142 || Vacancies.nAgency == 3188 || Vacancies.nAgency == 3251 || Vacancies.nAgency == 3252) {
+						if ((Vacancies.nAgency == 3269 || Vacancies.nAgency == 3221 || Vacancies.nAgency == 3088 || Vacancies.nAgency == 3108 || Vacancies.nAgency == 3196 || Vacancies.nAgency == 3142 || Vacancies.nAgency == 3188 || Vacancies.nAgency == 3251 || Vacancies.nAgency == 3252) && !string.IsNullOrEmpty (NSUserDefaults.StandardUserDefaults.StringForKey ("ExtraGeneral"))) {
 							string strGeneral = NSUserDefaults.StandardUserDefaults.StringForKey ("ExtraGeneral");
 							strGeneral = strGeneral.Replace ("\"*\"", "\"\"");
 							strResult = Vacancies.uploadWeb (Vacancies.strAPI+Vacancies.nAgency.ToString()+"&Request=extradata&GUID=" + Vacancies.strGUID, "ExtraData", strGeneral, true);
@@ -1441,7 +1441,7 @@ namespace belreria
 								if (people.data.Nickname.IndexOf('!') != -1){
 									strJobTitle = people.data.Nickname.Split ('!');
 								}
-								if (strJobTitle.Length > 1) {
+								if (strJobTitle != null && strJobTitle.Length > 1) {
 									NSUserDefaults.StandardUserDefaults.SetString (strJobTitle [1], "CJobTitle");  //Extra2 Job Title
 								} else {
 									NSUserDefaults.StandardUserDefaults.SetString ("", "CJobTitle");  
@@ -1640,7 +1640,7 @@ namespace belreria
 
 						if (Vacancies.nAgency == 3245) {
 							string strSector = NSUserDefaults.StandardUserDefaults.StringForKey ("selSector");
-							if (strSector.IndexOf("|") != -1) {
+							if (!string.IsNullOrEmpty (strSector) && strSector.IndexOf("|") != -1) {
 								strSector = strSector.Substring (0, strSector.IndexOf ("|")).Trim ();
 							}
 							string strData = JsonConvert.SerializeObject (new Borne {
@@ -1761,7 +1761,7 @@ namespace belreria
 						}
 
 						if (Vacancies.nAgency == 3278) {
-							string strSector = NSUserDefaults.StandardUserDefaults.StringForKey ("selSector").Trim();
+							string strSector = NSUserDefaults.StandardUserDefaults.StringForKey ("selSector")?.Trim();
 							if (!string.IsNullOrEmpty (strSector) && strSector.IndexOf("|") != -1) {
 								strSector = strSector.Substring (0, strSector.IndexOf ("|")).Trim ();
 							}
@@ -1828,7 +1828,7 @@ namespace belreria
 							}	
 						}
 
-						if (Vacancies.nAgency == 3088 || Vacancies.nAgency == 3108 || Vacancies.nAgency == 3196 || Vacancies.nAgency == 3142 || Vacancies.nAgency == 3188 || Vacancies.nAgency == 3251 || Vacancies.nAgency == 3252) {
+						if ((Vacancies.nAgency == 3088 || Vacancies.nAgency == 3108 || Vacancies.nAgency == 3196 || Vacancies.nAgency == 3142 || Vacancies.nAgency == 3188 || Vacancies.nAgency == 3251 || Vacancies.nAgency == 3252) && !string.IsNullOrEmpty (NSUserDefaults.StandardUserDefaults.StringForKey ("ExtraGeneral"))) {
 							string strGeneral = NSUserDefaults.StandardUserDefaults.StringForKey ("ExtraGeneral");
 							strGeneral = strGeneral.Replace ("\"*\"", "\"\"");
 							strResult = Vacancies.uploadWeb (Vacancies.strAPI+Vacancies.nAgency.ToString()+"&Request=extradata&GUID=" + Vacancies.strGUID, "ExtraData", strGeneral, true);
@@ -2800,7 +2800,7 @@ namespace belreria
 							}								
 						}
 
-						if (Vacancies.nAgency == 3088 || Vacancies.nAgency == 3108 || Vacancies.nAgency == 3196 || Vacancies.nAgency == 3142 || Vacancies.nAgency == 3188 || Vacancies.nAgency == 3251 || Vacancies.nAgency == 3252) {
+						if ((Vacancies.nAgency == 3088 || Vacancies.nAgency == 3108 || Vacancies.nAgency == 3196 || Vacancies.nAgency == 3142 || Vacancies.nAgency == 3188 || Vacancies.nAgency == 3251 || Vacancies.nAgency == 3252) && !string.IsNullOrEmpty (NSUserDefaults.StandardUserDefaults.StringForKey ("ExtraGeneral"))) {
 							string strGeneral = NSUserDefaults.StandardUserDefaults.StringForKey ("ExtraGeneral");
 							strGeneral = strGeneral.Replace ("\"*\"", "\"\"");
 							strResult = Vacancies.uploadWeb (Vacancies.strAPI+Vacancies.nAgency.ToString()+"&Request=extradata&GUID=" + Vacancies.strGUID, "ExtraData", strGeneral, true);
