@@ -194,9 +194,9 @@ namespace belreria
                             }
 
                             result = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=extradata&GUID=" + people.data.GUID, this, false);
-                            var jsonResponse2 = JsonConvert.DeserializeObject<datamap.extraresult>(result);
+                            var jsonResponse2 = String.IsNullOrEmpty(result) ? null : JsonConvert.DeserializeObject<datamap.extraresult>(result);
 
-                            if (!String.IsNullOrEmpty(jsonResponse2.data))
+                            if (jsonResponse2 != null && !String.IsNullOrEmpty(jsonResponse2.data))
                             {
                                 NSUserDefaults.StandardUserDefaults.SetString(jsonResponse2.data, "ExtraGeneral");
 
