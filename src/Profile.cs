@@ -246,16 +246,17 @@ namespace belreria
                     // so the lookup happens once until sign-out clears the name.
                     if (string.IsNullOrEmpty(Vacancies.strCitizen) == true)
                     {
-                        StreamReader sr = new StreamReader(Assets.Open("ISO-3166-alpha2.en.json"));
+                        using StreamReader sr = new StreamReader(Assets.Open("ISO-3166-alpha2.en.json"));
                         string strL = "";
                         while (!sr.EndOfStream)
                         {
                             strL = sr.ReadLine();
                             // Each line is read as "code: name"; the text before the first colon
                             // is compared with the stored code, and everything after it becomes
-                            // the display name, including any leading space or quotes.
+                            // the display name, including any leading space or quotes. A line
+                            // without a colon is skipped.
                             int nList = strL.IndexOf(":");
-                            if (strL.Substring(0, nList).Trim() == vx.strCit)
+                            if (nList != -1 && strL.Substring(0, nList).Trim() == vx.strCit)
                             {
                                 Vacancies.strCitizen = strL.Substring(nList + 1);
                                 break;
