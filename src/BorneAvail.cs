@@ -44,14 +44,14 @@ namespace belreria
 					if (!string.IsNullOrEmpty(Doc)) {
 						var dialog = new AlertDialog.Builder(this);
 						dialog.SetMessage("There has been a problem, please try again.");
-						dialog.SetPositiveButton(2131165234, (a, b) => { return; });
+						dialog.SetPositiveButton(Resource.String.OK, (a, b) => { return; });
 						dialog.Show();
 					}
 					else
 					{
 						var dialog = new AlertDialog.Builder(this);
 						dialog.SetMessage("Your availability has been sent.");
-						dialog.SetPositiveButton(2131165234, (a, b) => { Finish();return; });
+						dialog.SetPositiveButton(Resource.String.OK, (a, b) => { Finish();return; });
 						dialog.Show();
 					}
 				});
