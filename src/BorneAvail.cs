@@ -32,15 +32,15 @@ namespace belreria
 			var root = new RootElement("Availability");
 			main = new Section();
 			root.Add(main);
-			var land = new List<string>{"Immediate","1 Weeks' notice","1 Months' notice"};
-			for (int nplace = 0; nplace < land.Count; nplace++) {
+			var notices = new List<string>{"Immediate","1 Weeks' notice","1 Months' notice"};
+			for (int nplace = 0; nplace < notices.Count; nplace++) {
 				StringElement item1 = null;
-				item1 = new StringElement(land[nplace], () =>
+				item1 = new StringElement(notices[nplace], () =>
 				{
 					User user = CSObject<User,int>.ReadSafe(1);
-					var strPhoneNo = item1.Caption;
+					var strAvail = item1.Caption;
 					var strEmail = user.Email.Trim();
-					String Doc = Vacancies.GetWeb("http://availability.example/selectavail.aspx?prox=" + Vacancies.strGUID + "*" + strEmail + "*"  + Vacancies.strPhoneNo + "*" + strPhoneNo, null, false);
+					String Doc = Vacancies.GetWeb("http://availability.example/selectavail.aspx?prox=" + Vacancies.strGUID + "*" + strEmail + "*"  + Vacancies.strPhoneNo + "*" + strAvail, null, false);
 					if (!string.IsNullOrEmpty(Doc)) {
 						var dialog = new AlertDialog.Builder(this);
 						dialog.SetMessage("There has been a problem, please try again.");
