@@ -3,18 +3,18 @@ using System;
 namespace belreria
 {
 	/// <summary>
-	/// Date, event ID and colour kept together as one entry.
+	/// Date, position of its event in the event list and colour kept together as one entry.
 	/// </summary>
 	public class Date 
     {
         public DateTime aDate;
-        public int EventID;
+        public int EventIndex;
         public int nColor;
 
-        public Date(DateTime dt, int ID, int nCol)
+        public Date(DateTime dt, int index, int nCol)
         {
             aDate = dt;
-            EventID = ID;
+            EventIndex = index;
             nColor = nCol;
 
         }

@@ -126,12 +126,12 @@ namespace belreria
 				if(_event.StartDateTime.Date == _event.EndDateTime.Date)
 				{
 					// A child event replaces its parent's entry for that day. The lookup matches
-					// on the parent's list position, because that is what Date.EventID holds.
+					// on the parent's list position, because that is what Date.EventIndex holds.
 					if(_event.ParentID != 0)
 					{
 						int index = Events.FindIndex(x=>x.EventID == _event.ParentID);
 
-						int j = Dates.FindIndex(x=>x.EventID == index && x.aDate.Date == _event.StartDateTime.Date);
+						int j = Dates.FindIndex(x=>x.EventIndex == index && x.aDate.Date == _event.StartDateTime.Date);
 
 						if(j != -1)
 						{
@@ -571,7 +571,7 @@ namespace belreria
 						// The day already has an entry. d[0] is the first entry for that date, and
 						// its event is the one cycled below.
 						Date[] d = Dates.FindAll(x=>x.aDate.Date == date.Date).ToArray();
-						connex.Event _event = Events[d[0].EventID];
+						connex.Event _event = Events[d[0].EventIndex];
 						_event.Dirty=true;
 
 						if(Vacancies.nAgency == 3283 || Vacancies.nAgency == 3257 || 
@@ -848,12 +848,12 @@ namespace belreria
 					// screen, so only booked events open details.
 					if(Vacancies.nAgency == 3088 || Vacancies.nAgency == 3258 || Vacancies.nAgency == 3280)
 					{
-						exps.Add(Events[d[i].EventID]);
+						exps.Add(Events[d[i].EventIndex]);
 					}
 					else
 					{
-						if(Events[d[i].EventID].Description != "None")
-							exps.Add(Events[d[i].EventID]);
+						if(Events[d[i].EventIndex].Description != "None")
+							exps.Add(Events[d[i].EventIndex]);
 					}
 				}
 				
@@ -1128,7 +1128,7 @@ namespace belreria
 
 					// BookingID receives the list position stored in the Date, not the event's own
 					// EventID.
-					Vacancies.BookingID =d[0].EventID;
+					Vacancies.BookingID =d[0].EventIndex;
 					
 					this.StartActivity(typeof(BookingsList));
 				
@@ -1164,7 +1164,7 @@ namespace belreria
 					{
 						foreach(Date _date in dates)
 						{
-							if(Events[_date.EventID].DayState.IndexOf("Working")!=-1)
+							if(Events[_date.EventIndex].DayState.IndexOf("Working")!=-1)
 							{
 								_availmatch = _date;
 								break;
@@ -1175,7 +1175,7 @@ namespace belreria
 						{
 							foreach(Date _date in dates)
 							{
-								if(Events[_date.EventID].DayState.IndexOf("Working")==-1)
+								if(Events[_date.EventIndex].DayState.IndexOf("Working")==-1)
 								{
 								    Dates.Remove (_date);
 								}
@@ -1191,13 +1191,13 @@ namespace belreria
 					if(dates.Length == 1)
 					{
 						n = dates[0].nColor;
-						string t = Events[dates[0].EventID].DayState;
+						string t = Events[dates[0].EventIndex].DayState;
 						
 						bool AM = false;
 						bool PM = false;
 							
-							TimeSpan ts = Events[dates[0].EventID].StartDateTime.TimeOfDay;
-							TimeSpan te = Events[dates[0].EventID].EndDateTime.TimeOfDay;
+							TimeSpan ts = Events[dates[0].EventIndex].StartDateTime.TimeOfDay;
+							TimeSpan te = Events[dates[0].EventIndex].EndDateTime.TimeOfDay;
 							
 							if(t.IndexOf("AM -")!=-1)
 							{
@@ -1414,7 +1414,7 @@ namespace belreria
 					{
 						int index = Events.FindIndex(x=>x.EventID == _event.ParentID);
 
-						int j = Dates.FindIndex(x=>x.EventID == index && x.aDate.Date == _event.StartDateTime.Date);
+						int j = Dates.FindIndex(x=>x.EventIndex == index && x.aDate.Date == _event.StartDateTime.Date);
 
 						if(j != -1)
 						{
