@@ -1126,9 +1126,9 @@ namespace belreria
 						return;
 					}
 
-					// BookingID receives the list position stored in the Date, not the event's own
+					// BookingIndex receives the list position stored in the Date, not the event's own
 					// EventID.
-					Vacancies.BookingID =d[0].EventIndex;
+					Vacancies.BookingIndex =d[0].EventIndex;
 					
 					this.StartActivity(typeof(BookingsList));
 				

@@ -361,7 +361,7 @@ namespace belreria
         public static string current = "";
         public static bool bTableViews = true;
         //bookings stuff
-        public static long BookingID = -1;
+        public static long BookingIndex = -1;
 
         public static bool bDiag = false;
 

@@ -7,7 +7,7 @@ using MonoDroid.Dialog;
 namespace belreria
 {
 	/// <summary>
-	/// The bookings of the day tapped in the diary: NewAvailability sets Vacancies.BookingID to the
+	/// The bookings of the day tapped in the diary: NewAvailability sets Vacancies.BookingIndex to the
 	/// position of the day's first event in the list it draws (Vacancies.bookings.Events).
 	/// </summary>
 	[Activity(Label = "Bookings")]
@@ -29,7 +29,7 @@ namespace belreria
 		protected override void OnCreate(Bundle bundle)
 		{
 			var events = Vacancies.bookings.Events;
-			DateTime day = events[(int)Vacancies.BookingID].StartDateTime.Date;
+			DateTime day = events[(int)Vacancies.BookingIndex].StartDateTime.Date;
 			Root = new RootElement(day.ToLongDateString());
 			// Entries made on the diary itself carry "None"; only the agency's bookings are listed.
 			foreach (connex.Event ev in events.FindAll(x => x.StartDateTime.Date == day && !x.Gone && x.DayState != "DEL" && x.Description != "None"))
