@@ -367,7 +367,7 @@ namespace belreria
 				// edit branches below act on that first entry's event.
 				Date dat = Dates.Find(x=>x.aDate.Date == date.Date);
 
-				List<connex.Event> exps = new List<connex.Event>();
+				List<connex.Event> dayEvents = new List<connex.Event>();
 
 				if(Vacancies.bInEdit && date.Date >= DateTime.Now.Date)
 				{
@@ -848,22 +848,22 @@ namespace belreria
 					// screen, so only booked events open details.
 					if(Vacancies.nAgency == 3088 || Vacancies.nAgency == 3258 || Vacancies.nAgency == 3280)
 					{
-						exps.Add(Events[d[i].EventIndex]);
+						dayEvents.Add(Events[d[i].EventIndex]);
 					}
 					else
 					{
 						if(Events[d[i].EventIndex].Description != "None")
-							exps.Add(Events[d[i].EventIndex]);
+							dayEvents.Add(Events[d[i].EventIndex]);
 					}
 				}
 				
-				if(exps.Count != 0)
+				if(dayEvents.Count != 0)
 				{
 					if(Vacancies.nAgency == 3258)
 					{
 						// Only the first event of the day decides the toast. A state not listed
 						// here falls through to the generic bookings screen at the end.
-						var placement = exps[0];
+						var placement = dayEvents[0];
 						if(placement.DayState == "ALL -")
 						{
 							Toast.MakeText(this, "All Day", ToastLength.Short).Show();
@@ -888,7 +888,7 @@ namespace belreria
 
 					if(Vacancies.nAgency == 3280)
 					{
-						var placement = exps[0];
+						var placement = dayEvents[0];
 						if(placement.DayState == "NIGHT -")
 						{
 							Toast.MakeText(this, "Night", ToastLength.Short).Show();
@@ -918,7 +918,7 @@ namespace belreria
 
 					if(Vacancies.nAgency == 3088)
 					{
-						var placement = exps[0];
+						var placement = dayEvents[0];
 						if(placement.DayState == "ALL -")
 						{
 							Toast.MakeText(this, "Available", ToastLength.Short).Show();
@@ -941,7 +941,7 @@ namespace belreria
 						// When a day has two or more bookings, a menu offers the first two by
 						// subject. The choice is matched by the trimmed subject text, so two
 						// identical subjects always open the first one.
-						if(exps.Count>1)
+						if(dayEvents.Count>1)
 						{
 							
 							
@@ -949,14 +949,14 @@ namespace belreria
 							
 							PopupMenu menu = new PopupMenu(this,b);
 							
-							menu.Menu.Add(exps[0].Subject.Trim());
-							menu.Menu.Add(exps[1].Subject.Trim());
+							menu.Menu.Add(dayEvents[0].Subject.Trim());
+							menu.Menu.Add(dayEvents[1].Subject.Trim());
 							
 							menu.MenuItemClick+= delegate(object sender,PopupMenu.MenuItemClickEventArgs e){
 									
-								if(e.Item.TitleFormatted.ToString() == exps[0].Subject.Trim())
+								if(e.Item.TitleFormatted.ToString() == dayEvents[0].Subject.Trim())
 								{
-									placement = exps[0];
+									placement = dayEvents[0];
 									
 									
 
@@ -990,7 +990,7 @@ namespace belreria
 								else
 								{
 									
-									placement = exps[1];
+									placement = dayEvents[1];
 									
 									
 
@@ -1048,7 +1048,7 @@ namespace belreria
 
 					if(Vacancies.nAgency == 3257)
 					{
-						var placement = exps[0];
+						var placement = dayEvents[0];
 						if(placement.DayState == "ALL -")
 						{
 							Toast.MakeText(this, "Available", ToastLength.Short).Show();
@@ -1089,7 +1089,7 @@ namespace belreria
 
 					if(Vacancies.nAgency == 3188)
 					{
-						var placement = exps[0];
+						var placement = dayEvents[0];
 						if(placement.DayState == "ALL -")
 						{
 							Toast.MakeText(this, "Available", ToastLength.Short).Show();
