@@ -1097,7 +1097,6 @@ namespace belreria
             if (string.IsNullOrEmpty(strNat)) strNat = JsonConvert.SerializeObject(new datamap.Gdpr[0]);
             if (string.IsNullOrEmpty(strSub)) strSub = "App";
             
-            int nLang = Vacancies.nLang;
             var lang = new[] {"en_GB|English", "fr_FR|French", "de_DE|German", "it_IT|Italian", "cs_CS|Czech"};
 
             n.txtFirstName = strFirst;
@@ -2112,12 +2111,11 @@ namespace belreria
 
         public static string GetValue(string key, JObject ja)
         {
-            var strResult = key;
             foreach (var item in ja)
             {
                 string name = item.Key;
                 JToken value = item.Value;
-                if (name.Contains(strResult))
+                if (name.Contains(key))
                 {
                     return (string) value;
                 }
@@ -2184,9 +2182,7 @@ public static string GetWeb(string strUrl, Activity def = null,bool silent = fal
         {
             return null;
         }
-        string jsonTripPlan = new UTF8Encoding().GetString(result);
-
-        return jsonTripPlan;
+        return new UTF8Encoding().GetString(result);
     }
 }
 public static string[,] toolbar = 
