@@ -1094,7 +1094,7 @@ namespace belreria
                 helper.updatedata(this);
                 if (Vacancies.signedin)
                 {
-                    Vacancies.Testing();
+                    Vacancies.CheckWaiting();
                 }
                 if (Vacancies.dv != null)
                 {

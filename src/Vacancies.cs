@@ -1127,7 +1127,7 @@ namespace belreria
             uploadWeb(strAPI + nAgency + "&Request=extradata&GUID=" + strGUID + "&DeviceMD5=" + DeviceId, "ExtraData", strJson, true);
         }
 
-        public static bool Testing()
+        public static bool CheckWaiting()
         {
             try
             {
