@@ -11,14 +11,14 @@ namespace belreria
 {
     public class CalendarMonthView : LinearLayout
     {
-        // Day states returned by IsDateBooking (colour codes of NewAvailability.Update).
+        // Day states returned by DateBookingCode (colour codes of NewAvailability.Update).
         static readonly string[] states = { "", "", "available", "working", "", "", "available, working", "2 entries", "working PM", "working AM", "available AM", "available PM", "night", "custom", "not available", "not available", "twilight" };
 
         public Action<DateTime> OnDateSelect;
         public Action<DateTime> OnMonthChanged;
         public Func<DateTime, bool> IsDateAvailable;
         public Func<DateTime, bool> IsDateMarked;
-        public Func<DateTime, int> IsDateBooking;
+        public Func<DateTime, int> DateBookingCode;
         public Func<DateTime, bool> IsDateExpense;
 
         DateTime month, selected;
@@ -98,7 +98,7 @@ namespace belreria
                     cells[i].Text = "";
                     continue;
                 }
-                int code = IsDateBooking == null ? 0 : IsDateBooking(day);
+                int code = DateBookingCode == null ? 0 : DateBookingCode(day);
                 string text = day.Day.ToString();
                 if (code > 0 && code < states.Length && states[code] != "")
                     text += " " + states[code];

@@ -1145,7 +1145,7 @@ namespace belreria
 			calendarView.IsDateMarked = date => false;
 			
 			// Returns the colour code for a day, or 0 when the day has no entry.
-			calendarView.IsDateBooking = date => {
+			calendarView.DateBookingCode = date => {
 				
 				Date d = Dates.Find(x=>x.aDate.Date == date.Date);
 				
