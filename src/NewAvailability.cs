@@ -126,12 +126,12 @@ namespace belreria
 				if(_event.StartDateTime.Date == _event.EndDateTime.Date)
 				{
 					// A child event replaces its parent's entry for that day. The lookup matches
-					// on the parent's list position, because that is what Date.EventID holds.
+					// on the parent's list position, because that is what Date.EventIndex holds.
 					if(_event.ParentID != 0)
 					{
 						int index = Events.FindIndex(x=>x.EventID == _event.ParentID);
 
-						int j = Dates.FindIndex(x=>x.EventID == index && x.aDate.Date == _event.StartDateTime.Date);
+						int j = Dates.FindIndex(x=>x.EventIndex == index && x.aDate.Date == _event.StartDateTime.Date);
 
 						if(j != -1)
 						{
@@ -367,7 +367,7 @@ namespace belreria
 				// edit branches below act on that first entry's event.
 				Date dat = Dates.Find(x=>x.aDate.Date == date.Date);
 
-				List<connex.Event> exps = new List<connex.Event>();
+				List<connex.Event> dayEvents = new List<connex.Event>();
 
 				if(Vacancies.bInEdit && date.Date >= DateTime.Now.Date)
 				{
@@ -571,7 +571,7 @@ namespace belreria
 						// The day already has an entry. d[0] is the first entry for that date, and
 						// its event is the one cycled below.
 						Date[] d = Dates.FindAll(x=>x.aDate.Date == date.Date).ToArray();
-						connex.Event _event = Events[d[0].EventID];
+						connex.Event _event = Events[d[0].EventIndex];
 						_event.Dirty=true;
 
 						if(Vacancies.nAgency == 3283 || Vacancies.nAgency == 3257 || 
@@ -848,22 +848,22 @@ namespace belreria
 					// screen, so only booked events open details.
 					if(Vacancies.nAgency == 3088 || Vacancies.nAgency == 3258 || Vacancies.nAgency == 3280)
 					{
-						exps.Add(Events[d[i].EventID]);
+						dayEvents.Add(Events[d[i].EventIndex]);
 					}
 					else
 					{
-						if(Events[d[i].EventID].Description != "None")
-							exps.Add(Events[d[i].EventID]);
+						if(Events[d[i].EventIndex].Description != "None")
+							dayEvents.Add(Events[d[i].EventIndex]);
 					}
 				}
 				
-				if(exps.Count != 0)
+				if(dayEvents.Count != 0)
 				{
 					if(Vacancies.nAgency == 3258)
 					{
 						// Only the first event of the day decides the toast. A state not listed
 						// here falls through to the generic bookings screen at the end.
-						var placement = exps[0];
+						var placement = dayEvents[0];
 						if(placement.DayState == "ALL -")
 						{
 							Toast.MakeText(this, "All Day", ToastLength.Short).Show();
@@ -888,7 +888,7 @@ namespace belreria
 
 					if(Vacancies.nAgency == 3280)
 					{
-						var placement = exps[0];
+						var placement = dayEvents[0];
 						if(placement.DayState == "NIGHT -")
 						{
 							Toast.MakeText(this, "Night", ToastLength.Short).Show();
@@ -918,7 +918,7 @@ namespace belreria
 
 					if(Vacancies.nAgency == 3088)
 					{
-						var placement = exps[0];
+						var placement = dayEvents[0];
 						if(placement.DayState == "ALL -")
 						{
 							Toast.MakeText(this, "Available", ToastLength.Short).Show();
@@ -941,7 +941,7 @@ namespace belreria
 						// When a day has two or more bookings, a menu offers the first two by
 						// subject. The choice is matched by the trimmed subject text, so two
 						// identical subjects always open the first one.
-						if(exps.Count>1)
+						if(dayEvents.Count>1)
 						{
 							
 							
@@ -949,14 +949,14 @@ namespace belreria
 							
 							PopupMenu menu = new PopupMenu(this,b);
 							
-							menu.Menu.Add(exps[0].Subject.Trim());
-							menu.Menu.Add(exps[1].Subject.Trim());
+							menu.Menu.Add(dayEvents[0].Subject.Trim());
+							menu.Menu.Add(dayEvents[1].Subject.Trim());
 							
 							menu.MenuItemClick+= delegate(object sender,PopupMenu.MenuItemClickEventArgs e){
 									
-								if(e.Item.TitleFormatted.ToString() == exps[0].Subject.Trim())
+								if(e.Item.TitleFormatted.ToString() == dayEvents[0].Subject.Trim())
 								{
-									placement = exps[0];
+									placement = dayEvents[0];
 									
 									
 
@@ -990,7 +990,7 @@ namespace belreria
 								else
 								{
 									
-									placement = exps[1];
+									placement = dayEvents[1];
 									
 									
 
@@ -1048,7 +1048,7 @@ namespace belreria
 
 					if(Vacancies.nAgency == 3257)
 					{
-						var placement = exps[0];
+						var placement = dayEvents[0];
 						if(placement.DayState == "ALL -")
 						{
 							Toast.MakeText(this, "Available", ToastLength.Short).Show();
@@ -1089,7 +1089,7 @@ namespace belreria
 
 					if(Vacancies.nAgency == 3188)
 					{
-						var placement = exps[0];
+						var placement = dayEvents[0];
 						if(placement.DayState == "ALL -")
 						{
 							Toast.MakeText(this, "Available", ToastLength.Short).Show();
@@ -1126,9 +1126,9 @@ namespace belreria
 						return;
 					}
 
-					// BookingID receives the list position stored in the Date, not the event's own
+					// BookingIndex receives the list position stored in the Date, not the event's own
 					// EventID.
-					Vacancies.BookingID =d[0].EventID;
+					Vacancies.BookingIndex =d[0].EventIndex;
 					
 					this.StartActivity(typeof(BookingsList));
 				
@@ -1145,7 +1145,7 @@ namespace belreria
 			calendarView.IsDateMarked = date => false;
 			
 			// Returns the colour code for a day, or 0 when the day has no entry.
-			calendarView.IsDateBooking = date => {
+			calendarView.DateBookingCode = date => {
 				
 				Date d = Dates.Find(x=>x.aDate.Date == date.Date);
 				
@@ -1164,7 +1164,7 @@ namespace belreria
 					{
 						foreach(Date _date in dates)
 						{
-							if(Events[_date.EventID].DayState.IndexOf("Working")!=-1)
+							if(Events[_date.EventIndex].DayState.IndexOf("Working")!=-1)
 							{
 								_availmatch = _date;
 								break;
@@ -1175,7 +1175,7 @@ namespace belreria
 						{
 							foreach(Date _date in dates)
 							{
-								if(Events[_date.EventID].DayState.IndexOf("Working")==-1)
+								if(Events[_date.EventIndex].DayState.IndexOf("Working")==-1)
 								{
 								    Dates.Remove (_date);
 								}
@@ -1191,13 +1191,13 @@ namespace belreria
 					if(dates.Length == 1)
 					{
 						n = dates[0].nColor;
-						string t = Events[dates[0].EventID].DayState;
+						string t = Events[dates[0].EventIndex].DayState;
 						
 						bool AM = false;
 						bool PM = false;
 							
-							TimeSpan ts = Events[dates[0].EventID].StartDateTime.TimeOfDay;
-							TimeSpan te = Events[dates[0].EventID].EndDateTime.TimeOfDay;
+							TimeSpan ts = Events[dates[0].EventIndex].StartDateTime.TimeOfDay;
+							TimeSpan te = Events[dates[0].EventIndex].EndDateTime.TimeOfDay;
 							
 							if(t.IndexOf("AM -")!=-1)
 							{
@@ -1414,7 +1414,7 @@ namespace belreria
 					{
 						int index = Events.FindIndex(x=>x.EventID == _event.ParentID);
 
-						int j = Dates.FindIndex(x=>x.EventID == index && x.aDate.Date == _event.StartDateTime.Date);
+						int j = Dates.FindIndex(x=>x.EventIndex == index && x.aDate.Date == _event.StartDateTime.Date);
 
 						if(j != -1)
 						{

@@ -361,7 +361,7 @@ namespace belreria
         public static string current = "";
         public static bool bTableViews = true;
         //bookings stuff
-        public static long BookingID = -1;
+        public static long BookingIndex = -1;
 
         public static bool bDiag = false;
 
@@ -1097,7 +1097,6 @@ namespace belreria
             if (string.IsNullOrEmpty(strNat)) strNat = JsonConvert.SerializeObject(new datamap.Gdpr[0]);
             if (string.IsNullOrEmpty(strSub)) strSub = "App";
             
-            int nLang = Vacancies.nLang;
             var lang = new[] {"en_GB|English", "fr_FR|French", "de_DE|German", "it_IT|Italian", "cs_CS|Czech"};
 
             n.txtFirstName = strFirst;
@@ -1128,7 +1127,7 @@ namespace belreria
             uploadWeb(strAPI + nAgency + "&Request=extradata&GUID=" + strGUID + "&DeviceMD5=" + DeviceId, "ExtraData", strJson, true);
         }
 
-        public static bool Testing()
+        public static bool CheckWaiting()
         {
             try
             {
@@ -2112,12 +2111,11 @@ namespace belreria
 
         public static string GetValue(string key, JObject ja)
         {
-            var strResult = key;
             foreach (var item in ja)
             {
                 string name = item.Key;
                 JToken value = item.Value;
-                if (name.Contains(strResult))
+                if (name.Contains(key))
                 {
                     return (string) value;
                 }
@@ -2184,9 +2182,7 @@ public static string GetWeb(string strUrl, Activity def = null,bool silent = fal
         {
             return null;
         }
-        string jsonTripPlan = new UTF8Encoding().GetString(result);
-
-        return jsonTripPlan;
+        return new UTF8Encoding().GetString(result);
     }
 }
 public static string[,] toolbar = 
