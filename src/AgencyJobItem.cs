@@ -337,7 +337,7 @@ namespace belreria
             var image = "";
             var viewGroup = (ViewGroup)this.Window.DecorView;
             var wvc = new WebViewClientEx();
-            var top = (View)FindViewById<View>(Resource.Id.top);
+            var top = FindViewById<View>(Resource.Id.top);
             var tint = Vacancies.TintColor;
             top.SetBackgroundColor(tint);
             if (Vacancies.nAgency != 3246)
@@ -364,8 +364,8 @@ namespace belreria
             var fav = FindViewById<ImageView>(Resource.Id.fav);
             if (Vacancies.nAgency == 3246)
             {
-                var shareBA = (View)FindViewById<ImageView>(Resource.Id.ShareAs);
-                shareBA.Visibility = (ViewStates)ViewStates.Visible;
+                var shareBA = FindViewById<ImageView>(Resource.Id.ShareAs);
+                shareBA.Visibility = ViewStates.Visible;
                 shareBA.Click += delegate
                 {
                     shareIt();
@@ -377,7 +377,7 @@ namespace belreria
             {
                 fav.SetImageResource(Resource.Drawable.unfav);
             }
-            fav.Visibility = (ViewStates)ViewStates.Visible;
+            fav.Visibility = ViewStates.Visible;
             string strF = "Favourites";
             if (Vacancies.nAgency == 3168)
                 strF = "Favorites";

@@ -145,7 +145,7 @@ namespace belreria
 // upload to dropbox
 
 					chooser.ForResultType(DBChooser.ResultType.DirectLink)
-                    .Launch(this, (int)dropboxRequest);
+                    .Launch(this, dropboxRequest);
 		                   });
                 alert.SetNeutralButton ("Camera/Picker", delegate {
                     // Resets the Take flag before opening the picture screen.

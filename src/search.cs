@@ -124,7 +124,7 @@ namespace belreria
                 Vacancies.ats = 1;
             }
             
-            TextView myEdit = (TextView)FindViewById<EditText>(Resource.Id.searchText);
+            TextView myEdit = FindViewById<EditText>(Resource.Id.searchText);
             myEdit.SetTextColor(Vacancies.TextColor);
             string strSearch = myEdit.Text;
 
@@ -341,7 +341,7 @@ namespace belreria
             // job.
             searchButton.Click += (object a, EventArgs b) =>
             {
-                ((TextView)FindViewById<EditText>(Resource.Id.searchText)).Text = "";
+                FindViewById<EditText>(Resource.Id.searchText).Text = "";
                 DoSearch();
             };
 
@@ -350,7 +350,7 @@ namespace belreria
             searchButton2.Visibility = ViewStates.Visible;
             helper.ButtonColor(searchButton2);
 
-            TextView myEdit = (TextView)FindViewById<EditText>(Resource.Id.searchText);
+            TextView myEdit = FindViewById<EditText>(Resource.Id.searchText);
             myEdit.SetTextColor(Vacancies.TextColor);
 
             // On non-phone devices the search box is made twice as wide. This assumes a fixed
