@@ -1007,7 +1007,7 @@ namespace belreria
                         }
                     });
                     return alert2.Create();
-                case 2:
+                case MESSAGE_DIALOG:
                     Android.App.AlertDialog.Builder alert4 = new Android.App.AlertDialog.Builder(this);
                     alert4.SetMessage("                                 ");
                     alert4.SetPositiveButton(Resource.String.btnok, (senderAlert, er) =>

@@ -49,7 +49,7 @@ namespace belreria
                     return builder.Create();
                 // Dialog 2 confirms the pending action: applying with the chosen CV when bMode is
                 // false, otherwise deleting it.
-                case 2:
+                case MESSAGE_DIALOG:
                     builder = new Android.App.AlertDialog.Builder(this);
                     builder.SetMessage("                                 ");
 
@@ -160,7 +160,7 @@ namespace belreria
         {
             switch (id)
             {
-                case 2:
+                case MESSAGE_DIALOG:
                     ((AlertDialog)dialog).SetMessage(dialogMessage);
                     currentDialog = dialog;
                     break;
