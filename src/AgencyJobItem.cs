@@ -338,8 +338,7 @@ namespace belreria
             var viewGroup = (ViewGroup)this.Window.DecorView;
             var wvc = new WebViewClientEx();
             var top = FindViewById<View>(Resource.Id.top);
-            var tint = Vacancies.TintColor;
-            top.SetBackgroundColor(tint);
+            top.SetBackgroundColor(Vacancies.TintColor);
             if (Vacancies.nAgency != 3246)
             {
                 var btntable = FindViewById<TableLayout>(Resource.Id.btntable);
@@ -371,7 +370,6 @@ namespace belreria
                     shareIt();
                 };
             }
-            float logicalDensity2 = this.Resources.DisplayMetrics.Density;
             fav.SetImageResource(Resource.Drawable.fav);
             if (item.Viewed == 0)
             {
