@@ -167,33 +167,33 @@ namespace belreria
 
             RootElement r = new RootElement(Vacancies.nIRet == 1 ? "fy Dogfennau" : strTitle);
 
-           var Graphs = new List<Section> ();
+           var sections = new List<Section> ();
 
            
-            string strNone = "";
+            string strRet = "";
             string camDir =  _dir.AbsolutePath;
-            strNone = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=docgroup&GUID=" + Vacancies.strGUID, null, false);
+            strRet = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=docgroup&GUID=" + Vacancies.strGUID, null, false);
             bool bViaType = false;
             DocGroupResult docgrouppres = null;
-            if (!string.IsNullOrEmpty(strNone))
+            if (!string.IsNullOrEmpty(strRet))
             {
-                docgrouppres = Newtonsoft.Json.JsonConvert.DeserializeObject<DocGroupResult>(strNone);
+                docgrouppres = Newtonsoft.Json.JsonConvert.DeserializeObject<DocGroupResult>(strRet);
             }
             // A docgroup answer without data means the agency has no groups, so plain document
             // types are loaded.
             if (docgrouppres != null && docgrouppres.data == null)
             {
                 bViaType = true;
-                strNone = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=doctypes", null, false);
+                strRet = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=doctypes", null, false);
             }
 
 
-			if (!string.IsNullOrEmpty(strNone)) {
+			if (!string.IsNullOrEmpty(strRet)) {
                 
 
                 if (bViaType == true)
                 {
-                    var docgroup = Newtonsoft.Json.JsonConvert.DeserializeObject<doctyperesult>(strNone);
+                    var docgroup = Newtonsoft.Json.JsonConvert.DeserializeObject<doctyperesult>(strRet);
                     
                     foreach (var a in docgroup.data)
                     {
@@ -205,7 +205,7 @@ namespace belreria
                             if (a.Title.IndexOf("_") != -1)
                             {
                                 section.Add(new myTick(a.Title.Replace("_", ""), tap, a.Number, this));
-                                Graphs.Add(section);
+                                sections.Add(section);
                             }
                         }
                         else
@@ -213,7 +213,7 @@ namespace belreria
                             if (a.Title.IndexOf("_") == -1)
                             {
                                 section.Add(new myTick(a.Title, tap, a.Number, this));
-                                Graphs.Add(section);
+                                sections.Add(section);
                             }
                         }
 
@@ -222,7 +222,7 @@ namespace belreria
                 else
                 {
 
-                    var docgroup = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.DocGroupResult>(strNone);
+                    var docgroup = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.DocGroupResult>(strRet);
                     foreach (var a in docgroup.data.DocumentGroupTypes)
                     {
                         Section section = new Section("");
@@ -231,7 +231,7 @@ namespace belreria
                             if (a.DocType.Title.IndexOf("_") != -1)
                             {
                                 section.Add(new myTick(a.DocType.Title.Replace("_", ""), tap, a.DocType.Number, this));
-                                Graphs.Add(section);
+                                sections.Add(section);
                             }
                         }
                         else
@@ -239,28 +239,28 @@ namespace belreria
                             if (a.DocType.Title.IndexOf("_") == -1)
                             {
                                 section.Add(new myTick(a.DocType.Title, tap, a.DocType.Number, this));
-                                Graphs.Add(section);
+                                sections.Add(section);
                             }
                         }
 
                     }
 
                 }
-				// An empty response leaves Events null, and no documents are listed.
-				strNone = Vacancies.GetWeb (Vacancies.strAPI + Vacancies.nAgency.ToString () + "&Request=documents&GUID=" + Vacancies.strGUID, null, false);
-				documentresult Events = null;
-				if (!string.IsNullOrEmpty(strNone))
+				// An empty response leaves documents null, and no documents are listed.
+				strRet = Vacancies.GetWeb (Vacancies.strAPI + Vacancies.nAgency.ToString () + "&Request=documents&GUID=" + Vacancies.strGUID, null, false);
+				documentresult documents = null;
+				if (!string.IsNullOrEmpty(strRet))
 				{
-					Events = Newtonsoft.Json.JsonConvert.DeserializeObject<documentresult> (strNone);
+					documents = Newtonsoft.Json.JsonConvert.DeserializeObject<documentresult> (strRet);
 				}
-				if (Events != null && Events.data != null) {
+				if (documents != null && documents.data != null) {
 					
-					foreach (var section in Graphs) {
+					foreach (var section in sections) {
 						
 						// Each section holds just its type tick as the first element, whose value
 						// is the type number matched against documents.
 						myTick tx = section.Elements [0] as myTick;
-						var cars = Events.data.Where (f => f.type == tx.value).ToList ();
+						var docs = documents.data.Where (f => f.type == tx.value).ToList ();
                         if (strTitle.ToUpper() == "TIMESHEETS")
                         {
                             datamap.document temp = new document();
@@ -272,7 +272,7 @@ namespace belreria
                                 temp.filename = "Blank Time Sheet.pdf";
                                 temp.name = "Blank Time Sheet";
                                 temp.type = 439;
-                                cars.Add(temp);
+                                docs.Add(temp);
                             }
                             else if (Vacancies.nAgency == 3257)
                             {
@@ -280,22 +280,22 @@ namespace belreria
                                 temp.filename = "Blank Time Sheet.pdf";
                                 temp.name = "Blank Time Sheet";
                                 temp.type = 479;
-                                cars.Add(temp);
+                                docs.Add(temp);
                             }
                             
                         }
-						for (int loop = 0; loop < cars.Count; loop++)
+						for (int loop = 0; loop < docs.Count; loop++)
 						{
                             if (strTitle == "TIMESHEETS")
                             {
                                 
                                 // Timesheets are shown with size 0.
-                                section.Add(new MyDocumentElement(0, cars[loop].name, cars[loop].ID, DocumentPath(camDir, cars[loop].filename), this));
+                                section.Add(new MyDocumentElement(0, docs[loop].name, docs[loop].ID, DocumentPath(camDir, docs[loop].filename), this));
                                 
                             }
                             else
                             {
-                                section.Add(new MyDocumentElement(cars[loop].size, cars[loop].name, cars[loop].ID, DocumentPath(camDir, cars[loop].filename), this));
+                                section.Add(new MyDocumentElement(docs[loop].size, docs[loop].name, docs[loop].ID, DocumentPath(camDir, docs[loop].filename), this));
                             }
                                 
 						}
