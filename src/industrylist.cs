@@ -171,10 +171,10 @@ namespace belreria
 			if (jc.Count > 6) {
 				var Bottom = (Android.Widget.LinearLayout)FindViewById (Resource.Id.LLBottom);
 				Bottom.Visibility = ViewStates.Visible;
-				Button cammButadd = FindViewById<Button> (Resource.Id.btnCamera);
-				helper.ButtonColor (cammButadd);
-				cammButadd.Text = "Turn All Off";
-				cammButadd.Visibility = ViewStates.Visible;
+				Button btnAllOff = FindViewById<Button> (Resource.Id.btnCamera);
+				helper.ButtonColor (btnAllOff);
+				btnAllOff.Text = "Turn All Off";
+				btnAllOff.Visibility = ViewStates.Visible;
 				
 				var metrics = Resources.DisplayMetrics;			
 				
@@ -186,7 +186,7 @@ namespace belreria
 					buttonHeight = 180;
 				}
 
-				cammButadd.Click += delegate {
+				btnAllOff.Click += delegate {
 					// Every industry and each of its job categories are written in one transaction
 					// so the visibility flags change together.
 					using (CSTransaction trans = new CSTransaction(System.Data.IsolationLevel.ReadCommitted)) {
@@ -205,15 +205,15 @@ namespace belreria
 					listAdapter.NotifyDataSetChanged ();			
 					
 				};
-				cammButadd.SetHeight (buttonHeight);
+				btnAllOff.SetHeight (buttonHeight);
 				
-				Button cammButremove = FindViewById<Button> (Resource.Id.btnRemove);
-				helper.ButtonColor (cammButremove);
-				cammButremove.Text = "Turn All On";
-				cammButremove.Visibility = ViewStates.Visible;
-				cammButremove.SetHeight (buttonHeight);
+				Button btnAllOn = FindViewById<Button> (Resource.Id.btnRemove);
+				helper.ButtonColor (btnAllOn);
+				btnAllOn.Text = "Turn All On";
+				btnAllOn.Visibility = ViewStates.Visible;
+				btnAllOn.SetHeight (buttonHeight);
 				
-				cammButremove.Click += delegate {
+				btnAllOn.Click += delegate {
 					using (CSTransaction trans = new CSTransaction(System.Data.IsolationLevel.ReadCommitted)) {
 						for (int x = 0; x < jc.Count; x++) {
 							jc[x].Visible = true;	

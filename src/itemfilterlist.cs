@@ -116,7 +116,7 @@ namespace belreria
 			{
 				var Bottom = (Android.Widget.LinearLayout)FindViewById (Resource.Id.LLBottom);
 				Bottom.Visibility = ViewStates.Visible;
-				Button cammButadd = FindViewById<Button> (Resource.Id.btnCamera);
+				Button btnAllOff = FindViewById<Button> (Resource.Id.btnCamera);
 				var metrics = Resources.DisplayMetrics;			
 				
 				// Same sizing as the industry list: 14% of screen height scaled by dpi/160, at
@@ -126,12 +126,12 @@ namespace belreria
 				if (buttonHeight < 180) {
 					buttonHeight = 180;
 				}					
-				helper.ButtonColor (cammButadd);
-				cammButadd.SetHeight (buttonHeight);
+				helper.ButtonColor (btnAllOff);
+				btnAllOff.SetHeight (buttonHeight);
 				
-				cammButadd.Text = "Turn All Off";
-				cammButadd.Visibility = ViewStates.Visible;
-				cammButadd.Click += delegate {
+				btnAllOff.Text = "Turn All Off";
+				btnAllOff.Visibility = ViewStates.Visible;
+				btnAllOff.Click += delegate {
 					using (CSTransaction trans = new CSTransaction(System.Data.IsolationLevel.ReadCommitted)) {
 						ind.Visible = false ;
 						ind.Save();
@@ -145,13 +145,13 @@ namespace belreria
 					
 				};
 				
-				Button cammButremove = FindViewById<Button> (Resource.Id.btnRemove);
-				helper.ButtonColor (cammButremove);
-				cammButremove.SetHeight (buttonHeight);
-				cammButremove.Text = "Turn All On";
-				cammButremove.Visibility = ViewStates.Visible;
+				Button btnAllOn = FindViewById<Button> (Resource.Id.btnRemove);
+				helper.ButtonColor (btnAllOn);
+				btnAllOn.SetHeight (buttonHeight);
+				btnAllOn.Text = "Turn All On";
+				btnAllOn.Visibility = ViewStates.Visible;
 				
-				cammButremove.Click += delegate {
+				btnAllOn.Click += delegate {
 					
 					// Here the industry is saved before the transaction starts, unlike "Turn All
 					// Off", which saves it inside.
