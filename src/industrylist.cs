@@ -20,7 +20,7 @@ namespace belreria
 	{
 		IndustryListAdapter listAdapter;
 		bool bResume = true;
-        private float x;
+        private float touchX;
 
 
 
@@ -44,11 +44,11 @@ namespace belreria
 					// The list is re-read as the first load read it: for agency 3263 from the job
 					// categories, for others ordered by Title.
 					if (Vacancies .nAgency ==3263 ){
-						jc = (from p in Vici.CoolStorage.CSObject<JobCat>.All() select p.Industry).Distinct().ToList();	}
+						industries = (from p in Vici.CoolStorage.CSObject<JobCat>.All() select p.Industry).Distinct().ToList();	}
 					else {
-						jc = Vici.CoolStorage.CSObject<Industry>.All().OrderedBy("Title").ToList ();	
+						industries = Vici.CoolStorage.CSObject<Industry>.All().OrderedBy("Title").ToList ();	
 					}
-					listAdapter.items = jc;
+					listAdapter.items = industries;
 					listAdapter.NotifyDataSetChanged ();
 				}
 			}
@@ -85,7 +85,7 @@ namespace belreria
 			base.OnRestoreInstanceState (savedState);
 		}
 
-		private List<Industry> jc;
+		private List<Industry> industries;
 		
 		protected override void OnCreate (Bundle bundle)
 		{
@@ -159,16 +159,16 @@ namespace belreria
 			if (Vacancies .nAgency ==3263 ){
 				// need to get those jobroles in the visible role people
 				CSList<JobCat> all = Vici.CoolStorage.CSObject<JobCat>.All();
-				jc = (from p in all select p.Industry).Distinct().ToList();	}
+				industries = (from p in all select p.Industry).Distinct().ToList();	}
 			else {
-				jc = Vici.CoolStorage.CSObject<Industry>.All().OrderedBy("Title").ToList ();
+				industries = Vici.CoolStorage.CSObject<Industry>.All().OrderedBy("Title").ToList ();
 			}
 			int buttonHeight =180;
 
 			ListView listView = FindViewById<ListView> (Resource.Id.listView);
-			listAdapter = new IndustryListAdapter (this, jc, 1);
+			listAdapter = new IndustryListAdapter (this, industries, 1);
 			// The bulk on/off buttons only appear when there are more than six rows.
-			if (jc.Count > 6) {
+			if (industries.Count > 6) {
 				var Bottom = (Android.Widget.LinearLayout)FindViewById (Resource.Id.LLBottom);
 				Bottom.Visibility = ViewStates.Visible;
 				Button btnAllOff = FindViewById<Button> (Resource.Id.btnCamera);
@@ -190,17 +190,17 @@ namespace belreria
 					// Every industry and each of its job categories are written in one transaction
 					// so the visibility flags change together.
 					using (CSTransaction trans = new CSTransaction(System.Data.IsolationLevel.ReadCommitted)) {
-						for (int x = 0; x < jc.Count; x++) {
-							jc[x].Visible = false;	
-							jc[x].Save();
-							foreach(JobCat jk in jc[x].JobCats){
+						for (int x = 0; x < industries.Count; x++) {
+							industries[x].Visible = false;	
+							industries[x].Save();
+							foreach(JobCat jk in industries[x].JobCats){
 								jk.Visible = false;
 								jk.Save();
 							}
 						}
 						trans.Commit ();
 					}
-					// The adapter holds the same objects as jc, so a redraw is enough to show the
+					// The adapter holds the same objects as industries, so a redraw is enough to show the
 					// new flags.
 					listAdapter.NotifyDataSetChanged ();			
 					
@@ -215,10 +215,10 @@ namespace belreria
 				
 				btnAllOn.Click += delegate {
 					using (CSTransaction trans = new CSTransaction(System.Data.IsolationLevel.ReadCommitted)) {
-						for (int x = 0; x < jc.Count; x++) {
-							jc[x].Visible = true;	
-							jc[x].Save();
-							foreach(JobCat jk in jc[x].JobCats){
+						for (int x = 0; x < industries.Count; x++) {
+							industries[x].Visible = true;	
+							industries[x].Save();
+							foreach(JobCat jk in industries[x].JobCats){
 								jk.Visible = true;
 								jk.Save();
 							}
@@ -251,17 +251,17 @@ namespace belreria
 
         void listView_ItemTouch(object sender, View.TouchEventArgs e)
         {
-            x = e.Event.GetX();
+            touchX = e.Event.GetX();
             e.Handled = false;
         }
 
 		   /// <summary>
 		   /// Toggles one industry and copies its new visibility to all of its job categories.
 		   /// </summary>
-		   void listView_ItemLongClick(AdapterView.ItemClickEventArgs e)
+		   void ToggleIndustry(AdapterView.ItemClickEventArgs e)
 		{
 			
-			Industry ind = jc [e.Position];
+			Industry ind = industries [e.Position];
 			ind.Visible =!ind.Visible;	
 			// The industry is saved outside the transaction below; only the category saves share
 			// it.
@@ -282,9 +282,9 @@ namespace belreria
 
             // A tap in the left third of the row toggles visibility; a tap elsewhere opens the
             // category screen for that industry.
-            if (x < metrics.WidthPixels / 3)
+            if (touchX < metrics.WidthPixels / 3)
             {
-                listView_ItemLongClick(e);
+                ToggleIndustry(e);
                 return;
             }
 			Industry ind = listAdapter.GetItemAtPosition (e.Position);
