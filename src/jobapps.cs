@@ -135,9 +135,9 @@ namespace belreria
 				int itL = 0;
 				if (sr.data != null) {
 					if (sr.data.Count > 0) {
-						foreach (retap soot in sr.data) {
+						foreach (retap application in sr.data) {
 							koop [itL] = new QueryResult ();
-							koop [itL++].JobID = soot.JOBID;
+							koop [itL++].JobID = application.JOBID;
 						}
 					}
 				}			
@@ -204,14 +204,14 @@ namespace belreria
             if (Vacancies.status != null && Vacancies.status.data != null)
             {
 
-                retap soot =  Vacancies.status.data.Where(p => p.JOBID == job .JobID ).FirstOrDefault ();
-                if (soot != null)
+                retap application =  Vacancies.status.data.Where(p => p.JOBID == job .JobID ).FirstOrDefault ();
+                if (application != null)
                 { //for cancel button
                     // Any listed application can be cancelled unless one of its statuses is 8,
                     // which marks it as already cancelled.
                     Vacancies.cancancel = true;
-                    Vacancies.AppID = soot.APPLICATIONID.ToString();
-                    var cancelled = soot.statuses.Where(k => k.status == 8); 
+                    Vacancies.AppID = application.APPLICATIONID.ToString();
+                    var cancelled = application.statuses.Where(k => k.status == 8); 
                     if (cancelled .FirstOrDefault () != null)
                     {
                         Vacancies.cancancel = false;
