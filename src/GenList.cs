@@ -33,7 +33,7 @@ namespace belreria
             // The caller passes the title, the result key and a JSON string list through shared
             // defaults before starting this screen.
             string Title = NSUserDefaults.StandardUserDefaults.StringForKey("LTitle");
-            string t1 = "Please select your ";
+            string strMes = "Please select your ";
             string strRes = NSUserDefaults.StandardUserDefaults.StringForKey("Res");
             string strjsonlist = NSUserDefaults.StandardUserDefaults.StringForKey("List");
             // If the stored list is missing or not valid JSON, lst is null and the loop below
@@ -41,26 +41,26 @@ namespace belreria
             List<string> lst = JsonConvert.DeserializeObject<List<string>>(strjsonlist);
 
             this.Root = new RootElement(Title);
-            var gSection = new Section(t1 + Title);
+            var gSection = new Section(strMes + Title);
 
             for (int j = 0; j < lst.Count; j++)
             {
                 // Declared before the action so the lambda can read the element's own caption once
                 // it has been created.
-                RadioElement3 radElement3Do1 = null;
-                Action actDo1 = () =>
+                RadioElement3 item = null;
+                Action tick = () =>
                 {
                     // The chosen caption is saved under the key the caller supplied in Res, so the
                     // caller reads it back from defaults rather than from the result intent.
-                    NSUserDefaults.StandardUserDefaults.SetString(radElement3Do1.Caption, strRes);
+                    NSUserDefaults.StandardUserDefaults.SetString(item.Caption, strRes);
                     Intent resultIntent = new Intent();
                     this.SetResult(Result.Ok, resultIntent);
                     this.Finish();
                 };
                 // Each element gets a 1-based index as its radio value.
-                radElement3Do1 = new RadioElement3(lst[j], j + 1, actDo1);
-                radElement3Do1.color = Vacancies.TextColor;
-                gSection.Add(radElement3Do1);
+                item = new RadioElement3(lst[j], j + 1, tick);
+                item.color = Vacancies.TextColor;
+                gSection.Add(item);
             }
 
             this.Root.Add(gSection);
