@@ -105,28 +105,28 @@ namespace belreria
             title.SetTextColor(Vacancies.TitleColor);
             title.SetTypeface(null, TypefaceStyle.Bold);
 
-            string stad;
+            string strEntries;
             // Only agency 3168 pluralises: "Opportunity" when NewOnes is 0 or 1, "Opportunities"
             // above 1.
             if (Vacancies.nAgency == 3168)
             {
                 if (item.NewOnes > 1)
                 {
-                    stad = " Opportunities ";
+                    strEntries = " Opportunities ";
                 }
                 else
                 {
-                    stad = " Opportunity ";
+                    strEntries = " Opportunity ";
                 }
             }
             else
             {
-                stad = " Entries ";
+                strEntries = " Entries ";
             }
 
 
             // Reads as e.g. "3 Entries 10 unread", with NewOnes first and Jobs second.
-            body.SetText(item.NewOnes.ToString() + stad + item.Jobs.ToString() + " unread", TextView.BufferType.Normal);
+            body.SetText(item.NewOnes.ToString() + strEntries + item.Jobs.ToString() + " unread", TextView.BufferType.Normal);
             body.SetTextColor(Vacancies.HeadlineColor);
 
 
@@ -510,17 +510,17 @@ namespace belreria
                 CSList<CatJobs> Rows = CatJobs.All().Where("JobID = " + job.JobID);
                 for (int i = 0; i < Rows.CountFast; i++)
                 {
-                    JobCat JCck = JobCat.ReadSafe(Rows[i].CatID);
+                    JobCat jobCat = JobCat.ReadSafe(Rows[i].CatID);
                     // A missing category is skipped, but if the first one is missing the next
                     // title is appended without a leading newline.
-                    if (JCck != null)
+                    if (jobCat != null)
                     if (i > 0)
                     {
-                        st += "\n" + JCck.Title;
+                        st += "\n" + jobCat.Title;
                     }
                     else
                     {
-                        st += JCck.Title;
+                        st += jobCat.Title;
                     }
 
                 }
@@ -732,9 +732,9 @@ namespace belreria
             base.OnCreate(bundle);
 
             // lineC and btnSaveE are only looked up after base.OnCreate has set the content view.
-            View out2= FindViewById<View>(Resource.Id.lineC);
+            View lineC= FindViewById<View>(Resource.Id.lineC);
 
-            out2.SetBackgroundColor(Vacancies.TintColor);
+            lineC.SetBackgroundColor(Vacancies.TintColor);
 
             Button btnSave = FindViewById<Button>(Resource.Id.btnSaveE);
 
