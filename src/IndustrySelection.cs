@@ -82,12 +82,12 @@ namespace belreria
 					Intent i = new Intent (this, typeof(joblist));
 					StartActivity (i);
 				};
-				var sel = Vacancies.nAgency.ToString();
+				var strAgency = Vacancies.nAgency.ToString();
 				
 				// Counts this industry's jobs, grouped by viewed state, that match the agency's
 				// job types and salary filter and hold exactly Vacancies.ats distinct attributes
 				// with visible items.
-				doubleResult[] f = CSDatabase.RunQuery<doubleResult> (String.Format ("select job.viewed as view,Count(jobid) as total from job,agency where agency.agencyid ="+sel+"  and ((agency.JobtypeSetting & job.jobtype ) = job.jobtype) and "+Vacancies.Salary() +" jobid in (select jobid from (SELECT distinct catjobs.jobid,Attribute.AttributeId  FROM catjobs  inner join attribjob on attribjob.jobid = catjobs.jobid inner join AttributeItem on attributeItem.AttributeItemId = attribjob.AttributeItemId  inner join Attribute on attribute.AttributeID = AttributeItem.AttributeID  inner join JobCat on jobcat.CatID = catjobs.catId  WHERE attribute.AgencyID ="+sel+ " and jobcat.industryid = {0} and AttributeItem.Visible = 1  ) group by jobid having count(attributeId)={1}) group by viewed",indust [x].IndustryID ,Vacancies.ats));
+				doubleResult[] f = CSDatabase.RunQuery<doubleResult> (String.Format ("select job.viewed as view,Count(jobid) as total from job,agency where agency.agencyid ="+strAgency+"  and ((agency.JobtypeSetting & job.jobtype ) = job.jobtype) and "+Vacancies.Salary() +" jobid in (select jobid from (SELECT distinct catjobs.jobid,Attribute.AttributeId  FROM catjobs  inner join attribjob on attribjob.jobid = catjobs.jobid inner join AttributeItem on attributeItem.AttributeItemId = attribjob.AttributeItemId  inner join Attribute on attribute.AttributeID = AttributeItem.AttributeID  inner join JobCat on jobcat.CatID = catjobs.catId  WHERE attribute.AgencyID ="+strAgency+ " and jobcat.industryid = {0} and AttributeItem.Visible = 1  ) group by jobid having count(attributeId)={1}) group by viewed",indust [x].IndustryID ,Vacancies.ats));
 				int tot = 0;
 				int newtot = 0;
 				// Rows with viewed values 0, 1 and 2 add to the total; only value 1 adds to the
