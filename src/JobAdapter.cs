@@ -380,8 +380,8 @@ namespace belreria
             }
         }
 
-        // 0 = unread
-        // 1 = read
+        // 0 = favourite
+        // 1 = new, 2 = read
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
@@ -444,7 +444,7 @@ namespace belreria
 
             if (Vacancies.screen != 0)
             {
-                // Agencies 3079 and 3061 tint unread bullets yellow instead of using the theme
+                // Agencies 3079 and 3061 tint favourite bullets yellow instead of using the theme
                 // tint.
                 if (nRead == 0 && (Vacancies.nAgency == 3079 || Vacancies.nAgency == 3061))
                 {
