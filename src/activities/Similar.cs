@@ -1,4 +1,4 @@
-// Reached only by an hlink://#similar job link, which no page of this build produces (AgencyJobItem.cs:1259).
+// Reached only by an hlink://#similar job link, which no page of this build produces (AgencyJobItem.cs:1258).
 using Android.App;
 
 namespace belreria
