@@ -337,9 +337,8 @@ namespace belreria
             var image = "";
             var viewGroup = (ViewGroup)this.Window.DecorView;
             var wvc = new WebViewClientEx();
-            var top = (View)FindViewById<View>(Resource.Id.top);
-            var tint = Vacancies.TintColor;
-            top.SetBackgroundColor(tint);
+            var top = FindViewById<View>(Resource.Id.top);
+            top.SetBackgroundColor(Vacancies.TintColor);
             if (Vacancies.nAgency != 3246)
             {
                 var btntable = FindViewById<TableLayout>(Resource.Id.btntable);
@@ -364,20 +363,19 @@ namespace belreria
             var fav = FindViewById<ImageView>(Resource.Id.fav);
             if (Vacancies.nAgency == 3246)
             {
-                var shareBA = (View)FindViewById<ImageView>(Resource.Id.ShareAs);
-                shareBA.Visibility = (ViewStates)ViewStates.Visible;
+                var shareBA = FindViewById<ImageView>(Resource.Id.ShareAs);
+                shareBA.Visibility = ViewStates.Visible;
                 shareBA.Click += delegate
                 {
                     shareIt();
                 };
             }
-            float logicalDensity2 = this.Resources.DisplayMetrics.Density;
             fav.SetImageResource(Resource.Drawable.fav);
             if (item.Viewed == 0)
             {
                 fav.SetImageResource(Resource.Drawable.unfav);
             }
-            fav.Visibility = (ViewStates)ViewStates.Visible;
+            fav.Visibility = ViewStates.Visible;
             string strF = "Favourites";
             if (Vacancies.nAgency == 3168)
                 strF = "Favorites";
@@ -1007,7 +1005,7 @@ namespace belreria
                         }
                     });
                     return alert2.Create();
-                case 2:
+                case MESSAGE_DIALOG:
                     Android.App.AlertDialog.Builder alert4 = new Android.App.AlertDialog.Builder(this);
                     alert4.SetMessage("                                 ");
                     alert4.SetPositiveButton(Resource.String.btnok, (senderAlert, er) =>
