@@ -1,4 +1,4 @@
-// Reached only when Vacancies.bExtra and Vacancies.bExtra2 are set (Profile.2.cs:462).
+// Reached only when Vacancies.bExtra and Vacancies.bExtra2 are set (Profile.OnCreate.cs:462).
 using Android.App;
 
 namespace belreria

@@ -1,4 +1,4 @@
-// Reached only when Vacancies.bExtra is set (Profile.2.cs:472).
+// Reached only when Vacancies.bExtra is set (Profile.OnCreate.cs:472).
 using Android.App;
 
 namespace belreria

@@ -1,4 +1,4 @@
-// Reached only by agency 3097 (Profile.2.cs:92).
+// Reached only by agency 3097 (Profile.OnCreate.cs:92).
 using Android.App;
 
 namespace belreria

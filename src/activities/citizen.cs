@@ -1,4 +1,4 @@
-// Reached only when Vacancies.bCitz shows the citizen row (Profile.2.cs:514).
+// Reached only when Vacancies.bCitz shows the citizen row (Profile.OnCreate.cs:514).
 using Android.App;
 
 namespace belreria
