@@ -259,14 +259,14 @@ namespace belreria
                 if (string.IsNullOrEmpty(strEmail)) {
 					var dialog = new AlertDialog.Builder(this);
 					dialog.SetMessage("Please enter your Email Address");
-					dialog.SetPositiveButton(2131165234, (a, b) => { return; });
+					dialog.SetPositiveButton(Resource.String.OK, (a, b) => { return; });
 					dialog.Show();
 					return;
 				}
                 if (string.IsNullOrEmpty(strPassword)) {
 					var dialog = new AlertDialog.Builder(this);
 					dialog.SetMessage("Please enter your Password");
-					dialog.SetPositiveButton(2131165234, (a, b) => { return; });
+					dialog.SetPositiveButton(Resource.String.OK, (a, b) => { return; });
 					dialog.Show();
 					return;
 				}
@@ -301,7 +301,7 @@ namespace belreria
 					progress.Hide();
 					var dialog = new AlertDialog.Builder(this);
 					dialog.SetMessage("Incorrect Email or Password!");
-					dialog.SetPositiveButton(2131165234, (a, b) => { return; });
+					dialog.SetPositiveButton(Resource.String.OK, (a, b) => { return; });
 					dialog.Show();
 					return;
 				}
@@ -321,7 +321,7 @@ namespace belreria
                 if (string.IsNullOrEmpty(strEmail)) {
 					var dialog = new AlertDialog.Builder(this);
 					dialog.SetMessage("Please enter your Email Address");
-					dialog.SetPositiveButton(2131165234, (a, b) => { return; });
+					dialog.SetPositiveButton(Resource.String.OK, (a, b) => { return; });
 					dialog.Show();
 					return;
 				}
@@ -334,14 +334,14 @@ namespace belreria
                 if (state.errorCode == 0) {
 					var dialog = new AlertDialog.Builder(this);
 					dialog.SetMessage("Your Password has been sent.");
-					dialog.SetPositiveButton(2131165234, (a, b) => { return; });
+					dialog.SetPositiveButton(Resource.String.OK, (a, b) => { return; });
 					dialog.Show();
 				}
 				else
 				{
 					var dialog = new AlertDialog.Builder(this);
 					dialog.SetMessage(state.errorMessage);
-					dialog.SetPositiveButton(2131165234, (a, b) => { return; });
+					dialog.SetPositiveButton(Resource.String.OK, (a, b) => { return; });
 					dialog.Show();
 				}
 			}, this);
