@@ -685,7 +685,7 @@ namespace belreria
         {
             switch (id)
             {
-                case 1:
+                case PASSWORD_DIALOG:
 
                     {
 
@@ -739,7 +739,7 @@ namespace belreria
                         return builder.Create();
                     }
 
-                case 2:
+                case MESSAGE_DIALOG:
                     {
                         Android.App.AlertDialog.Builder builder = new Android.App.AlertDialog.Builder(this);
                         // The message is a run of spaces and not empty, so that the builder
@@ -771,7 +771,7 @@ namespace belreria
         /// </summary>
         protected override void OnPrepareDialog(int id, Dialog dialog, Bundle args)
         {
-            if (id == 2)
+            if (id == MESSAGE_DIALOG)
             {
                 ((Android.App.AlertDialog)dialog).SetMessage(dialogMessage);
                 // Remembered so dismissDialog can close this popup before the next message is
@@ -804,11 +804,11 @@ namespace belreria
             //if there is a @ in the message it is for the forgot password else it is for the popup message
             if (text.IndexOf("@") != -1)
             {
-                ShowDialog(1);
+                ShowDialog(PASSWORD_DIALOG);
             }
             else
             {
-                ShowDialog(2);
+                ShowDialog(MESSAGE_DIALOG);
             }
 
 
