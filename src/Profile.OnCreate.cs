@@ -1378,7 +1378,7 @@ namespace belreria
 			};
 
 			signin = FindViewById<Button> (Resource.Id.signin);
-			((TextView)signin).Text="";
+			signin.Text="";
 			if (Vacancies.screen != 0) {
 				BitmapDrawable b = (BitmapDrawable)Resources.GetDrawable(Resource.Drawable.signin_blue);
 				b.SetColorFilter(Vacancies.TintColor, PorterDuff.Mode.Multiply);
@@ -1893,7 +1893,7 @@ namespace belreria
 			if (Vacancies.nAgency == 3088) {
 				register.Visibility = ViewStates.Gone;
 			}
-			((TextView)register).Text="";
+			register.Text="";
 			register.Click += delegate {
 				TableRow bar = FindViewById<TableRow>(Resource.Id.InfoRow);
 				if (Vacancies.nAgency == 3088 || Vacancies.nAgency == 3188 || Vacancies.nAgency == 3251 || Vacancies.nAgency == 3252) {

@@ -609,20 +609,20 @@ namespace belreria
                         { 
                             SignOut(true);
 
-                            (signin as View).Visibility = ViewStates.Gone;
+                            signin.Visibility = ViewStates.Gone;
                             if (cvspace != null)
                             {
-                                (cvspace as View).Visibility = ViewStates.Visible;
+                                cvspace.Visibility = ViewStates.Visible;
                             }
 
                             if (Vacancies.nAgency != 3065 && Vacancies.nAgency != 3188)
                             {
-                                (cv as View).Visibility = ViewStates.Visible;
+                                cv.Visibility = ViewStates.Visible;
                             }
 
-                            (update as View).Visibility = ViewStates.Visible;
-                            (signout as View).Visibility = ViewStates.Visible;
-                            (register as View).Visibility = ViewStates.Gone;
+                            update.Visibility = ViewStates.Visible;
+                            signout.Visibility = ViewStates.Visible;
+                            register.Visibility = ViewStates.Gone;
 
                             if (Vacancies.nAgency != 3088 && Vacancies.nAgency != 3188 && Vacancies.nAgency != 3252 && Vacancies.nAgency != 3251)
                             {
