@@ -649,7 +649,7 @@ namespace belreria
         // Agency 3278 branch: the picked sector, region and band are shown again.
         private void RefreshSelections()
         {
-            su();
+            showSelections();
         }
 
         // Home layout 2: after sign-in the header thanks the candidate, as the other sign-in does.
@@ -661,13 +661,13 @@ namespace belreria
         // Agency 3267 branch.
         private void refreshprofile()
         {
-            sx();
+            showSpecialistRows();
         }
 
         // Agencies 3088/3188/3251/3252 branch.
         private void Saints()
         {
-            sy();
+            showPickerRows();
         }
     }
 }

@@ -426,14 +426,14 @@ namespace belreria
         /// uses the same keys as the 3278 block, except that l11v shows selSector here instead of
         /// selSpeciality.
         /// </summary>
-        private void su()
+        private void showSelections()
         {
             (FindViewById(Resource.Id.l11v) as TextView).Text = NSUserDefaults.StandardUserDefaults.StringForKey("selSector");
             (FindViewById(Resource.Id.l10v) as TextView).Text = NSUserDefaults.StandardUserDefaults.StringForKey("selRegion");
             (FindViewById(Resource.Id.l12v) as TextView).Text = NSUserDefaults.StandardUserDefaults.StringForKey("selBand");
         }
 
-        private void sw()
+        private void showSignupLabel()
         {
             setCustomText(view, Resource.Id.l2t, Resource.String.signup);
         }
@@ -442,7 +442,7 @@ namespace belreria
         /// LocationRow is reused as a scratch reference to each row in turn. After this method it
         /// refers to rowl11.
         /// </summary>
-        private void sx()
+        private void showSpecialistRows()
         {
       
             LocationRow = FindViewById<TableRow>(Resource.Id.rowl8);
@@ -474,7 +474,7 @@ namespace belreria
         /// Shows the extra picker rows for each agency. Every Click += adds another handler, so
         /// calling this more than once makes a single tap open the picker several times.
         /// </summary>
-        private void sy()
+        private void showPickerRows()
         {
 
             (FindViewById<TableRow>(Resource.Id.rowl3)).Visibility = ViewStates.Visible;

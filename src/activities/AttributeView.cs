@@ -1,4 +1,4 @@
-// Reached only by agencies 3278, 3269, 3188, 3251, 3252 (Profile.OnCreate.cs) and the uncalled Profile.sy.
+// Reached only by agencies 3278, 3269, 3188, 3251, 3252 (Profile.OnCreate.cs) and the uncalled Profile.showPickerRows.
 using Android.App;
 
 namespace belreria
