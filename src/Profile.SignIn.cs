@@ -574,7 +574,7 @@ namespace belreria
 
                             if (Vacancies.nLayout == 2)
                             {
-                                RunOnUiThread(() => { call(); });
+                                RunOnUiThread(() => { showThankYouHeader(); });
                             }
 
                             userx.SignedIn = true;
@@ -653,7 +653,7 @@ namespace belreria
         }
 
         // Home layout 2: after sign-in the header thanks the candidate, as the other sign-in does.
-        private void call()
+        private void showThankYouHeader()
         {
             setCustomText(view, Resource.Id.headerEdit, Resource.String.Thankyou2);
         }
