@@ -409,8 +409,8 @@ namespace belreria
                 setText(view, Resource.Id.txtPostCode, postCode);
                 if (Vacancies.nAgency != 3088)
                 {
-                    TextView txtm4PostCode = FindViewById(Resource.Id.txtJobLocation2) as TextView;
-                    txtm4PostCode.Text = value;
+                    TextView txtJobTitle = FindViewById(Resource.Id.txtJobLocation2) as TextView;
+                    txtJobTitle.Text = value;
                 }
             }
             if (Vacancies.nAgency == 3245)
@@ -446,13 +446,13 @@ namespace belreria
                 l1.Text = val;
                 l1.SetTextColor(Vacancies.TextColor);
 
-                TextView ll3 = FindViewById(Resource.Id.txtPostCode) as TextView;
-                ll3.Text = NSUserDefaults.StandardUserDefaults.StringForKey("txtPostCode");
-                ll3.SetTextColor(Vacancies.TextColor);
+                TextView txtPostCode = FindViewById(Resource.Id.txtPostCode) as TextView;
+                txtPostCode.Text = NSUserDefaults.StandardUserDefaults.StringForKey("txtPostCode");
+                txtPostCode.SetTextColor(Vacancies.TextColor);
 
-                string ll = NSUserDefaults.StandardUserDefaults.StringForKey("txtPhoneNo");
+                string phoneNo = NSUserDefaults.StandardUserDefaults.StringForKey("txtPhoneNo");
                 TextView txtJobPhoneNumber = FindViewById(Resource.Id.txtUserPhoneNo) as TextView;
-                txtJobPhoneNumber.Text = ll;
+                txtJobPhoneNumber.Text = phoneNo;
                 txtJobPhoneNumber.SetTextColor(Vacancies.TextColor);
 
                 string t1 = NSUserDefaults.StandardUserDefaults.StringForKey("selTitle");
@@ -483,13 +483,13 @@ namespace belreria
                 l1.Text = val;
                 l1.SetTextColor(Vacancies.TextColor);
 
-                TextView ll3 = FindViewById(Resource.Id.txtPostCode) as TextView;
-                ll3.Text = NSUserDefaults.StandardUserDefaults.StringForKey("txtPostCode");
+                TextView txtPostCode = FindViewById(Resource.Id.txtPostCode) as TextView;
+                txtPostCode.Text = NSUserDefaults.StandardUserDefaults.StringForKey("txtPostCode");
 
-                string ll = NSUserDefaults.StandardUserDefaults.StringForKey("txtPhoneNo");
-                ll3.SetTextColor(Vacancies.TextColor);
+                string phoneNo = NSUserDefaults.StandardUserDefaults.StringForKey("txtPhoneNo");
+                txtPostCode.SetTextColor(Vacancies.TextColor);
                 TextView txtJobPhoneNumber = FindViewById(Resource.Id.txtUserPhoneNo) as TextView;
-                txtJobPhoneNumber.Text = ll;
+                txtJobPhoneNumber.Text = phoneNo;
                 txtJobPhoneNumber.SetTextColor(Vacancies.TextColor);
                 l1.TextSize = 18;
                 TextView txtCitizenship = FindViewById(Resource.Id.btnCitizenship) as TextView;
@@ -502,13 +502,13 @@ namespace belreria
                 l1.Text = val;
                 l1.SetTextColor(Vacancies.TextColor);
 
-                TextView ll3 = FindViewById(Resource.Id.txtPostCode) as TextView;
-                ll3.Text = NSUserDefaults.StandardUserDefaults.StringForKey("CPostCode");
+                TextView txtPostCode = FindViewById(Resource.Id.txtPostCode) as TextView;
+                txtPostCode.Text = NSUserDefaults.StandardUserDefaults.StringForKey("CPostCode");
 
-                string ll = NSUserDefaults.StandardUserDefaults.StringForKey("CPhoneNo");
-                ll3.SetTextColor(Vacancies.TextColor);
+                string phoneNo = NSUserDefaults.StandardUserDefaults.StringForKey("CPhoneNo");
+                txtPostCode.SetTextColor(Vacancies.TextColor);
                 TextView txtJobPhoneNumber = FindViewById(Resource.Id.txtUserPhoneNo) as TextView;
-                txtJobPhoneNumber.Text = ll;
+                txtJobPhoneNumber.Text = phoneNo;
                 txtJobPhoneNumber.SetTextColor(Vacancies.TextColor);
             }
             if (Vacancies.nAgency == 3245)
@@ -548,8 +548,8 @@ namespace belreria
                 string value = NSUserDefaults.StandardUserDefaults.StringForKey("Date");
                 if (!string.IsNullOrEmpty(value))
                 {
-                    TextView txtJobLocation = FindViewById(Resource.Id.txtDate) as TextView;
-                    txtJobLocation.Text = value;
+                    TextView txtDate = FindViewById(Resource.Id.txtDate) as TextView;
+                    txtDate.Text = value;
                 }
                 string number = NSUserDefaults.StandardUserDefaults.StringForKey("CPhoneNo");
                 TextView txtJobPhoneNumber = FindViewById(Resource.Id.txtUserPhoneNo) as TextView;
@@ -592,14 +592,14 @@ namespace belreria
                     value = NSUserDefaults.StandardUserDefaults.StringForKey("Date");
                     if (!string.IsNullOrEmpty(value))
                     {
-                        TextView txtJobLocation = FindViewById(Resource.Id.txtDate) as TextView;
-                        txtJobLocation.Text = value;
+                        TextView txtDate = FindViewById(Resource.Id.txtDate) as TextView;
+                        txtDate.Text = value;
                     }
                     value = NSUserDefaults.StandardUserDefaults.StringForKey("Title");
                     if (!string.IsNullOrEmpty(value))
                     {
-                        TextView txtJobLocation = FindViewById(Resource.Id.txtTitle) as TextView;
-                        txtJobLocation.Text = value;
+                        TextView txtTitle = FindViewById(Resource.Id.txtTitle) as TextView;
+                        txtTitle.Text = value;
                     }
                 }
             }
@@ -626,8 +626,8 @@ namespace belreria
         private void OnDateSet(Object sender, DatePickerDialog.DateSetEventArgs e)
         {
             NSUserDefaults.StandardUserDefaults.SetString(e.Date.ToLongDateString(), "Date");
-            TextView txtJobLocation = FindViewById(Resource.Id.txtDate) as TextView;
-            txtJobLocation.Text = e.Date.ToLongDateString();
+            TextView txtDate = FindViewById(Resource.Id.txtDate) as TextView;
+            txtDate.Text = e.Date.ToLongDateString();
         }
         /// <summary>
         /// which.Which indexes this fixed list, so the picker's items must have the same order and
