@@ -51,14 +51,11 @@ namespace belreria
 		/// </summary>
 		private static JToken GetArray(string key, JObject ja)
 		{
-			string sk = key;
             foreach (var s in ja)
             {
-				string s1 = s.Key;
-				JToken jValue = s.Value;
-				if (s1.Contains(sk))
+				if (s.Key.Contains(key))
 				{
-					return jValue;
+					return s.Value;
 				}
 			}
 
