@@ -76,10 +76,10 @@ namespace belreria
 
 			// Maps the selected language index to a language id; any index outside 0 to 3 other
 			// than -1 throws.
-			var flg1 = new int[] { 49, 58, 65, 76 };
+			var langIds = new int[] { 49, 58, 65, 76 };
 			if (Vacancies.nLang != -1)
 			{
-				var nLangId = flg1[Vacancies.nLang];
+				var nLangId = langIds[Vacancies.nLang];
 				// Items flagged as deleted are dropped only when a language is selected; with -1
 				// the full list is kept.
 				IEnumerable<Gdpr> gd = lst.Where(p => p.Language == nLangId && p.Deleted == false);
@@ -268,10 +268,10 @@ namespace belreria
 				section.Add(re);
 			}
 
-			string lag = Vacancies.nLang.ToString();
+			string langPrefix = Vacancies.nLang.ToString();
 			// The image name carries a language prefix only for agency 3246, so other agencies
 			// always use the default images.
-			if (Vacancies.nAgency != 3246) { lag = ""; }
+			if (Vacancies.nAgency != 3246) { langPrefix = ""; }
 
 			string strMessage = "Are you sure you want to delete your account? This will remove all your details from our system.";
 			if (Vacancies.nAgency == 3246)
@@ -292,7 +292,7 @@ namespace belreria
 
 			if (Vacancies.signedin)
 			{
-				var deletebutton = new ImageButtonElement(lag + "GDPRDelete.png", () =>
+				var deletebutton = new ImageButtonElement(langPrefix + "GDPRDelete.png", () =>
 				{
 					AlertDialog.Builder builder = new AlertDialog.Builder(this);
 					builder.SetMessage(strMessage);
@@ -300,8 +300,8 @@ namespace belreria
 					{
 						// The account is marked signed out locally only if the server returns a
 						// non-empty reply.
-						var xx = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.agency_guid + "&Request=Unregister&GUID=" + Vacancies.strGUID, null, false);
-						if (!string.IsNullOrEmpty(xx))
+						var reply = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.agency_guid + "&Request=Unregister&GUID=" + Vacancies.strGUID, null, false);
+						if (!string.IsNullOrEmpty(reply))
 						{
 							User user = User.ReadSafe(1);
 							if (user != null)
@@ -330,7 +330,7 @@ namespace belreria
 				section.Add(deletebutton);
 			}
 
-			var confirmbutton = new ImageButtonElement(lag + "GDPRConfirm.png", () =>
+			var confirmbutton = new ImageButtonElement(langPrefix + "GDPRConfirm.png", () =>
 			{
 				Boolean bOk = true;
 				foreach (Gdpr g in lst)
