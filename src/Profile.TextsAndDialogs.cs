@@ -49,9 +49,9 @@ namespace belreria
         /// </summary>
         private String getText(ViewGroup layout, int i, int s, bool bValid = true)
         {
-            var textSecond = (layout.FindViewById(i) as EditText).Text;
+            var text = (layout.FindViewById(i) as EditText).Text;
 
-            if (bValid && String.IsNullOrEmpty(textSecond))
+            if (bValid && String.IsNullOrEmpty(text))
             {
                 if ((layout.FindViewById(i) as EditText).Visibility == ViewStates.Visible)
                 {
@@ -63,7 +63,7 @@ namespace belreria
                 }
             }
 
-            return textSecond;
+            return text;
         }
 
         private void Enabled(ViewGroup layout, int i, bool state)
