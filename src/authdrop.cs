@@ -179,8 +179,8 @@ namespace belreria
 
 			strdata = "{\"PushToken\":\"" + Vacancies.Token + "\",\"extraStateProvince\":\"" + state + "!" + state2 + "\",\"extraDateOfBirth\":\"\\/Date(1325376000000)\\/\",\"extraSex\":\"M\",\"extraPostCode\":\"" + zip + "\",\"extraCity\":\"" + city + "\",\"extraStreetAddress\":\"" + line2 + "\",\"extraHouseNo\":\"" + line1 + "\",\"EmailAddress\":\"" + email + "\",\"First_Name\":\"" + fname + "\",\"Availability\":1,\"HasWorkPermit\":true,\"RequireSponsorship\":false,\"DeviceMD5\":\"" + Vacancies.DeviceId + "\",\"Nickname\":\"" + nick + "!" + title + "\",\"Phone\":\"" + phone + "\",\"Last_Name\":\"" + lname + "\",\"Citizenship\":\"" + country + "\",\"Password\":\"" + System.Web.HttpUtility.UrlEncode(strAcToken) + "\"}";
 
-			string strURL = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=register&Register=" + System.Uri.EscapeDataString(strdata));
-			if (string.IsNullOrEmpty(strURL))
+			string strResult = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=register&Register=" + System.Uri.EscapeDataString(strdata));
+			if (string.IsNullOrEmpty(strResult))
 			{
                 if (Vacancies.progress != null)
 				{
@@ -188,12 +188,12 @@ namespace belreria
 				}
 				return;
 			}
-			strURL = strURL.Replace("ExtraDetails", "ExtraDetail");
+			strResult = strResult.Replace("ExtraDetails", "ExtraDetail");
 			datamap.dataresult people;
-			people = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.dataresult>(strURL);
+			people = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.dataresult>(strResult);
 			Vacancies.strGUID = people.data.GUID;
-            strURL = Vacancies.GetWeb(Vacancies.strProdUrl+"linkedin.aspx?AgencyID=" + Vacancies.nAgency.ToString() + "&UserID=" + Vacancies.strGUID + "&Secret=" + Vacancies.accessToken2.Secret + "&SToken=" + Vacancies.accessToken2.Token + "&Send=1");
-            if (string.IsNullOrEmpty(strURL))
+            strResult = Vacancies.GetWeb(Vacancies.strProdUrl+"linkedin.aspx?AgencyID=" + Vacancies.nAgency.ToString() + "&UserID=" + Vacancies.strGUID + "&Secret=" + Vacancies.accessToken2.Secret + "&SToken=" + Vacancies.accessToken2.Token + "&Send=1");
+            if (string.IsNullOrEmpty(strResult))
             {
 				if (Vacancies.progress != null)
 				{
@@ -206,7 +206,7 @@ namespace belreria
 				string strData = NSUserDefaults.StandardUserDefaults.StringForKey("ExtraGeneral");
 				strData = strData.Replace("\"*\"", "\"\"");
 
-				strURL = Vacancies.uploadWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=extradata&GUID=" + Vacancies.strGUID, "ExtraData", strData, true);
+				strResult = Vacancies.uploadWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=extradata&GUID=" + Vacancies.strGUID, "ExtraData", strData, true);
 			}
 
 			DoLoginProcess(people, strAcToken);
@@ -276,14 +276,14 @@ namespace belreria
 
  
              string strdev = "{\"DeviceMD5\":\"" + Vacancies.DeviceId + "\"}";
-             string strURL = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=device&GUID=" + people.data.GUID + "&Device=" + strdev);
-             if (string.IsNullOrEmpty(strURL))
+             string strResult = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=device&GUID=" + people.data.GUID + "&Device=" + strdev);
+             if (string.IsNullOrEmpty(strResult))
              {
                  return;
              }
  
              datamap.deviceresult device;
-             device = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.deviceresult>(strURL);
+             device = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.deviceresult>(strResult);
              if (device.errorCode == 0)
              {
                  Vacancies.strPhoneNo = device.data.Phone;
@@ -292,16 +292,16 @@ namespace belreria
              }
  
 
-            strURL = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=jobstatus&GUID=" + Vacancies.strGUID);
-            if (string.IsNullOrEmpty(strURL))
+            strResult = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=jobstatus&GUID=" + Vacancies.strGUID);
+            if (string.IsNullOrEmpty(strResult))
             {
                 return;
             }
 
-			if (!string.IsNullOrEmpty(strURL))
+			if (!string.IsNullOrEmpty(strResult))
 			{
 				datamap.statusresult status;
- 				status = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.statusresult>(strURL);
+ 				status = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.statusresult>(strResult);
  				if (status != null)
  				{
  					if (status.errorCode == 0)
@@ -334,10 +334,10 @@ namespace belreria
  					}
 				}
 
-				strURL = Vacancies.uploadWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=extradata&GUID=" + Vacancies.strGUID, "ExtraData", "", true);
+				strResult = Vacancies.uploadWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=extradata&GUID=" + Vacancies.strGUID, "ExtraData", "", true);
 				
 				datamap.extraresult extra;
-				extra = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.extraresult>(strURL ?? "");
+				extra = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.extraresult>(strResult ?? "");
   					
                 if (extra != null && !string.IsNullOrEmpty(extra.data))
                 {
@@ -404,19 +404,19 @@ namespace belreria
 					}
 				}
 
-				 strURL = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=listcvs&GUID=" + people.data.GUID);
-				if (string.IsNullOrEmpty(strURL))
+				 strResult = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=listcvs&GUID=" + people.data.GUID);
+				if (string.IsNullOrEmpty(strResult))
 				{
 					return;
 				}
 
 
 				datamap.cvresult cv;
-				cv = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.cvresult>(strURL);
+				cv = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.cvresult>(strResult);
 				if (cv.errorCode == 0)
 				{
 					System.IO.StreamWriter cvfile = new System.IO.StreamWriter(System.IO.Path.Combine(Vacancies.strPath, "CV.json"));
-					cvfile.Write(strURL);
+					cvfile.Write(strResult);
 					cvfile.Close();
 
 					Vacancies.myCV = cv;
@@ -519,22 +519,22 @@ namespace belreria
 				}
 			}
 
-			string strURL = Vacancies.uploadWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=register", "Register", "{\"Social\":\"true\",\"Password\":\"" + System.Web.HttpUtility.UrlEncode(strAcToken) + "\",\"EmailAddress\":\"" + email + "\"}");
-			if (string.IsNullOrEmpty(strURL))
+			string strResult = Vacancies.uploadWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=register", "Register", "{\"Social\":\"true\",\"Password\":\"" + System.Web.HttpUtility.UrlEncode(strAcToken) + "\",\"EmailAddress\":\"" + email + "\"}");
+			if (string.IsNullOrEmpty(strResult))
 			{
 				Vacancies.progress.Hide();
 				return;
 			}
 
-			strURL = strURL.Replace("ExtraDetails", "ExtraDetail");
-			datamap.dataresult people = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.dataresult>(strURL);
+			strResult = strResult.Replace("ExtraDetails", "ExtraDetail");
+			datamap.dataresult people = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.dataresult>(strResult);
 			if (people.errorCode == 0)
 			{
                 if (Vacancies.bLinkedReg)
                 {
                     Vacancies.strGUID = people.data.GUID;
-                    strURL = Vacancies.GetWeb(Vacancies.strProdUrl+"linkedin.aspx?AgencyID=" + Vacancies.nAgency.ToString() + "&UserID=" + Vacancies.strGUID + "&Secret=" + Vacancies.accessToken2.Secret + "&SToken=" + Vacancies.accessToken2.Token + "&Send=0");
-                    if (string.IsNullOrEmpty(strURL))
+                    strResult = Vacancies.GetWeb(Vacancies.strProdUrl+"linkedin.aspx?AgencyID=" + Vacancies.nAgency.ToString() + "&UserID=" + Vacancies.strGUID + "&Secret=" + Vacancies.accessToken2.Secret + "&SToken=" + Vacancies.accessToken2.Token + "&Send=0");
+                    if (string.IsNullOrEmpty(strResult))
                     {
 						if (Vacancies.progress != null)
 						{
@@ -614,8 +614,8 @@ namespace belreria
 					}
 
                     var strdata = "{\"PushToken\":\"" + Vacancies.Token + "\",\"extraStateProvince\":\"" + state + "!" + state2 + "\",\"extraDateOfBirth\":\"\\/Date(1325376000000)\\/\",\"extraSex\":\"M\",\"extraPostCode\":\"" + zip + "\",\"extraCity\":\"" + city + "\",\"extraStreetAddress\":\"" + line2 + "\",\"extraHouseNo\":\"" + line1 + "\",\"EmailAddress\":\"" + email + "\",\"First_Name\":\"" + fname + "\",\"Availability\":1,\"HasWorkPermit\":true,\"RequireSponsorship\":false,\"DeviceMD5\":\"" + Vacancies.DeviceId + "\",\"Nickname\":\"" + nick + "!" + title + "\",\"Phone\":\"" + phone + "\",\"Last_Name\":\"" + lname + "\",\"Citizenship\":\"" + country + "\",\"Password\":\"" + System.Web.HttpUtility.UrlEncode(strAcToken) + "\"}";
-					strURL = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=register&Register=" + System.Uri.EscapeDataString(strdata));
-					if (string.IsNullOrEmpty(strURL))
+					strResult = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=register&Register=" + System.Uri.EscapeDataString(strdata));
+					if (string.IsNullOrEmpty(strResult))
 					{
 						if (Vacancies.progress != null)
 						{
@@ -625,12 +625,12 @@ namespace belreria
 					}
 				}
 
-				strURL = strURL.Replace("ExtraDetails", "ExtraDetail");
-                people = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.dataresult>(strURL);
+				strResult = strResult.Replace("ExtraDetails", "ExtraDetail");
+                people = Newtonsoft.Json.JsonConvert.DeserializeObject<datamap.dataresult>(strResult);
 				Vacancies.strGUID = people.data.GUID;
 				// notify website we are using Linkedin..
-				strURL = Vacancies.GetWeb(Vacancies.strProdUrl+ "linkedin.aspx?AgencyID=" + Vacancies.nAgency.ToString() + "&UserID=" + Vacancies.strGUID + "&Secret=" + Vacancies.accessToken2.Secret + "&SToken=" + Vacancies.accessToken2.Token + "&Send=1");
-				if (string.IsNullOrEmpty(strURL))
+				strResult = Vacancies.GetWeb(Vacancies.strProdUrl+ "linkedin.aspx?AgencyID=" + Vacancies.nAgency.ToString() + "&UserID=" + Vacancies.strGUID + "&Secret=" + Vacancies.accessToken2.Secret + "&SToken=" + Vacancies.accessToken2.Token + "&Send=1");
+				if (string.IsNullOrEmpty(strResult))
 				{
 					if (Vacancies.progress != null)
 					{
