@@ -726,8 +726,8 @@ namespace belreria
 						strJobTitle = NSUserDefaults.StandardUserDefaults.StringForKey ("CJobTitle");
 						extraNick = extraNick + "!" + strJobTitle;
 						if (Vacancies.nAgency == 3121) {
-							string strBusyMonth = NSUserDefaults.StandardUserDefaults.StringForKey("Location");
-							extraNick = extraNick + "!" + strBusyMonth;
+							string strLocation = NSUserDefaults.StandardUserDefaults.StringForKey("Location");
+							extraNick = extraNick + "!" + strLocation;
 							DateTime unixtime1 = new DateTime(1970, 1, 1);
 							DateTime dateTime1 = DateTime.Parse(NSUserDefaults.StandardUserDefaults.StringForKey ("Date")).ToUniversalTime();
 							TimeSpan ts1 = new TimeSpan(dateTime1.Ticks - unixtime1.Ticks);
@@ -743,8 +743,8 @@ namespace belreria
 					}
 
 					if (Vacancies.nAgency == 3097) {
-						string strEduc = NSUserDefaults.StandardUserDefaults.StringForKey ("Location");
-						extraNick = extraNick + "!!" + strEduc;
+						string strCounty = NSUserDefaults.StandardUserDefaults.StringForKey ("Location");
+						extraNick = extraNick + "!!" + strCounty;
 					}
 
 					if (Vacancies.nAgency == 3084 || Vacancies.nAgency == 3091 || Vacancies.nAgency == 3061 || Vacancies.nAgency == 3094) {
@@ -2154,15 +2154,15 @@ namespace belreria
 					}
 
 					if (Vacancies.nAgency == 3097) {
-						string strEduc = NSUserDefaults.StandardUserDefaults.StringForKey ("Location");
-						if (string.IsNullOrEmpty(strEduc)) {
+						string strCounty = NSUserDefaults.StandardUserDefaults.StringForKey ("Location");
+						if (string.IsNullOrEmpty(strCounty)) {
 							RunOnUiThread (() => {
 								progress.Hide ();
 								showCustomDialog("Please select your County");									
 							});
 							return;
 						}
-						extraNick = extraNick + "!!" + strEduc;
+						extraNick = extraNick + "!!" + strCounty;
 					}
 
 					if (Vacancies.nAgency == 3082) {
@@ -2210,15 +2210,15 @@ namespace belreria
 							return;										
 						}
 
-						string strBusyMonth = NSUserDefaults.StandardUserDefaults.StringForKey("Location");
-						if (string.IsNullOrEmpty(strBusyMonth)) {
+						string strLocation = NSUserDefaults.StandardUserDefaults.StringForKey("Location");
+						if (string.IsNullOrEmpty(strLocation)) {
 							RunOnUiThread (() => {
 								progress.Hide ();
 								showCustomDialog("Please select your Location");
 							});
 							return;
 						}
-						strJobTitle = strJobTitle + "!" + strBusyMonth;
+						strJobTitle = strJobTitle + "!" + strLocation;
 
 						extraNick = extraNick + "!" + strJobTitle;
 					}
