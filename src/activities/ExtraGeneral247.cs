@@ -1,4 +1,4 @@
-// Reached only by agency 3196 (Profile.OnCreate.cs:464, authdrop.cs:149,167,603).
+// Reached only by agency 3196 (Profile.OnCreate.cs:464, authdrop.cs:151,170,607).
 using Android.App;
 
 namespace belreria
