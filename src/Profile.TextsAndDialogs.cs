@@ -49,9 +49,9 @@ namespace belreria
         /// </summary>
         private String getText(ViewGroup layout, int i, int s, bool bValid = true)
         {
-            var textSecond = (layout.FindViewById(i) as EditText).Text;
+            var text = (layout.FindViewById(i) as EditText).Text;
 
-            if (bValid && String.IsNullOrEmpty(textSecond))
+            if (bValid && String.IsNullOrEmpty(text))
             {
                 if ((layout.FindViewById(i) as EditText).Visibility == ViewStates.Visible)
                 {
@@ -63,7 +63,7 @@ namespace belreria
                 }
             }
 
-            return textSecond;
+            return text;
         }
 
         private void Enabled(ViewGroup layout, int i, bool state)
@@ -426,14 +426,14 @@ namespace belreria
         /// uses the same keys as the 3278 block, except that l11v shows selSector here instead of
         /// selSpeciality.
         /// </summary>
-        private void su()
+        private void showSelections()
         {
             (FindViewById(Resource.Id.l11v) as TextView).Text = NSUserDefaults.StandardUserDefaults.StringForKey("selSector");
             (FindViewById(Resource.Id.l10v) as TextView).Text = NSUserDefaults.StandardUserDefaults.StringForKey("selRegion");
             (FindViewById(Resource.Id.l12v) as TextView).Text = NSUserDefaults.StandardUserDefaults.StringForKey("selBand");
         }
 
-        private void sw()
+        private void showSignupLabel()
         {
             setCustomText(view, Resource.Id.l2t, Resource.String.signup);
         }
@@ -442,7 +442,7 @@ namespace belreria
         /// LocationRow is reused as a scratch reference to each row in turn. After this method it
         /// refers to rowl11.
         /// </summary>
-        private void sx()
+        private void showSpecialistRows()
         {
       
             LocationRow = FindViewById<TableRow>(Resource.Id.rowl8);
@@ -474,7 +474,7 @@ namespace belreria
         /// Shows the extra picker rows for each agency. Every Click += adds another handler, so
         /// calling this more than once makes a single tap open the picker several times.
         /// </summary>
-        private void sy()
+        private void showPickerRows()
         {
 
             (FindViewById<TableRow>(Resource.Id.rowl3)).Visibility = ViewStates.Visible;
@@ -685,7 +685,7 @@ namespace belreria
         {
             switch (id)
             {
-                case 1:
+                case PASSWORD_DIALOG:
 
                     {
 
@@ -739,7 +739,7 @@ namespace belreria
                         return builder.Create();
                     }
 
-                case 2:
+                case MESSAGE_DIALOG:
                     {
                         Android.App.AlertDialog.Builder builder = new Android.App.AlertDialog.Builder(this);
                         // The message is a run of spaces and not empty, so that the builder
@@ -771,7 +771,7 @@ namespace belreria
         /// </summary>
         protected override void OnPrepareDialog(int id, Dialog dialog, Bundle args)
         {
-            if (id == 2)
+            if (id == MESSAGE_DIALOG)
             {
                 ((Android.App.AlertDialog)dialog).SetMessage(dialogMessage);
                 // Remembered so dismissDialog can close this popup before the next message is
@@ -804,11 +804,11 @@ namespace belreria
             //if there is a @ in the message it is for the forgot password else it is for the popup message
             if (text.IndexOf("@") != -1)
             {
-                ShowDialog(1);
+                ShowDialog(PASSWORD_DIALOG);
             }
             else
             {
-                ShowDialog(2);
+                ShowDialog(MESSAGE_DIALOG);
             }
 
 

@@ -574,7 +574,7 @@ namespace belreria
 
                             if (Vacancies.nLayout == 2)
                             {
-                                RunOnUiThread(() => { call(); });
+                                RunOnUiThread(() => { showThankYouHeader(); });
                             }
 
                             userx.SignedIn = true;
@@ -609,20 +609,20 @@ namespace belreria
                         { 
                             SignOut(true);
 
-                            (signin as View).Visibility = ViewStates.Gone;
+                            signin.Visibility = ViewStates.Gone;
                             if (cvspace != null)
                             {
-                                (cvspace as View).Visibility = ViewStates.Visible;
+                                cvspace.Visibility = ViewStates.Visible;
                             }
 
                             if (Vacancies.nAgency != 3065 && Vacancies.nAgency != 3188)
                             {
-                                (cv as View).Visibility = ViewStates.Visible;
+                                cv.Visibility = ViewStates.Visible;
                             }
 
-                            (update as View).Visibility = ViewStates.Visible;
-                            (signout as View).Visibility = ViewStates.Visible;
-                            (register as View).Visibility = ViewStates.Gone;
+                            update.Visibility = ViewStates.Visible;
+                            signout.Visibility = ViewStates.Visible;
+                            register.Visibility = ViewStates.Gone;
 
                             if (Vacancies.nAgency != 3088 && Vacancies.nAgency != 3188 && Vacancies.nAgency != 3252 && Vacancies.nAgency != 3251)
                             {
@@ -649,11 +649,11 @@ namespace belreria
         // Agency 3278 branch: the picked sector, region and band are shown again.
         private void RefreshSelections()
         {
-            su();
+            showSelections();
         }
 
         // Home layout 2: after sign-in the header thanks the candidate, as the other sign-in does.
-        private void call()
+        private void showThankYouHeader()
         {
             setCustomText(view, Resource.Id.headerEdit, Resource.String.Thankyou2);
         }
@@ -661,13 +661,13 @@ namespace belreria
         // Agency 3267 branch.
         private void refreshprofile()
         {
-            sx();
+            showSpecialistRows();
         }
 
         // Agencies 3088/3188/3251/3252 branch.
         private void Saints()
         {
-            sy();
+            showPickerRows();
         }
     }
 }
