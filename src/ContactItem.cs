@@ -79,7 +79,7 @@ namespace belreria
 			}
 			else
 			{
-				item = datamap.Contact.ReadSafe((int) Vacancies.ContactID);
+				item = datamap.Contact.ReadSafe(Vacancies.ContactID);
 				// An underscore in the title is removed before it is shown, so "About_Us" is shown
 				// as "About Us".
 				if (item.Title.IndexOf("_") == -1)
@@ -234,7 +234,7 @@ namespace belreria
 						});
 					return builder.Create();
 	            
-				case 2:
+				case MESSAGE_DIALOG:
 					builder = new AlertDialog.Builder(this);
 					// Blank placeholder text; the real message is set in OnPrepareDialog each time
 					// dialog 2 is shown.
