@@ -115,7 +115,7 @@ namespace belreria
                 // The id is the current millisecond (0–999), so two notifications with the same
                 // value replace each other.
                 notificationManager.Notify(
-                    (int)DateTime.UtcNow.Millisecond, notification);
+                    DateTime.UtcNow.Millisecond, notification);
             }
             else
             {
@@ -136,7 +136,7 @@ namespace belreria
                 .SetStyle(noti)
                 .Build();
 
-                notificationManager.Notify((int)DateTime.UtcNow.Millisecond, notification);
+                notificationManager.Notify(DateTime.UtcNow.Millisecond, notification);
             }
 
 		}
