@@ -95,7 +95,7 @@ namespace belreria
                    var threads = from p in messages.data
                                 where p.PushedMessage.ThreadID.HasValue == true
                                 group p.PushedMessage by p.PushedMessage.ThreadID into g
-                                   select new { Message = g.Key, Cars = g.ToList() };
+                                   select new { ThreadID = g.Key, Replies = g.ToList() };
                    foreach (var p in messages.data)
                    {
                        // Only thread heads are placed directly; replies are added right after
@@ -109,13 +109,13 @@ namespace belreria
                            {
                                // First throws when a head has no replies; the empty catch then
                                // just skips the replies.
-                               var v = threads.Where(pp => pp.Message == p.ID).First();
-                               if (v != null)
+                               var thread = threads.Where(pp => pp.ThreadID == p.ID).First();
+                               if (thread != null)
                                {
-                                   foreach (var mmm in v.Cars)
+                                   foreach (var reply in thread.Replies)
                                    {
                                         // A reply is keyed by its thread ID, not its own ID.
-                                        Element elem2 = new MessageElement(mmm.Message.Replace("�", "£"), mmm.ThreadID.Value, this, mmm.ThreadID.HasValue);
+                                        Element elem2 = new MessageElement(reply.Message.Replace("�", "£"), reply.ThreadID.Value, this, reply.ThreadID.HasValue);
                                         olderMesages.Add(elem2);
                                    }
                                }
