@@ -48,22 +48,22 @@ namespace MonoDroid.Dialog
                 {
                     if (!string.IsNullOrEmpty(belreria.Vacancies.GetWeb(belreria.Vacancies.strAPI + belreria.Vacancies.nAgency.ToString() + "&Request=deletemessage&GUID=" + belreria.Vacancies.strGUID + "&ID=" + ID.ToString(), null, false)))
                     {
-                        Section tempmy = (Section)Parent;
-                        if (tempmy != null)
+                        Section section = (Section)Parent;
+                        if (section != null)
                         {
-                            int ido = tempmy.Elements.IndexOf(this);
+                            int ido = section.Elements.IndexOf(this);
                             int i = ido + 1;
-                            for (; i < tempmy.Elements.Count; i++)
+                            for (; i < section.Elements.Count; i++)
                             {
-                                if (!((MessageElement)tempmy.Elements[i]).bReply)
+                                if (!((MessageElement)section.Elements[i]).bReply)
                                     break;
                             }
                             i--;
                             for (; ido != i; i--)
                             {
-                                tempmy.Remove(tempmy.Elements[i]);
+                                section.Remove(section.Elements[i]);
                             }
-                            tempmy.Remove(this);
+                            section.Remove(this);
                         }
                         who.ReloadData();
                     }
@@ -89,7 +89,7 @@ namespace MonoDroid.Dialog
 
                 alert.SetPositiveButton("Reply", (a, b) =>
                 {
-                    string strReply = ((TextView)input).Text;
+                    string strReply = input.Text;
                     ((belreria.MessageActivity)who).SendAndReport(ID.ToString() + "<br/>" + strTitle, strReply);
                 });
                 alert.SetNegativeButton("Cancel", (a, b) => { });

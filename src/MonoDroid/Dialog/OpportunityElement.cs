@@ -37,8 +37,8 @@ namespace MonoDroid.Dialog
             act3 = delegate
             {
                 belreria.Vacancies.opp = op;
-                Intent Preferences = new Intent(GetContext(), typeof(belreria.OppCalendar));
-                GetContext().StartActivity(Preferences);
+                Intent intent = new Intent(GetContext(), typeof(belreria.OppCalendar));
+                GetContext().StartActivity(intent);
             };
             act = delegate
             {
@@ -49,9 +49,9 @@ namespace MonoDroid.Dialog
                 {
                     if (!string.IsNullOrEmpty(belreria.Vacancies.GetWeb("https://bookings.example/delete.aspx?GUID=" + belreria.Vacancies.strGUID + "&ID=" + ID.ToString(), null, false)))
                     {
-                        Section tempmy = (Section)Parent;
-                        if (tempmy != null)
-                            tempmy.Remove(this);
+                        Section section = (Section)Parent;
+                        if (section != null)
+                            section.Remove(this);
                         who.ReloadData();
                     }
                 });
