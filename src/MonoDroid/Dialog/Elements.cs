@@ -72,9 +72,9 @@ namespace MonoDroid.Dialog
             {
                 // Child indices 0, 1 and 2 must match the AddView order in the bNew block: level
                 // image, title, then tick. Reordering either place breaks these casts.
-                _imageView = (ImageView)((ViewGroup)relLayout1).GetChildAt(0);
-                _textView = (TextView)((ViewGroup)relLayout1).GetChildAt(1);
-                _imageView2 = (ImageView)((ViewGroup)relLayout1).GetChildAt(2);
+                _imageView = (ImageView)relLayout1.GetChildAt(0);
+                _textView = (TextView)relLayout1.GetChildAt(1);
+                _imageView2 = (ImageView)relLayout1.GetChildAt(2);
 
                 // Removing the handler of the element the row was last bound to (its Tag) before
                 // adding this element's own leaves one click handler, the one of the element the
@@ -126,7 +126,7 @@ namespace MonoDroid.Dialog
 
             // set _textView output
             _textView.Text = this.strTitle;
-            _textView.SetTextSize(Android.Util.ComplexUnitType.Dip, (float)10);
+            _textView.SetTextSize(Android.Util.ComplexUnitType.Dip, 10);
             _textView.SetTypeface(null, TypefaceStyle.Bold);
             _textView.SetTextColor(Color.Black);
 
@@ -258,8 +258,8 @@ namespace MonoDroid.Dialog
             }
             else
             {
-                _imageView = (ImageView)((ViewGroup)relLayout1).GetChildAt(0);
-                _imageView2 = (ImageView)((ViewGroup)relLayout1).GetChildAt(1);
+                _imageView = (ImageView)relLayout1.GetChildAt(0);
+                _imageView2 = (ImageView)relLayout1.GetChildAt(1);
             }
             relLayout1.Tag = this;
 
@@ -285,8 +285,6 @@ namespace MonoDroid.Dialog
             param2.AddRule(LayoutRules.AlignParentRight);
             relLayout1.AddView(_imageView2, param2);
 
-            var root = ((RelativeLayout)relLayout1).LayoutParameters;
-           
             return relLayout1;
         }
     }
@@ -350,7 +348,7 @@ namespace MonoDroid.Dialog
                 }
                 else
                 {
-                    _imageView = (ImageView)((ViewGroup)relLayout1).GetChildAt(0);
+                    _imageView = (ImageView)relLayout1.GetChildAt(0);
                 }
 
                 _imageView.SetImageBitmap(img);
@@ -379,8 +377,8 @@ namespace MonoDroid.Dialog
                 }
                 else
                 {
-                    _imageView = (ImageView)((ViewGroup)relLayout1).GetChildAt(0);
-                    _textView = (TextView)((ViewGroup)relLayout1).GetChildAt(1);
+                    _imageView = (ImageView)relLayout1.GetChildAt(0);
+                    _textView = (TextView)relLayout1.GetChildAt(1);
                 }
 
                 _textView.Text = Caption;
