@@ -116,10 +116,10 @@ namespace belreria
                     {
                         // Each free-text value is URL-encoded, so spaces and ampersands cannot
                         // break the query string.
-                        string url = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=refer&GUID=" + u.GUID + "&Email=" + HttpUtility.UrlEncode(strEmailAddress) + "&Name=" + HttpUtility.UrlEncode(strName) + "&Ref=" + HttpUtility.UrlEncode(Vacancies.strJobRef));
+                        string response = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=refer&GUID=" + u.GUID + "&Email=" + HttpUtility.UrlEncode(strEmailAddress) + "&Name=" + HttpUtility.UrlEncode(strName) + "&Ref=" + HttpUtility.UrlEncode(Vacancies.strJobRef));
 
                         // An empty response is treated as no connection.
-                        if (String.IsNullOrEmpty(url))
+                        if (String.IsNullOrEmpty(response))
                         {
                             RunOnUiThread(() => { progress.Dismiss(); showCustomDialog("There has been a problem! No connection?"); });
                             return;
@@ -129,7 +129,7 @@ namespace belreria
                         // An answer that is not JSON is shown as the same problem as no answer.
                         try
                         {
-                            result = JsonConvert.DeserializeObject<deviceresult>(url);
+                            result = JsonConvert.DeserializeObject<deviceresult>(response);
                         }
                         catch
                         {

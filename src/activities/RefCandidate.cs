@@ -67,13 +67,13 @@ namespace belreria
 				ProgressDialog progress = ProgressDialog.Show(this, "Sending            ", "Please Wait...", true);
 				System.Threading.ThreadPool.QueueUserWorkItem(o =>
 				{
-					string url = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=refer&GUID=" + Vacancies.strGUID + "&Email=" + HttpUtility.UrlEncode(strEmailAddress) + "&Name=" + HttpUtility.UrlEncode(strName) + "&Ref=");
+					string response = Vacancies.GetWeb(Vacancies.strAPI + Vacancies.nAgency.ToString() + "&Request=refer&GUID=" + Vacancies.strGUID + "&Email=" + HttpUtility.UrlEncode(strEmailAddress) + "&Name=" + HttpUtility.UrlEncode(strName) + "&Ref=");
 					string strMess = "Thank you. Your colleague has been referred.";
-					if (string.IsNullOrEmpty(url))
+					if (string.IsNullOrEmpty(response))
 						strMess = "There has been a problem! No connection?";
 					else
 					{
-						deviceresult result = JsonConvert.DeserializeObject<deviceresult>(url);
+						deviceresult result = JsonConvert.DeserializeObject<deviceresult>(response);
 						if (result.errorCode != 0)
 							strMess = result.errorMessage;
 					}
