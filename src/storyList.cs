@@ -64,19 +64,19 @@ namespace belreria
 			SetDB ();
 
 			datamap.NewCat newContent = Vici.CoolStorage.CSObject<datamap.NewCat, int>.ReadSafe(Vacancies.NewsCatID);
-			string z = newContent.Title;
+			string title = newContent.Title;
 			// For a chosen industry, removes its "X-" prefix and any "General-" prefix from the
 			// title, so "Maths-Jobs" turns into "Jobs".
 			if (Vacancies.screen != 0)
 			{
 				// screen is 1-based, so strIndustry is indexed at screen minus 1.
-				string stest = Vacancies.strIndustry [Vacancies.screen - 1];
-				if (z.Contains (stest + "-"))
-					z = z.Replace(stest + "-", "");
-				if (z.Contains ("General-"))
-					z = z.Replace("General-", "");
+				string industry = Vacancies.strIndustry [Vacancies.screen - 1];
+				if (title.Contains (industry + "-"))
+					title = title.Replace(industry + "-", "");
+				if (title.Contains ("General-"))
+					title = title.Replace("General-", "");
 			}
-			Caption = Vacancies.Find(z);
+			Caption = Vacancies.Find(title);
 			base.OnCreate (bundle);
 			view = (ViewGroup)Window.PeekDecorView();
 
@@ -91,16 +91,16 @@ namespace belreria
 
 		void listView_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
 		{
-			NewStory quote = listAdapter.GetItemAtPosition(e.Position);
+			NewStory story = listAdapter.GetItemAtPosition(e.Position);
 			// The badge drops only the first time a story is opened; the saved Viewed flag keeps
 			// repeat taps from counting again.
-			if (!quote.Viewed) {
+			if (!story.Viewed) {
 				Vacancies.newBadge--;
-				quote.Viewed = true;
-                quote.Save ();
+				story.Viewed = true;
+                story.Save ();
 			}
 
-            Vacancies.StoryID = quote.StoryID;
+            Vacancies.StoryID = story.StoryID;
 			StartActivity(typeof (JobItem));
 		}
 	}
