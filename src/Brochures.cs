@@ -43,10 +43,10 @@ namespace belreria
 
             Section Brochures = new Section("") { Hidden = true };
             // Brochures are the contacts in the category titled "_Internal"; if that category is
-            // absent, All is null and the list stays empty.
-            datamap.ContactCat All=Vici.CoolStorage.CSObject<datamap.ContactCat>.All().Where("Title ='_Internal'").FirstOrDefault();
-            if (All != null)
-            foreach (datamap.Contact b in All.Contacts)
+            // absent, internalCat is null and the list stays empty.
+            datamap.ContactCat internalCat=Vici.CoolStorage.CSObject<datamap.ContactCat>.All().Where("Title ='_Internal'").FirstOrDefault();
+            if (internalCat != null)
+            foreach (datamap.Contact b in internalCat.Contacts)
             {
                 BrochureElement Be = null;
                 // Be is declared first so the click handler can read its own element's Value and
