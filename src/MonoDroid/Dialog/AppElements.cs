@@ -1,4 +1,4 @@
-// The app's own MonoDroid.Dialog elements that the first commit uses but does not hold.
+// More of the app's own MonoDroid.Dialog elements, beside those in Elements.cs.
 using System;
 using Android.Content;
 using Android.Views;
