@@ -83,15 +83,15 @@ namespace belreria
 			if (Build.VERSION.SdkInt < BuildVersionCodes.Honeycomb)
 				RequestWindowFeature(WindowFeatures.NoTitle);
 
-			SetContentView (RESID.layout.social);
+			SetContentView (Resource.Layout.social);
 			// Caption is assigned before base.OnCreate, which happens two lines down.
 			if (Vacancies.nAgency == 3085)
 				Caption = "Log in with";
 			else
 				if (Vacancies.nAgency == 3140 && Vacancies.nIRet == 1)
-					Caption = GetString(RESID.string1.CaptionIrish);
+					Caption = GetString(Resource.String.CaptionIrish);
 				else
-					Caption = GetString(RESID.string1.CaptionSwedish);
+					Caption = GetString(Resource.String.CaptionSwedish);
 				
 			base.OnCreate(bundle);
 			view = (ViewGroup)Window.PeekDecorView();
@@ -105,10 +105,10 @@ namespace belreria
 			// page in the browser.
 			if (Vacancies.nAgency == 3085)
 			{
-				setCustomText(view, RESID.id.textViewRegister, RESID.string1.register_message, "");
-				var lb = FindViewById<Button>(RESID.id.buttonReg);
+				setCustomText(view, Resource.Id.textViewRegister, Resource.String.register_message, "");
+				var lb = FindViewById<Button>(Resource.Id.buttonReg);
 				lb.Visibility = ViewStates.Visible;
-				setCustomText(view, RESID.id.buttonReg, RESID.string1.register);
+				setCustomText(view, Resource.Id.buttonReg, Resource.String.register);
 				helper.ButtonColor(lb);
 				lb.Click += delegate {
 					Android.Net.Uri uri = Android.Net.Uri.Parse("http://www.jobs-portal.example/register/");
@@ -118,17 +118,17 @@ namespace belreria
 			else
 				if (Vacancies.nAgency == 3140 && Vacancies.nIRet == 1) // Ireland
 				{
-					setCustomText(view, RESID.id.textView1, RESID.string1.CommitIrish, agency != null ? agency.Name : "");
+					setCustomText(view, Resource.Id.textView1, Resource.String.CommitIrish, agency != null ? agency.Name : "");
 				}
 				else // Sweden
 				{
-					setCustomText(view, RESID.id.textView1, RESID.string1.CommitSwedish, agency != null ? agency.Name : "");
+					setCustomText(view, Resource.Id.textView1, Resource.String.CommitSwedish, agency != null ? agency.Name : "");
 				}
 
 
-			var trLinkedIn = FindViewById<TableRow> (RESID.id.tableRowLinkedIn);
+			var trLinkedIn = FindViewById<TableRow> (Resource.Id.tableRowLinkedIn);
 			trLinkedIn.SetBackgroundColor (Color.LightGray);
-			var linkedInLogo = FindViewById<ImageView> (RESID.id.linkedInLogo);
+			var linkedInLogo = FindViewById<ImageView> (Resource.Id.linkedInLogo);
 			// This logo opens Profile, not authdrop, and bLinkedReg is left as it is.
 			linkedInLogo.Click += delegate {
 				Intent intent = new Intent(this, typeof(Profile));
@@ -139,11 +139,11 @@ namespace belreria
 				{
 					AlertDialog.Builder alert = new AlertDialog.Builder(this);
 					alert.SetMessage ("Do you have the right to work in the UK?");		
-					alert.SetPositiveButton (RESID.string1.yes, delegate {StartActivity(intent); });
-					alert.SetNegativeButton (RESID.string1.no, delegate {
+					alert.SetPositiveButton (Resource.String.yes, delegate {StartActivity(intent); });
+					alert.SetNegativeButton (Resource.String.no, delegate {
 						AlertDialog.Builder alert1 = new AlertDialog.Builder(this);
 						alert1.SetMessage ("Sorry we can not process your applcation at this time?");		
-						alert1.SetPositiveButton (RESID.string1.Ok, delegate {});
+						alert1.SetPositiveButton (Resource.String.Ok, delegate {});
 						alert1.Show();
 					});
 					alert.Show();
@@ -152,9 +152,9 @@ namespace belreria
 					StartActivity (intent);
 			};
 
-  			var trFb = FindViewById<TableRow> (RESID.id.tableRowFb);
+  			var trFb = FindViewById<TableRow> (Resource.Id.tableRowFb);
 			trFb.SetBackgroundColor (Color.ParseColor("#1C94CC"));
-			var fbLogo = FindViewById<ImageView> (RESID.id.fbLogo);
+			var fbLogo = FindViewById<ImageView> (Resource.Id.fbLogo);
 			// This logo sets bLinkedReg before opening authdrop, the same flow the LinkedIn row
 			// uses on SocialLogo.
 			fbLogo.Click += delegate {
@@ -167,11 +167,11 @@ namespace belreria
 				{
 					AlertDialog.Builder alert = new AlertDialog.Builder(this);
 					alert.SetMessage ("Do you have the right to work in the UK?");		
-					alert.SetPositiveButton (RESID.string1.yes, delegate {StartActivity(intent); });
-					alert.SetNegativeButton (RESID.string1.no, delegate {
+					alert.SetPositiveButton (Resource.String.yes, delegate {StartActivity(intent); });
+					alert.SetNegativeButton (Resource.String.no, delegate {
 						AlertDialog.Builder alert1 = new AlertDialog.Builder(this);
 						alert1.SetMessage ("Sorry we can not process your applcation at this time?");		
-						alert1.SetPositiveButton (RESID.string1.Ok, delegate {});
+						alert1.SetPositiveButton (Resource.String.Ok, delegate {});
 						alert1.Show();
 					});
 					alert.Show();

@@ -24,7 +24,7 @@ namespace belreria
 
 			// FindViewById runs after base.OnCreate, so buttonMain must be inside the layout it
 			// loads.
-			FindViewById<View>(RESID.id.buttonMain).Visibility = ViewStates.Gone;
+			FindViewById<View>(Resource.Id.buttonMain).Visibility = ViewStates.Gone;
 
 			if (Vacancies.nAgency == 3246)
 				NSUserDefaults.StandardUserDefaults.SetString ("Two1", "Step");

@@ -54,7 +54,7 @@ namespace belreria
 			if (Build.VERSION.SdkInt < BuildVersionCodes.Honeycomb)
 				RequestWindowFeature(WindowFeatures.NoTitle);
 
-			SetContentView (RESID.layout.storylist);
+			SetContentView (Resource.Layout.storylist);
 
 			// When recreated, the category id comes from the saved bundle, since static state may
 			// have been cleared.
@@ -81,7 +81,7 @@ namespace belreria
 			view = (ViewGroup)Window.PeekDecorView();
 
 			listAdapter = new NewsItemListAdapter (this, newContent);
-			var listView = FindViewById<ListView>(RESID.id.listView1);
+			var listView = FindViewById<ListView>(Resource.Id.listView1);
 			if (Vacancies.bTableViews)
 				listView.DividerHeight = 0;
 			Vacancies.SetBackGround(view, null);
