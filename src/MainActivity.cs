@@ -71,7 +71,7 @@ namespace belreria
                     builder1.SetMessage(Resource.String.OppMessage);
                     builder1.SetPositiveButton(Resource.String.OK, delegate (object a, DialogClickEventArgs b) { });
                     return builder1.Create();
-                case 2:
+                case MESSAGE_DIALOG:
                     AlertDialog.Builder builder2 = new AlertDialog.Builder(this);
                     builder2.SetMessage(Resource.String.OppMessage);
                     builder2.SetPositiveButton(Resource.String.OK, delegate (object a, DialogClickEventArgs b)
@@ -208,7 +208,7 @@ namespace belreria
         {
             dismissDialog();
             dialogMessage = text;
-            ShowDialog(2);
+            ShowDialog(MESSAGE_DIALOG);
         }
         protected void shownumber(string text)
         {
