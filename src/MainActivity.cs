@@ -558,9 +558,8 @@ namespace belreria
         
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            int strVal1 = item.ItemId;
          
-            Vacancies.DoMenu(this, strVal1, 0);
+            Vacancies.DoMenu(this, item.ItemId, 0);
 
             return true;
         }
