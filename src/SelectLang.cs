@@ -45,10 +45,10 @@ namespace belreria
 
             Section sec = new Section("");
 
-            string[] earings = { "English", "French", "German", "Italian" };
+            string[] languages = { "English", "French", "German", "Italian" };
 			ImageElement ie = new ImageElement(BitmapHelpers.LoadAndResizeBitmap(this, "mainTop.png"));
 			sec.Add(ie);
-            for (int i = 0; i < earings.Length; i++)
+            for (int i = 0; i < languages.Length; i++)
             {
                 RadioElement3 ra = null;
                 // ra is assigned after the delegate is created. It is read only on tap, when it
@@ -67,9 +67,9 @@ namespace belreria
                     this.Finish();
                 };
 
-                ra = new RadioElement3(earings[i], i+1,act);
+                ra = new RadioElement3(languages[i], i+1,act);
                 // Every row except the last gets bUnder.
-                if (i+1 != earings.Length)
+                if (i+1 != languages.Length)
                 {
                     ra.bUnder = true;
                 }
