@@ -43,7 +43,7 @@ namespace belreria
 					            from i in Enumerable.Range(0,items.Length) select (Element) new RadioElement3 (items [i],i+1, delegate {
 							            // Branch numbers are 1-based: the first radio item stores
 							            // 1, so 0 never means a chosen branch.
-							            Vacancies.nBranch=((RadioElement3)(Element)Root[0][i]).nIdx;
+							            Vacancies.nBranch=((RadioElement3)Root[0][i]).nIdx;
                             Intent intent=new Intent();
                             // Set our return result as OK, and return the data intent
                                     SetResult (Android.App.Result.Ok, intent);
