@@ -50,7 +50,7 @@ namespace belreria
 			}
 			user.Password = people.data.Password;
 			user.Citizenship = people.data.Citizenship;
-			vx.strCit = people.data.Citizenship;
+			Candidate.strCit = people.data.Citizenship;
 			Vacancies.strCitizen = "";
 	        Vacancies.strPassword = people.data.Password;
 			Vacancies.strGUID = user.GUID;

@@ -684,7 +684,7 @@ namespace belreria
                 {
                     Vacancies.signedin = c.SignedIn;
                     Vacancies.strGUID = c.GUID;
-                    vx.strCit = (c.Citizenship);
+                    Candidate.strCit = c.Citizenship;
 
                 }
             }

@@ -1,10 +1,10 @@
-// The app's small static helpers: vx (citizenship code of the signed-in candidate), BitmapHelpers, DefaultExpenses.
+// The app's small static helpers: Candidate (citizenship code of the signed-in candidate), BitmapHelpers, DefaultExpenses.
 using Android.Content;
 using Android.Graphics;
 
 namespace belreria
 {
-    public static class vx
+    public static class Candidate
     {
         public static string strCit = "";
     }

@@ -806,7 +806,7 @@ namespace belreria
 						"\"Nickname\":\"" + JsonEscape(extraNick) + "\"," +
 						"\"Phone\":\"" + JsonEscape(phoneNo) + "\"," +	
 						"\"Last_Name\":\"" + JsonEscape(strLastName) + "\"," +
-						"\"Citizenship\":\"" + JsonEscape(vx.strCit) + "\"," +														
+						"\"Citizenship\":\"" + JsonEscape(Candidate.strCit) + "\"," +														
 						"\"Password\":\"" + HttpUtility.UrlEncode(strPassword) + "\""+
 						"}";						
 					string strResult = Vacancies.GetWeb(Vacancies.strAPI+Vacancies.nAgency.ToString()+"&Request=register&Register=" + System.Uri.EscapeDataString(strRegister), this, false);
@@ -834,7 +834,7 @@ namespace belreria
 						user1.Password = people.data.Password;
 						user1.PhoneNo = phoneNo;
 						user1.Citizenship = people.data.Citizenship; 
-						vx.strCit = people.data.Citizenship;
+						Candidate.strCit = people.data.Citizenship;
 						Vacancies.strPassword = people.data.Password;
  
 						if (people.data.ExtraDetail != null && people.data.ExtraDetail.Length > 0) {
@@ -2102,7 +2102,7 @@ namespace belreria
 					string strAddress1 = "";
 					string strAddress2 = "";
 
-					string strAGTTCit = vx.strCit; 
+					string strAGTTCit = Candidate.strCit; 
 					if (!Vacancies.bCitz) {
 						strAGTTCit = "GB";
 					}

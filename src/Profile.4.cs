@@ -100,7 +100,7 @@ namespace belreria
                             Vacancies.strGUID = people.data.GUID;
                             Vacancies.strPassword = people.data.Password;
 
-                            vx.strCit = people.data.Citizenship;
+                            Candidate.strCit = people.data.Citizenship;
                             Vacancies.strCitizen = "";
 
                             try

@@ -236,11 +236,11 @@ namespace belreria
                     setText(layout, Resource.Id.txtPassword, user.Password);
                     Vacancies.strGUID = user.GUID;
 
-                    vx.strCit = user.Citizenship;
+                    Candidate.strCit = user.Citizenship;
                     // A missing citizenship, or the "--" placeholder, falls back to the country
                     // code last chosen in the country picker.
-                    if (string.IsNullOrEmpty(vx.strCit) || vx.strCit == "--")
-                        vx.strCit = NSUserDefaults.StandardUserDefaults.StringForKey("selCountryValue");
+                    if (string.IsNullOrEmpty(Candidate.strCit) || Candidate.strCit == "--")
+                        Candidate.strCit = NSUserDefaults.StandardUserDefaults.StringForKey("selCountryValue");
 
                     // The country list asset is only scanned while no citizenship name is cached,
                     // so the lookup happens once until sign-out clears the name.
@@ -256,7 +256,7 @@ namespace belreria
                             // the display name, including any leading space or quotes. A line
                             // without a colon is skipped.
                             int nList = strL.IndexOf(":");
-                            if (nList != -1 && strL.Substring(0, nList).Trim() == vx.strCit)
+                            if (nList != -1 && strL.Substring(0, nList).Trim() == Candidate.strCit)
                             {
                                 Vacancies.strCitizen = strL.Substring(nList + 1);
                                 break;
@@ -276,7 +276,7 @@ namespace belreria
                 setText(layout, Resource.Id.txtUserPhoneNo, "");
                 setText(layout, Resource.Id.txtUsername, "");
                 setText(layout, Resource.Id.txtPassword, "");
-                vx.strCit = "";
+                Candidate.strCit = "";
                 Vacancies.strCitizen = "";
             }
         }
@@ -604,11 +604,11 @@ namespace belreria
                 }
             }
 
-            // The citizenship button and vx.strCit are reset from the shared values each time
+            // The citizenship button and Candidate.strCit are reset from the shared values each time
             // after the agency-specific steps.
             Button btncountry = FindViewById(Resource.Id.btnCitizenship) as Button;
             btncountry.Text = Vacancies.strCitizen;
-            vx.strCit = Vacancies.strCitvalue;
+            Candidate.strCit = Vacancies.strCitvalue;
             }
             catch (Exception)
             {

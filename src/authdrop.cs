@@ -233,7 +233,7 @@ namespace belreria
 			}
 			user.Password = people.data.Password;
             user.Citizenship = people.data.Citizenship;
-            vx.strCit = user.Citizenship;
+            Candidate.strCit = user.Citizenship;
             Vacancies.strCitizen = "";
 
 			Vacancies.strPassword = people.data.Password;
