@@ -126,7 +126,7 @@ namespace belreria
 						{
 							var i = 0;
 
-							imp oImp = new imp();
+							GdprChoice oImp = new GdprChoice();
 
 							// Each saved entry is read by position: id, ticked, address, date; any
 							// further values are ignored.

@@ -2,7 +2,7 @@ using System;
 
 namespace belreria
 {
-	public class imp
+	public class GdprChoice
 	{
 		public int id { get; set; }
 		public bool tick { get; set; }
