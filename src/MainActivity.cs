@@ -71,7 +71,7 @@ namespace belreria
                     builder1.SetMessage(Resource.String.OppMessage);
                     builder1.SetPositiveButton(Resource.String.OK, delegate (object a, DialogClickEventArgs b) { });
                     return builder1.Create();
-                case 2:
+                case MESSAGE_DIALOG:
                     AlertDialog.Builder builder2 = new AlertDialog.Builder(this);
                     builder2.SetMessage(Resource.String.OppMessage);
                     builder2.SetPositiveButton(Resource.String.OK, delegate (object a, DialogClickEventArgs b)
@@ -208,7 +208,7 @@ namespace belreria
         {
             dismissDialog();
             dialogMessage = text;
-            ShowDialog(2);
+            ShowDialog(MESSAGE_DIALOG);
         }
         protected void shownumber(string text)
         {
@@ -558,9 +558,8 @@ namespace belreria
         
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            int strVal1 = item.ItemId;
          
-            Vacancies.DoMenu(this, strVal1, 0);
+            Vacancies.DoMenu(this, item.ItemId, 0);
 
             return true;
         }
@@ -685,7 +684,7 @@ namespace belreria
                 {
                     Vacancies.signedin = c.SignedIn;
                     Vacancies.strGUID = c.GUID;
-                    vx.strCit = (c.Citizenship);
+                    Candidate.strCit = c.Citizenship;
 
                 }
             }
