@@ -1,4 +1,4 @@
-// Reached only by agency 3139 (MainActivity.cs:1748).
+// Reached only by agency 3139 (MainActivity.cs:1753).
 using Android.App;
 
 namespace belreria

@@ -1,4 +1,4 @@
-// Reached only by agency 3061's Select menu (Vacancies.cs:1748).
+// Reached only by agency 3061's Select menu (Vacancies.cs:1750).
 using Android.App;
 
 namespace belreria

@@ -1,4 +1,4 @@
-// Reached only by agency 3065 (MainActivity.cs:2369).
+// Reached only by agency 3065 (MainActivity.cs:2381).
 using Android.App;
 
 namespace belreria

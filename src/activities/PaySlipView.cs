@@ -1,4 +1,4 @@
-// Reached only by agency 3088's home button (MainActivity.cs:2067,2075).
+// Reached only by agency 3088's home button (MainActivity.cs:2079,2087).
 using Android.App;
 
 namespace belreria

@@ -1,4 +1,4 @@
-// Reached only by agencies 3023 and 3079's Select menu (Vacancies.cs:1747).
+// Reached only by agencies 3023 and 3079's Select menu (Vacancies.cs:1749).
 using Android.App;
 
 namespace belreria

@@ -1,4 +1,4 @@
-// Reached only by agency 3088's home button (MainActivity.cs:1898,1906).
+// Reached only by agency 3088's home button (MainActivity.cs:1910,1918).
 using Android.App;
 
 namespace belreria

@@ -1,4 +1,4 @@
-// Reached only when Vacancies.bFilters is set, by agency 2989 and agency 3246's onboarding (MainActivity.cs:295,1969, search.cs:301).
+// Reached only when Vacancies.bFilters is set, by agency 2989 and agency 3246's onboarding (MainActivity.cs:299,1981, search.cs:303).
 using Android.App;
 
 namespace belreria

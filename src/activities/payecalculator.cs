@@ -1,4 +1,4 @@
-// Reached only by agency 3065 (MainActivity.cs:2303) and when Vacancies.bPayslip is set (AgencyJobItem.cs:491).
+// Reached only by agency 3065 (MainActivity.cs:2315) and when Vacancies.bPayslip is set (AgencyJobItem.cs:491).
 using Android.App;
 
 namespace belreria
