@@ -786,7 +786,7 @@ namespace belreria
                     Android.Util.DisplayMetrics metrics12 = this.Resources.DisplayMetrics;
                     double screenInches12 = metrics12.HeightPixels / (double)1776;
                     screenInches12 = 1;
-                    screenInches12 = (double)metrics12.HeightPixels * 0.37d;
+                    screenInches12 = metrics12.HeightPixels * 0.37d;
                     TableLayout cl = (TableLayout)FindViewById(Resource.Id.mainbutton0);
                     cl.SetPaddingRelative(cl.PaddingStart, (int)screenInches12, cl.PaddingEnd, cl.PaddingBottom);
                     strVal1 = "";
